@@ -1,0 +1,96 @@
+using System;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Drawing;
+using System.Runtime.CompilerServices;
+using System.Windows.Forms;
+using MiraRa.Compartido.Proyecto;
+using MiraRa.Webview.Pages;
+using MiraRa.Webview.UserControls;
+using Microsoft.VisualBasic.CompilerServices;
+
+namespace MiraRa._2021
+{
+    public class DatosGeneralesSimulacion : Form
+    {
+        public DatosGeneralesSimulacion(Proyecto _proyecto)
+        {
+            Load += DatosGeneralesSimulacion_Load;
+            Closing += DatosGeneralesSimulacion_Closing;
+            // Llamada necesaria para el diseñador.
+            InitializeComponent();
+            proyecto = _proyecto;
+            proyecto.CierraVentana += proyecto_CierraVentana;
+            WebMap = new Pagina<Webview.Pages.DatosGeneralesSimulacion>(proyecto);
+        }
+
+        void proyecto_CierraVentana(object sender, EventArgs e)
+        {
+            WebMap.Dispose();
+            proyecto.CierraVentana -= proyecto_CierraVentana;
+            Close();
+        }
+
+        /// <summary>
+        /// Variable del diseñador necesaria.
+        /// </summary>
+        private IContainer components;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private MiraRa.Compartido.Proyecto.Proyecto _proyecto;
+
+        public MiraRa.Compartido.Proyecto.Proyecto proyecto { get => _proyecto; set => _proyecto = value; }
+
+        /// <summary>
+        /// Limpiar los recursos que se estén utilizando.
+        /// </summary>
+        /// <param name="disposing">true si los recursos administrados se deben desechar; false en caso contrario.</param>
+        [DebuggerNonUserCode()]
+        protected override void Dispose(bool disposing)
+        {
+            try
+            {
+                if (disposing && components is object)
+                {
+                    components.Dispose();
+                }
+            }
+            finally
+            {
+                base.Dispose(disposing);
+            }
+        }
+
+        /// <summary>
+        /// Método necesario para admitir el Diseñador. No se puede modificar
+        /// el contenido del método con el editor de código.
+        /// </summary>
+        [DebuggerStepThrough()]
+        private void InitializeComponent()
+        {
+            var resources = new ComponentResourceManager(typeof(DatosGeneralesSimulacion));
+            SuspendLayout();
+            AutoScaleDimensions = new SizeF(7.0f, 15.0f);
+            AutoScaleMode = AutoScaleMode.Font;
+            ClientSize = new Size(712, 485);
+            Icon = (Icon)resources.GetObject("$this.Icon");
+            Margin = new Padding(4, 3, 4, 3);
+            Name = "DatosGeneralesSimulacion";
+            ResumeLayout(false);
+        }
+
+        Pagina<Webview.Pages.DatosGeneralesSimulacion> WebMap;
+
+        private void DatosGeneralesSimulacion_Load(object sender, EventArgs e)
+        {
+            WebMap.Dock = DockStyle.Fill;
+            Controls.Add(WebMap);
+        }
+
+        private void DatosGeneralesSimulacion_Closing(object sender, CancelEventArgs e)
+        {
+            WebMap.Dispose();
+            proyecto.CierraVentana -= proyecto_CierraVentana;
+        }
+    }
+
+}

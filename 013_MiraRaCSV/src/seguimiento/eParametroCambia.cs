@@ -1,0 +1,15 @@
+/*
+ * Parameters that can be changed; members without a number count on: EficienciaAplicacion is 2,
+ * CapacidadEmbalse 3, CapacidadCanal 4.
+ */
+namespace MiraRa.CSV.seguimiento
+{
+    public enum eParametroCambia
+    {
+        None = 0,
+        EficienciaDistribucion = 1,
+        EficienciaAplicacion,
+        CapacidadEmbalse,
+        CapacidadCanal
+    }
+}
