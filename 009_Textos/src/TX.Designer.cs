@@ -1643,6 +1643,12 @@ namespace Textos {
             }
         }
         
+        public static string ErrorEcoDatos {
+            get {
+                return ResourceManager.GetString("ErrorEcoDatos", resourceCulture);
+            }
+        }
+        
         public static string ErrorFaltaDatoApo {
             get {
                 return ResourceManager.GetString("ErrorFaltaDatoApo", resourceCulture);
