@@ -7,6 +7,9 @@ namespace MiraRa.CSV
   {
     AccionElemental = 0,
     ParametroControl = 1,
+    AE = AccionElemental,
+    Accion_elemental = AccionElemental,
+    PC = ParametroControl,
   }
 
   public enum eTipoValorPCAcuifero
@@ -14,5 +17,7 @@ namespace MiraRa.CSV
     Desconocido = 0,
     Caudal = 1,
     volumen = 2,
+    Sin_ParControles = Desconocido,
+    Calculo_ParControles_Volumen = volumen,
   }
 }

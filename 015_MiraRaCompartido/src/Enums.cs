@@ -4,7 +4,7 @@
  */
 namespace MiraRa.Compartido
 {
-    public enum eModo { Forms = 0, Mapa = 1, Seleccionar = 2 }
+    public enum eModo { Forms = 0, Mapa = 1, Seleccionar = 2, escritorio = Forms, movil = Mapa, Seleccion = Seleccionar, Ninguno = -1 }
     public enum eFuncionMenus
     {
         Idioma = 0,
@@ -14,6 +14,13 @@ namespace MiraRa.Compartido
         Salir = 4,
         Nuevo = 5,
         Guardar = 6,
-        GuardarComo = 7
+        GuardarComo = 7,
+        idioma = Idioma,
+        CambiaIdioma = Idioma,
+        acercaDe = AcercaDe,
+        Acerca = AcercaDe,
+        Crear_Nuevo = Nuevo,
+        guardar = Guardar,
+        cerrar = Cerrar,
     }
 }

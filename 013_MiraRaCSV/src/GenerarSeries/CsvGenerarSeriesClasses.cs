@@ -16,6 +16,9 @@ namespace MiraRa.CSV.GenerarSeries
         normal = 2,
         lognormal = 3,
         triangular = 4,
+        Normal = normal,
+        Lognormal = lognormal,
+        Triangular = triangular,
     }
     public enum eModeloGenerarSeries
     {
@@ -30,6 +33,13 @@ namespace MiraRa.CSV.GenerarSeries
         EstadisticoCalidad = 5,
         DesagregacionDatoMensual = 6,
         Personalizado = -1,
+        // Names used by the generator and the pages
+        No_generar = Ninguno,
+        Sinconfigurarseries = Ninguno,
+        Punteo_variacion = PunteoVariacion,
+        PunteoEvolutivo = PunteoVariacion,
+        Aletorios_distribución = EstadisticoCalidad,
+        Climatologia = 7,
     }
 
     /**Series_n.txt*/

@@ -23,6 +23,10 @@ namespace MiraRa.CSV.resultados
         hm3mes = 7,
         m = 8,
         mm = 9,
+        M3S = m3s,
+        HM3 = hm3,
+        MGL = 10,
+        MW = 11,
     }
 
     public class TablaResultados

@@ -10,6 +10,16 @@ namespace MiraRa.CSV.seguimiento
         EficienciaDistribucion = 1,
         EficienciaAplicacion,
         CapacidadEmbalse,
-        CapacidadCanal
+        CapacidadCanal,
+        // Names used by the engine and the pages
+        eNoAsignado = None,
+        eEficienciaDistribucion = EficienciaDistribucion,
+        EficienciaDist = EficienciaDistribucion,
+        eEficienciaAplicacion = EficienciaAplicacion,
+        EficienciaApl = EficienciaAplicacion,
+        eCapacidadEmbalse = CapacidadEmbalse,
+        AumentoVolumenMaximo = CapacidadEmbalse,
+        eCapacidadCanal = CapacidadCanal,
+        CapacidadConducion = CapacidadCanal,
     }
 }
