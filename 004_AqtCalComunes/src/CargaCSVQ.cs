@@ -38,7 +38,7 @@ namespace AqtCal.Comunes
 				Listas.QContaminantes = Zip.DameQContaminantes();
 
 			if (Listas.QContaminantes.Count < 1)
-				throw new Exception(Messages.ErrorSinDatosContaminantes);
+				throw new Exception(QTX.ErrorSinDatosContaminantes);
 
 			GeoSeries = new(Zip, false);
 

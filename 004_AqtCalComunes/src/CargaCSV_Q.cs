@@ -13,7 +13,7 @@ namespace AqtCal.Comunes
 		public double conc_max_rsk = 20;
 	}
 
-	public static class ContaminantSetup
+	public static class Co
 	{
 		public static int num_cont = 0;
 		public static int num_cont_arb = 0;
@@ -22,15 +22,15 @@ namespace AqtCal.Comunes
 		public static Dictionary<int, StreamReader> lec_apo_cont = [];
 		public static List<int> cod_cont = [];
 		public static List<string> cod_cont_elem = [];
-		public static Dictionary<int, Contaminante> ContaminantsById = [];
+		public static Dictionary<int, Contaminante> ctmt = [];
 
-		public static Dictionary<string, double> InitialConcentrations = [];
+		public static Dictionary<string, double> c_ini = [];
 		public static Dictionary<string, double> k_degr = [];
-		public static Dictionary<string, double> SedimentationSpeeds = [];
+		public static Dictionary<string, double> v_sed = [];
 		public static Dictionary<string, double> carga_dif = [];
-		public static Dictionary<int, double> KaByElement = [];
-		public static Dictionary<int, double> KdByElement = [];
-		public static Dictionary<int, double> VsdByElement = [];
+		public static Dictionary<int, double> k_a = [];
+		public static Dictionary<int, double> k_d = [];
+		public static Dictionary<int, double> vs_d = [];
 		public static Dictionary<int, double> k_norg = [];
 		public static Dictionary<int, double> vs_norg = [];
 		public static Dictionary<int, double> k_nitr = [];
@@ -56,12 +56,12 @@ namespace AqtCal.Comunes
 					{
 						nom_cont = line.NombreContaminante,
 						nomarch_apo_cont = line.NombreArchivo,
-						tecta = line.Tecta,
-						und = line.CambioUnidades,
-						conc_max_rsk = line.ConcMaxRsk * line.CambioUnidades
+						tecta = (double)line.Tecta,
+						und = (double)line.CambioUnidades,
+						conc_max_rsk = (double)(line.ConcMaxRsk * line.CambioUnidades)
 					};
 
-					ContaminantsById.Add(line.CodContaminante, cont);
+					ctmt.Add(line.CodContaminante, cont);
 					cod_cont.Add(line.CodContaminante);
 				}
 
@@ -101,11 +101,11 @@ namespace AqtCal.Comunes
 			string nomarch = "";
 			try
 			{
-				var col = ContaminantsById.Keys;
+				var col = ctmt.Keys;
 				lec_apo_cont.Clear();
 				foreach (var i in col)
 				{
-					nomarch = ContaminantsById[i].nomarch_apo_cont;
+					nomarch = ctmt[i].nomarch_apo_cont;
 					StreamReader data = new(nomarch);
 
 					if (!lec_apo_cont.ContainsKey(i))
@@ -177,7 +177,7 @@ namespace AqtCal.Comunes
 				{
 					if (c == 1) continue;
 					val = series.DameDatoCalidadAportacion(elem.CodElemento, c);
-					apo_c_t[c + "_" + elem.CodElemento] = val * ContaminantsById[c].und;
+					apo_c_t[c + "_" + elem.CodElemento] = val * ctmt[c].und;
 				}
 			}
 
@@ -222,12 +222,12 @@ namespace AqtCal.Comunes
 					{
 						try
 						{
-							var c = Series.Get_Serie(elem.CodElemento, (int)MiraRa.CSV.eTipoDatoSerie.ConcentracionEmbInicial, 1, (MiraRa.CSV.eTipoDatoSerie)1, cont.CodContaminante)[0];
-							if (ContaminantsById.ContainsKey(cont.CodContaminante))
+							double c = Series.Get_Serie(elem.CodElemento, (int)MiraRa.CSV.eTipoDatoSerie.ConcentracionEmbInicial, 1, (MiraRa.CSV.eTipoDatoSerie)1, cont.CodContaminante)[0];
+							if (ctmt.ContainsKey(cont.CodContaminante))
 							{
 								string key = $"{cont.CodContaminante}_{elem.CodElemento}";
-								c *= ContaminantsById[cont.CodContaminante].und;
-								InitialConcentrations.Add(key, c);
+								c *= ctmt[cont.CodContaminante].und;
+								c_ini.Add(key, c);
 							}
 						}
 						catch (Exception)
@@ -290,10 +290,10 @@ namespace AqtCal.Comunes
 					int cont = Convert.ToInt32(left[col_etiq[1]]);
 					double valor = Convert.ToDouble(left[col_etiq[2]]);
 
-					if (ContaminantsById.ContainsKey(cont))
+					if (ctmt.ContainsKey(cont))
 					{
-						valor *= ContaminantsById[cont].und;
-						InitialConcentrations.Add(ca, valor);
+						valor *= ctmt[cont].und;
+						c_ini.Add(ca, valor);
 					}
 				}
 			}
@@ -329,7 +329,7 @@ namespace AqtCal.Comunes
 						string n = $"{lin.CodContaminante}_{lin.CodElemento}";
 
 						k_degr.Add(n, lin.CteDegr);
-						SedimentationSpeeds.Add(n, lin.VelocSed);
+						v_sed.Add(n, lin.VelocSed);
 					}
 				}
 				return 0;
@@ -363,9 +363,9 @@ namespace AqtCal.Comunes
 					{
 						int n = lin.CodElemento;
 
-						KaByElement.Add(n, lin.Ka);
-						KdByElement.Add(n, lin.Kd);
-						VsdByElement.Add(n, lin.Vsd);
+						k_a.Add(n, lin.Ka);
+						k_d.Add(n, lin.Kd);
+						vs_d.Add(n, lin.Vsd);
 						k_norg.Add(n, lin.Knorg);
 						vs_norg.Add(n, lin.VsNorg);
 						k_nitr.Add(n, lin.Knh4);

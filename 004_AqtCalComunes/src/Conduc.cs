@@ -31,26 +31,26 @@ namespace AqtCal.Comunes
         public bool op_respar = false;
         public int op_hidr = 2;
         public bool op_difu = false;
-        public int AccumulatorCode = 0;
+        public int cod_acu = 0;
         /// <summary>
         /// Keyed by contaminant code, with one value per point along the reach, sized by crea_aux.
         /// </summary>
-        public Dictionary<int, double[]> Solutions = new Dictionary<int, double[]>();
+        public Dictionary<int, double[]> sol_int = new Dictionary<int, double[]>();
         public void crea_aux()
         {
             // Both ends of the reach count as points, for example largo 1000 and incre_x 100 give
             // 11 points. Convert.ToInt32 rounds the quotient, so 1000/300 = 3.33 gives 4 points. A
             // zero incre_x makes the quotient infinite or NaN and the conversion throws.
             numint = 1 + Convert.ToInt32(largo / incre_x);
-            for (int i = 0; i < ContaminantSetup.num_cont; i++)
+            for (int i = 0; i < Co.num_cont; i++)
             {
-                int c = ContaminantSetup.cod_cont[i];
+                int c = Co.cod_cont[i];
                 // Add throws on a repeated code, so crea_aux may run only once per object and only
-                // after ContaminantSetup is filled.
-                Solutions.Add(c, new double[numint]);
+                // after Co is filled.
+                sol_int.Add(c, new double[numint]);
                 for (int j = 0; j < numint; j++)
                 {
-                    Solutions[c][j] = 0;
+                    sol_int[c][j] = 0;
                 }
             }
         }

@@ -51,18 +51,18 @@ namespace AqtCal.Comunes
 		/// These defaults apply unless lec_coeficientes finds the matching code in the coefficient
 		/// list.
 		/// </summary>
-		public static double UnitFlow = 1;
-		public static double UnitVolume = 1;
+		public static double und_q = 1;
+		public static double und_v = 1;
 		public static double und_disp = 732;
-		public static double UnitK = 30.5;
-		public static double UnitVs = 30.5;
+		public static double und_k = 30.5;
+		public static double und_vs = 30.5;
 		public static double und_difu = 30.5e-6;
 		public static double alfa = 0.5; // defecto 0.5;
 		public static double beta = 0.5; // parámetro transferencia; defecto 0.5;
-		public static double KdOneToTwo = 0.5; // parámetro transferencia interfase depósito; defecto 0.5;
-		public static double Knh4OneToTwo = 0.5; // parámetro transferencia interfase amonio; defecto 0.5;
-		public static double Kno3OneToTwo = 0.03; // parámetro transferencia desnitrificación; defecto 0.03;
-		public static double RatioNh4Od = 0.5;
+		public static double kd_1_2 = 0.5; // parámetro transferencia interfase depósito; defecto 0.5;
+		public static double knh4_1_2 = 0.5; // parámetro transferencia interfase amonio; defecto 0.5;
+		public static double kno3_1_2 = 0.03; // parámetro transferencia desnitrificación; defecto 0.03;
+		public static double r_nh4_od = 0.5;
 
 		// cambio para formato yyyyddmmhhmm: serán segundos, como elemento simbólico
 		public static double cod_tiempo = 0;
@@ -79,14 +79,14 @@ namespace AqtCal.Comunes
 
 		public static int op_res_par = 0;
 		/// <summary>
-		/// When this is 1, ContaminantSetup.Crea_Masas also calls crea_rsk on every node and
+		/// When this is 1, Co.Crea_Masas also calls crea_rsk on every node and
 		/// transfer.
 		/// </summary>
 		public static int op_res_rsk = 0;
 		public static int num_int_rsk = 10;
 		public static bool existe_arch_Tomas = false;
 		/// <summary>
-		/// Set by ContaminantSetup.Conc_Inic when it falls back to the CSV; it is true only if that
+		/// Set by Co.Conc_Inic when it falls back to the CSV; it is true only if that
 		/// file exists.
 		/// </summary>
 		public static bool existe_arch_Cini = false;
@@ -238,11 +238,11 @@ namespace AqtCal.Comunes
 					switch (coef.CodCoeficiente)
 					{
 						case "und_q":
-							UnitFlow = coef.Valor;
+							und_q = coef.Valor;
 							break;
 
 						case "und_v":
-							UnitVolume = coef.Valor;
+							und_v = coef.Valor;
 							break;
 
 						case "und_disp":
@@ -250,11 +250,11 @@ namespace AqtCal.Comunes
 							break;
 
 						case "und_k":
-							UnitK = coef.Valor;
+							und_k = coef.Valor;
 							break;
 
 						case "und_vs":
-							UnitVs = coef.Valor;
+							und_vs = coef.Valor;
 							break;
 
 						case "und_difu":
@@ -270,19 +270,19 @@ namespace AqtCal.Comunes
 							break;
 
 						case "kd_1_2":
-							KdOneToTwo = coef.Valor;
+							kd_1_2 = coef.Valor;
 							break;
 
 						case "kno3_1_2":
-							Kno3OneToTwo = coef.Valor;
+							kno3_1_2 = coef.Valor;
 							break;
 
 						case "knh4_1_2":
-							Knh4OneToTwo = coef.Valor;
+							knh4_1_2 = coef.Valor;
 							break;
 
 						case "r_nh4_od":
-							RatioNh4Od = coef.Valor;
+							r_nh4_od = coef.Valor;
 							break;
 
 						case "op_res_grl":

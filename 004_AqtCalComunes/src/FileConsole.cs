@@ -29,7 +29,7 @@ namespace AqtCal.Comunes
         {
             // Append is false, so any log left by an earlier run is truncated.
             StreamWriter w = new StreamWriter(LogFile, false);
-            w.WriteLine(Messages.InicioPrograma + "\n\n");
+            w.WriteLine(QTX.InicioPrograma + "\n\n");
             w.Close();
         }
         public static void Write(string s)
@@ -131,7 +131,7 @@ namespace AqtCal.Comunes
         public static void IniciaArchivo()
         {
             StreamWriter w = new StreamWriter(miArchivoLog, false);
-            w.WriteLine(Messages.InicioPrograma + "\n\n");
+            w.WriteLine(QTX.InicioPrograma + "\n\n");
             w.Close();
         }
     }

@@ -37,9 +37,9 @@ namespace AqtCal.Comunes
         }
         public void crea_masa()
         {
-            for (int i = 0; i < ContaminantSetup.cod_cont.Count(); i++)
+            for (int i = 0; i < Co.cod_cont.Count(); i++)
             {
-                int c = ContaminantSetup.cod_cont[i];
+                int c = Co.cod_cont[i];
                 // Me and Ms start at 0 for each contaminant code; a second call throws on the
                 // repeated keys.
                 Me.Add(c, 0.0);
@@ -48,9 +48,9 @@ namespace AqtCal.Comunes
         }
         public void crea_rsk()
         {
-            for (int i = 0; i < ContaminantSetup.num_cont; i++)
+            for (int i = 0; i < Co.num_cont; i++)
             {
-                int c = ContaminantSetup.cod_cont[i];
+                int c = Co.cod_cont[i];
                 // Sized from Control.num_tiemp and Control.num_int_rsk, which must already hold
                 // their values.
                 Rsk.Add(c, new int[Control.num_tiemp, Control.num_int_rsk]);

@@ -397,7 +397,7 @@ namespace AqtCal.Comunes
                 fich_re.WriteLine("Nom_Transfer;Cod_Transfer;Orden;origen;destino");
                 foreach (int t in trs)
                 {
-                    string s = transfers[t].Name + ";" + string.Format("{0:0}", t) + ";" + string.Format("{0:0}", transfers[t].orden) + ";" + string.Format("{0:0}", transfers[t].origen) + ";" + string.Format("{0:0}", transfers[t].destino);
+                    string s = transfers[t].nom + ";" + string.Format("{0:0}", t) + ";" + string.Format("{0:0}", transfers[t].orden) + ";" + string.Format("{0:0}", transfers[t].origen) + ";" + string.Format("{0:0}", transfers[t].destino);
                     fich_re.WriteLine(s);
                 }
                 fich_re.Close();

@@ -54,7 +54,7 @@ namespace AqtCal.Comunes
                 return 1004;
             }
 
-            foreach (int cod_cont in ContaminantSetup.ContaminantsById.Keys)
+            foreach (int cod_cont in Co.ctmt.Keys)
             {
                 foreach (int coda in transfers.Keys)
                 {
@@ -70,8 +70,8 @@ namespace AqtCal.Comunes
                         {
                             for (int i = 0; i < Control.num_int_rsk; i++)
                             {
-                                string lin = Control.fecha_rsk[i_t] + ";" + Convert.ToString(cod_cont) + ";" + ContaminantSetup.ContaminantsById[cod_cont].nom_cont;
-                                lin += ";" + Convert.ToString(coda) + ";" + transfers[coda].Name;
+                                string lin = Control.fecha_rsk[i_t] + ";" + Convert.ToString(cod_cont) + ";" + Co.ctmt[cod_cont].nom_cont;
+                                lin += ";" + Convert.ToString(coda) + ";" + transfers[coda].nom;
                                 // Bands are written 1-based, while the count tables use 0-based
                                 // band indexes.
                                 lin += ";" + ((int)(i + 1)).ToString();
@@ -97,7 +97,7 @@ namespace AqtCal.Comunes
                         {
                             for (int i = 0; i < Control.num_int_rsk; i++)
                             {
-                                string lin = Control.fecha_rsk[i_t] + ";" + Convert.ToString(cod_cont) + ";" + ContaminantSetup.ContaminantsById[cod_cont].nom_cont;
+                                string lin = Control.fecha_rsk[i_t] + ";" + Convert.ToString(cod_cont) + ";" + Co.ctmt[cod_cont].nom_cont;
                                 lin += ";" + Convert.ToString(codn) + ";" + nodos[codn].nom;
                                 lin += ";" + ((int)(i + 1)).ToString();
                                 double valor = 0;
@@ -140,7 +140,7 @@ namespace AqtCal.Comunes
         public static int cal_linea(int i_t, Dictionary<int, Transfer> transfers, Dictionary<int, Nodo> nodos,
             Dictionary<int, Conduc> conducs)
         {
-            foreach (int cod_cont in ContaminantSetup.ContaminantsById.Keys)
+            foreach (int cod_cont in Co.ctmt.Keys)
             {
                 foreach (int coda in transfers.Keys)
                 {
@@ -151,9 +151,9 @@ namespace AqtCal.Comunes
                         // Concentration is outflow mass over outflow rate, divided by the
                         // contaminant's und; at rates of 0.0001 or less it stays 0 instead of
                         // dividing by a near-zero flow.
-                        if (transfers[coda].OutflowRate > 0.0001)
+                        if (transfers[coda].qs > 0.0001)
                         {
-                            conc = transfers[coda].OutputMass[cod_cont] / transfers[coda].OutflowRate / ContaminantSetup.ContaminantsById[cod_cont].und;
+                            conc = transfers[coda].Ms[cod_cont] / transfers[coda].qs / Co.ctmt[cod_cont].und;
                         }
                         // The cap keeps very large values from near-zero flows to 999999 in the
                         // output.
@@ -163,9 +163,9 @@ namespace AqtCal.Comunes
                         }
                         if (Control.op_res_grl == 1)
                         {
-                            string lin = Control.fecha + ";" + Convert.ToString(cod_cont) + ";" + ContaminantSetup.ContaminantsById[cod_cont].nom_cont;
+                            string lin = Control.fecha + ";" + Convert.ToString(cod_cont) + ";" + Co.ctmt[cod_cont].nom_cont;
                             lin += ";" + Convert.ToString(coda);
-                            lin += ";" + transfers[coda].Name;
+                            lin += ";" + transfers[coda].nom;
                             lin += ";" + conc.ToString(Cultura.culturaInfo);
                             CalWriter.WriteLine(lin);
                         }
@@ -186,7 +186,7 @@ namespace AqtCal.Comunes
                         // Same rule as for conduits, using the node's Ms and qs.
                         if (nodos[codn].qs > 0.0001)
                         {
-                            conc = nodos[codn].Ms[cod_cont] / nodos[codn].qs / ContaminantSetup.ContaminantsById[cod_cont].und;
+                            conc = nodos[codn].Ms[cod_cont] / nodos[codn].qs / Co.ctmt[cod_cont].und;
                         }
                         if (conc > 999999)
                         {
@@ -194,7 +194,7 @@ namespace AqtCal.Comunes
                         }
                         if (Control.op_res_grl == 1)
                         {
-                            string lin = Control.fecha + ";" + Convert.ToString(cod_cont) + ";" + ContaminantSetup.ContaminantsById[cod_cont].nom_cont;
+                            string lin = Control.fecha + ";" + Convert.ToString(cod_cont) + ";" + Co.ctmt[cod_cont].nom_cont;
                             lin += ";" + Convert.ToString(codn);
                             lin += ";" + nodos[codn].nom;
                             lin += ";" + conc.ToString(Cultura.culturaInfo);
@@ -247,11 +247,11 @@ namespace AqtCal.Comunes
         /// </summary>
         public static int calculo_rsk(double valor, int codc)
         {
-            if (valor > ContaminantSetup.ContaminantsById[codc].conc_max_rsk)
+            if (valor > Co.ctmt[codc].conc_max_rsk)
             {
                 return Control.num_int_rsk - 1;
             }
-            double var = ContaminantSetup.ContaminantsById[codc].conc_max_rsk / (Control.num_int_rsk - 1);
+            double var = Co.ctmt[codc].conc_max_rsk / (Control.num_int_rsk - 1);
             return (Convert.ToInt32(valor / var));
         }
     }

@@ -1,7 +1,7 @@
 /*
  * Represents one link of the flow network between an origin and a destination node code. For each
  * contaminant code it holds inflow and outflow mass and a time-by-interval integer table. Red
- * fills the topology fields; crea_masa and crea_rsk size the tables from ContaminantSetup and
+ * fills the topology fields; crea_masa and crea_rsk size the tables from Co and
  * Control.
  */
 using System;
@@ -12,20 +12,20 @@ namespace AqtCal.Comunes
 {
     public class Transfer
     {
-        public string Name;
+        public string nom;
         public int tipo;
         public int origen;
         public int destino;
         public int orden;
-        public double InflowRate;
-        public double OutflowRate;
+        public double qe;
+        public double qs;
         public double coefret;
         public int DemandNode;
         /// <summary>
-        /// InputMass and OutputMass share the contaminant codes as keys and start at 0.
+        /// Me and Ms share the contaminant codes as keys and start at 0.
         /// </summary>
-        public Dictionary<int, double> InputMass = new Dictionary<int, double>();
-        public Dictionary<int, double> OutputMass = new Dictionary<int, double>();
+        public Dictionary<int, double> Me = new Dictionary<int, double>();
+        public Dictionary<int, double> Ms = new Dictionary<int, double>();
         /// <summary>
         /// Each table is [Control.num_tiemp, Control.num_int_rsk], so those counts must be set
         /// before crea_rsk runs.
@@ -33,7 +33,7 @@ namespace AqtCal.Comunes
         public Dictionary<int, int[,]> StateTable = new Dictionary<int, int[,]>();
         public Transfer(string nomi, int tipi, int or, int des)
         {
-            Name = nomi;
+            nom = nomi;
             tipo = tipi;
             origen = or;
             destino = des;
@@ -47,9 +47,9 @@ namespace AqtCal.Comunes
         }
         public void crea_rsk()
         {
-            for (int i = 0; i < ContaminantSetup.num_cont; i++)
+            for (int i = 0; i < Co.num_cont; i++)
             {
-                int c = ContaminantSetup.cod_cont[ i];
+                int c = Co.cod_cont[ i];
                 // Add throws if a code is already present, so this may run only once per transfer.
                 StateTable.Add(c, new int[Control.num_tiemp, Control.num_int_rsk]);
                 for (int j = 0; j < Control.num_tiemp; j++)
@@ -63,11 +63,11 @@ namespace AqtCal.Comunes
         {
             
             // The loop count comes from the cod_cont collection itself rather than from num_cont.
-            for (int i = 0; i < ContaminantSetup.cod_cont.Count(); i++)
+            for (int i = 0; i < Co.cod_cont.Count(); i++)
             {
-                int c = ContaminantSetup.cod_cont[i];
-                InputMass.Add(c, 0.0);
-                OutputMass.Add(c, 0.0);
+                int c = Co.cod_cont[i];
+                Me.Add(c, 0.0);
+                Ms.Add(c, 0.0);
             }
         }
     }

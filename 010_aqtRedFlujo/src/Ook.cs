@@ -128,6 +128,22 @@ namespace aqtRedFlujo
             }
             return 0;
         }
+        /// <summary>
+        /// Códigos de tipo de elemento con los que se cuentan los elementos de la red (Datos.nElem).
+        /// </summary>
+        public enum Dtip
+        {
+            Embalse = 12, Aportacion = 20, RecargaNatural = 25, Demanda = 30, TomaEmbalse = 41,
+            Conduccion = 50, BombeoAdicional = 60, CentralHidro = 80, Retorno = 90, Acuifero = 110
+        }
+        /// <summary>
+        /// Duración del paso i en las unidades de la red: los arcos llevan el volumen del paso
+        /// (hm3), así que flujo × deltaT es el volumen y cada paso vale 1.
+        /// </summary>
+        public float deltaT(int i)
+        {
+            return 1f;
+        }
         public Ook()
         {
             iArco = 0; iNodo = 0;

@@ -1021,7 +1021,7 @@ namespace aqtRedFlujo {
       return s;
     }
 
-    public Ook get_OOK() {return miOOK;}
+    public Ook OOK {get {return miOOK;}}
     
     public rfAportacion get_Aportacion(int iApo) { return misApoSup[iApo]; }
     

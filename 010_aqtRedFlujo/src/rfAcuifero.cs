@@ -20,6 +20,7 @@ public class rfAcuifero
     public int tipoAcu;     // De XDElemento.
     public int nPCF;      // nº total de Puntos Captación Fijos
     public int nAE;       // nº elementos dependientes del acuífero (sólo salidas)
+    public bool usaVolumenInicial = true; // Datos lo apaga: el V0 lo fija def_V0 con el volumen inicial cargado
 
     private int [] Auto_iAEPCFDI;
 

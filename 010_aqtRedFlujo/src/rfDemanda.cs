@@ -268,6 +268,24 @@ namespace aqtRedFlujo
         }
 
         /// <summary>
+        /// Only DOTACION selects arcs, namely the supply arc of each step (stride 3, as in
+        /// def_dotacion); every other key returns -1 without editing anything.
+        /// </summary>
+        public int def_costo(string sCos, float valor)
+        {
+            int arc = -1, incremento = 3;
+            switch (sCos)
+            {
+                case "DOTACION": arc = arco1grafOpt; break;
+            }
+            if (arc < 1) return -1;
+            for (int i = 0; i < TamOpt; ++i)
+            {
+                aOOK.ed_cost(arc + i * incremento, valor);
+            }
+            return 0;
+        }
+        /// <summary>
         /// Sets the arc at arco1grafOpt to the urban cost KDEM1u, which is -10100 with the defaults
         /// against -1600 for KDEM1.
         /// </summary>

@@ -119,7 +119,7 @@ namespace AqtCal.Calculo
             // The shared Comm module receives the same origin code that controls the branches
             // below.
             Comm.CodPrograma = CodPrograma;
-            miConsola.IniciaArchivo(); // siempre la misma
+            AqtCal.Comunes.miConsola.IniciaArchivo(); // siempre la misma
 
             WriteInfo(QTX.InicioDatosAqtCal, 0m);
 
@@ -667,7 +667,7 @@ namespace AqtCal.Calculo
         /// </summary>
         public static void WriteInfo(string s, Decimal fraccionAvance)
         {
-            miConsola.WriteLine(s);
+            AqtCal.Comunes.miConsola.WriteLine(s);
             OnCalculandoPasoTiempo((int)(fraccionAvance * 100), 100, s);
         }
     }

@@ -508,4 +508,8 @@ namespace aqtOptimizador
       return new DateTime(annio, mes, d1);
     }
   }
+  /// <summary>
+  /// Valores de Fechas.TipoPaso.
+  /// </summary>
+  public enum ETipoPaso { Anual = 0, Dia = 1 }
 }

@@ -447,7 +447,7 @@ namespace aqtOptimizador
         F.Flush();
       }
     }
-    public void escribe(int a, int sep)
+    public void escribe(int a, int sep=2)
     {
       escribe(Convert.ToString(a), sep);
     }

@@ -91,7 +91,7 @@ namespace aqtOptimizador
             deSimges = false;
             deOptiges = false;
             misIter = miSimQnk;
-            miRF = misIter.get_RF();
+            miRF = misIter.RF;
             
         }
 
@@ -1638,7 +1638,7 @@ namespace aqtOptimizador
                         // volumes, and before its counts of elemental actions and control points
                         // are read for the network connections.
                         itA.inicia2();  // API. se cambió porque el cálculo del aisladoPC no precisaba, además de ser ineficiente, calcularb el aislado
-                        E.IT = itA;
+                        aA.IT = itA;
                         // Iterators are appended in the same loop and order as misAcu and
                         // miRF.misAcu, so index i is the same aquifer in all three;
                         // CargaConducciones relies on this.
@@ -1732,10 +1732,9 @@ namespace aqtOptimizador
                     int vol;
                     if (simulaVolumen)
                     {
-                        // A positive dead volume is added to whatever the network reservoir
-                        // already holds.
+                        // A positive dead volume gets its own arcs in the network reservoir.
                         if(_emb.XD.VolumenMuerto > 0.0) 
-                            _emb.RF.volumenMuerto += (float)_emb.XD.VolumenMuerto!;
+                            _emb.RF.add_volumenMuerto((float)_emb.XD.VolumenMuerto!);
 
                         // vol counts volume restrictions. A minimum alone gives 1; a maximum gives
                         // 2 whether or not a minimum exists. With a maximum, each target volume
@@ -1951,7 +1950,7 @@ namespace aqtOptimizador
                                     // The connection node is the aquifer's node for the control
                                     // point the iterator computed.
                                     int iN = miRF.get_acuifero(iAcu).get_nudoPC((int)t1.iPC!);
-                                    C.miRF.conexionAcuifero = iN;
+                                    C.miRF.add_conexionAcuifero(iN);
                                 }
                                 catch (Exception e1)
                                 {
@@ -1985,7 +1984,7 @@ namespace aqtOptimizador
                                 try {
                                     f.iAE = miRF.get_acuifero(f.iAcu).get_nudoAE(f.CodAE - 1);
                                     int iasd = (int)f.iAE;
-                                    C.miRF.filtracion = iasd;
+                                    C.miRF.add_filtracion(iasd);
                                 }
                                 catch (Exception e1)
                                 {
@@ -1995,7 +1994,7 @@ namespace aqtOptimizador
                             }
                             else
                             {
-                                C.miRF.filtracion = 0;
+                                C.miRF.add_filtracion(0);
                             }
 
                             // Unlike reservoirs, the filtration iterator stores the network arc id

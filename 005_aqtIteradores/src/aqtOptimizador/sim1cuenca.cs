@@ -654,9 +654,9 @@ public class sim1cuenca
         return 0;
     } // Calcula1
 
-    public redflujo get_RF()
+    public redflujo RF
     {
-        return miRF;
+        get { return miRF; }
     }
 
 	#endregion

@@ -5,7 +5,7 @@
  * element, type and optional second code once tengoValor confirms it exists. DameValores repeats
  * that value to fill a vector of the requested length.
  */
-using aqt.GestorSeries;
+using aqt.GeneradorSeries;
 using MiraRa.CSV;
 
 namespace aqtCargaSeriesTemporales {

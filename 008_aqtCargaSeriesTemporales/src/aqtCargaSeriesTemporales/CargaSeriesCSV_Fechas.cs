@@ -7,7 +7,7 @@
  * from the monthly records. dameValores scans the record list for every step; here misPosiciones
  * is used only by TengoDatos.
  */
-using aqt.GestorSeries;
+using aqt.GeneradorSeries;
 using MiraRa.CSV;
 
 namespace aqtCargaSeriesTemporales {

@@ -41,7 +41,7 @@ namespace aqtCargaSeriesTemporales
             pasosAnnio = iSalto;
          }
          else
-         if (Fechas.TipoPaso == ePaso.Dia && !OpcionMensual)
+         if (Fechas.TipoPaso == (int)ETipoPaso.Dia && !OpcionMensual)
          {
             fecha1 = f1.Value;
             fechaPasoDias = iSalto;
@@ -79,7 +79,7 @@ namespace aqtCargaSeriesTemporales
 
       public string inicio()
       {
-         if (Fechas.TipoPaso == ePaso.Annio)
+         if (Fechas.TipoPaso == (int)ETipoPaso.Anual)
             return $"{annio1}/{paso1}";
          else
             return fecha1.ToString("d");

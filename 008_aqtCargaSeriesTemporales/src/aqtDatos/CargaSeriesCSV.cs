@@ -101,7 +101,7 @@ namespace aqtDatos
                 {
                     RiskSincrono = true;
                     miDatosEstadisticos = new GestorSeries(leeZip, "esquema.mirara");
-                    miDatosEstadisticos.ModoTrabajo = eModoTrabajo.RISK;
+                    miDatosEstadisticos.ModoTrabajo = eModoTrabajo.Sincrono;
                 }
                 else
                 {
@@ -172,7 +172,7 @@ namespace aqtDatos
         /// source that answers. It returns null when no source produces data and the requested
         /// source type has no branch below.
         /// </summary>
-        public float[] Get_Serie(int aCodE, int aTipoDato, int nDatos, eTipoDatoSerie? fuente, int? orden2 = null, int? annio1 = null, int? paso1 = null, DateTime? fecha1 = null)
+        public float[] Get_Serie(int aCodE, int aTipoDato, int nDatos, eTipoDatoSerie? fuente = null, int? orden2 = null, int? annio1 = null, int? paso1 = null, DateTime? fecha1 = null)
         {
             float[] valores = null;
             // The paired type lets readers find data stored under the partner type code; see
@@ -183,7 +183,7 @@ namespace aqtDatos
             // Annual stepping takes the year and the 1-based step in that year from the first
             // simulation step when no year is given. Otherwise the year comes from fecha1 (default
             // Fechas.fecha_i), and paso1 is always replaced by the month of step 0.
-            if (Fechas.TipoPaso == ETipoPaso.Anual)
+            if (Fechas.TipoPaso == (int)ETipoPaso.Anual)
             {
                 if (annio1 == null)
                 {
@@ -409,7 +409,7 @@ namespace aqtDatos
             // them and later passes reuse them.
             for (int i = 0; i < nDatos; i++)
             {
-                if (Fechas.TipoPaso == ETipoPaso.Anual)
+                if (Fechas.TipoPaso == (int)ETipoPaso.Anual)
                 {
                     if (annio1 == null)
                     {
@@ -655,7 +655,7 @@ namespace aqtDatos
             try
             {
                 eTipoDatoSerie fuente;
-                if (tipoElem == (int)eTipoElem.CONDUCCION)
+                if (tipoElem == (int)eTipoElemento.teConduccion)
                     fuente = Listas.QConducciones.FirstOrDefault(o => o.CodElemento == codElemento).TipoTemperatura;
                 else
                     fuente = Listas.QEmbalses.FirstOrDefault(o => o.CodElemento == codElemento).TipoTemperatura;

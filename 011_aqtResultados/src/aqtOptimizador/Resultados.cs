@@ -966,7 +966,7 @@ namespace aqtOptimizador
 						// counts just those, and i is 0 for all of them.
 						if (v.RelacionNecesidad)
 						{
-							string sCodigoElem = v.CodElemento;
+							int sCodigoElem = v.CodElemento;
 							string Banderas = v.Banderas();
 							int _c1 = nItipoElem;
 							int _c2 = neLD;

@@ -7,9 +7,7 @@
  * Quality and probability checks skip this gate and only scan their own result files.
  */
 using MiraRa.CSV;
-using MiraRa.CSV.MapaCalor;
 using MiraRa.CSV.resultados;
-using MiraRa.Compartido.utilidades;
 
 namespace MiraRa.RevisionDatos.Resultados
 {

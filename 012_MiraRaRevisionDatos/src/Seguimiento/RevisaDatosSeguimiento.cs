@@ -7,8 +7,6 @@
  */
 using MiraRa.CSV.seguimiento;
 using MiraRa.CSV;
-using MiraRa.CSV.MapaCalor;
-using MiraRa.Compartido.utilidades;
 
 namespace MiraRa.RevisionDatos.Seguimiento
 {

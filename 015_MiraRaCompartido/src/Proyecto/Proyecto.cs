@@ -137,7 +137,7 @@ namespace MiraRa.Compartido.Proyecto
         {
             // Calidad
             QEscenario = ArchivoZip.DameQEscenario();
-            Q_Coeficientes = ArchivoZip.DameQCoeficientes();
+            Listas.Q_Coeficientes = ArchivoZip.DameQCoeficientes();
             QContaminantes = ArchivoZip.DameQContaminantes();
             QFuenteApoCal = ArchivoZip.DameQFuenteApoCal();
             QDepu = ArchivoZip.DameQDepuracion();
@@ -442,7 +442,7 @@ namespace MiraRa.Compartido.Proyecto
             ArchivoZip.SaveXd(QContaminantes, "Q_Contaminantes.csv");
             ArchivoZip.SaveXd(QFuenteApoCal, "Q_Apo.csv");
             ArchivoZip.SaveXd(QArb, "Q_Arb.csv");
-            ArchivoZip.SaveXd(Q_Coeficientes, "Q_Coeficientes.csv");
+            ArchivoZip.SaveXd(Listas.Q_Coeficientes, "Q_Coeficientes.csv");
             ArchivoZip.SaveXd(QConducciones, "Q_Conducc.csv");
             ArchivoZip.SaveXd(QDepu, "Q_Depu.csv");
             ArchivoZip.SaveXd(QEmbalses, "Q_Emb.csv");

@@ -408,7 +408,7 @@ namespace aqtIteradores.ReglasOperacion
         /// <param name="aRF"></param>
         /// <param name="miSim"></param>
         /// <param name="iter"></param>
-        public int actualiza(Datos aD, redflujo aRF, sim1cuenca miSim, int iter)
+        public int actualiza(aqtOptimizador.Datos aD, redflujo aRF, sim1cuenca miSim, int iter)
         {
             // Each restriction receives the current V array itself rather than a copy; the method
             // always returns 0.

@@ -13,7 +13,6 @@ using System.Linq;
 using aqtOptimizador;
 using Textos;
 using aqtComunes;
-using aqtOptimizador.Series;
 using aqtRedFlujo;
 using MiraRa.CSV;
 

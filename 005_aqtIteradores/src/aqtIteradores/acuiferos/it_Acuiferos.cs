@@ -23,13 +23,13 @@ namespace aqtIteradores.acuiferos
         private rfAcuifero RF;
         public acuifero miModelo;
         public int CodElem { get { return DatElem.CodElemento; } }
-        public int nAE { get { return miModelo.nAE; } }
+        public int nAE { get { return miModelo.get_nAE(); } }
         public int nPCF { get { return miModelo.NumPCF; } }
         public int nPC { get { return miModelo.NumPC; } }
         public string NombrePC(int i) { return miModelo.NombrePC(i); }
         public string NombrePCF(int i) { return miModelo.NombrePCF(i); }
         public string NombreAE(int i) { return miModelo.NombreAE(i); }
-        private int[] aeDI { get { return miModelo.aeDI; } }
+        private int[] aeDI { get { return miModelo.get_aeDI(); } }
         /// <summary>
         /// Outlet flows from the latest calcula, stored outlet-major at index i*nOpt+t.
         /// </summary>
@@ -85,7 +85,7 @@ namespace aqtIteradores.acuiferos
         // Qué elemento aporta a un PCF dado (del que no detraen)
         public int[] listaPCF { get { return miModelo.listaPCF();  } }
         public int[] listaAE_DetrImp_en_PCF { get { return miModelo.listaAE_DetrImp_en_PCF();  } }
-        public int nuevaOPT(redflujo aRF, Datos aDat)
+        public int nuevaOPT(redflujo aRF, aqtOptimizador.Datos aDat)
         {
             // Index of the last advanced step. For example, opt_num_pasos_salto = 3 gives p = 2,
             // and that step's volume starts the next window.
@@ -135,7 +135,7 @@ namespace aqtIteradores.acuiferos
             return 0;
         }
 
-        public float calcula(Datos aD, redflujo aRF)
+        public float calcula(aqtOptimizador.Datos aD, redflujo aRF)
         {
             rfAcuifero miRF = RF;
             // recarga de los elementos ARRIBA 
@@ -204,7 +204,7 @@ namespace aqtIteradores.acuiferos
         }
 
         public bool cumple;
-        public int actualiza(Datos aDat, redflujo aRF)
+        public int actualiza(aqtOptimizador.Datos aDat, redflujo aRF)
         {
             rfAcuifero miAcu = RF;
             for (int i = 0; i < nPCF; i++)

@@ -14,11 +14,10 @@ using System.Collections.Generic;
 using System.Linq;
 using aqtIteradores;
 using aqtRedFlujo;
-using static MiraRa.CSV.CSVconsts;
 using aqtComunes;
 using MiraRa.CSV;
 using Textos;
-using static aqtIteradores.ReglasOperacion;
+using aqtIteradores.ReglasOperacion;
 using aqtIteradores.aqtSeguimiento;
 using aqtOptimizador;
 
@@ -30,7 +29,7 @@ namespace aqtResultados.definiciones
     /// precipitation, filtration and spill. Each int field below holds the column claimed for its
     /// series in the constructor, or -1 when that series was not set up.
     /// </summary>
-    public class rs_Embalse : aqtResultados.rs_Elemento
+    public class rs_Embalse : rs_Elemento
     {
         public int vFin = -1; // TX.Volumen
         public int inflow = -1; // TX.Caudalentrada
@@ -39,6 +38,7 @@ namespace aqtResultados.definiciones
         public int P = -1; // TX.Precipitacion
         public int filt = -1; // TX.filtracion
         public int outVertidos = -1; // TX.Vertido
+        public int desplazamiento = 0; // se suma al código base 100 de los encabezados
 
         /// <summary>
         /// This is the reservoir's flow-network record, taken from the matching aqtEmbalse;
@@ -611,7 +611,7 @@ namespace aqtResultados.definiciones
     /// <summary>
     /// Gauge-tracking results for one gauge, taken period by period from Aforo.RedFlujo.
     /// </summary>
-    class Rs_Seguimiento : aqtResultados.rs_Elemento
+    class Rs_Seguimiento : rs_Elemento
     {
         /// <summary>
         /// Cau and Vol are column markers that stay 0 unless assigned elsewhere; Add_Datos writes
@@ -628,6 +628,23 @@ namespace aqtResultados.definiciones
         public string[] Abrev;
 
         public SG_ControlAforos.Aforo Aforo { get; set; }
+        /// <summary>
+        /// La serie tiene columna en la tabla de resultados y entra en los encabezados
+        /// </summary>
+        public bool RelacionNecesidad => Cau > 0 || Vol > 0;
+
+        public Rs_Seguimiento(SG_ControlAforos.Aforo af, Resultados RS, ref int nCol, int iOrden) : base(af.CodElemento)
+        {
+            n = 1;
+            Aforo = af;
+            cTipoDat = new string[] { ((int)eTipoResultado.DatosAforo).ToString() };
+            // The gauge takes one column: a volume for AforoVolumen, a flow for every other kind.
+            if (af.TipoValor == eTipoValor.AforoVolumen) Vol = nCol++;
+            else Cau = nCol++;
+            RS.misTitulosCSV += "\"SG_" + nombre + "\";";
+            RS.ts.Add(new Resultados.csvNombreTipo(iOrden++, TX.SG_EditaSEG, nombre,
+                af.TipoValor == eTipoValor.AforoVolumen ? TX.Volumen : TX.Caudal, 120, CodElemento, (int)eTipoResultado.DatosAforo, null));
+        }
         public void Add_Datos(Resultados RS, ref int iPos0, int nDat, int nFilas)
         {
             if (Cau > 0 || Vol > 0)

@@ -44,6 +44,11 @@ namespace aqtResultados.definiciones
         /// </summary>
         public int Def = -1;
         /// <summary>
+        /// Posición en array Resultados de los caudales subterráneos (hacia el acuífero y vertido), -1 sin serie
+        /// </summary>
+        public int cAguaSubSub = -1;
+        public int cAguaSubVert = -1;
+        /// <summary>
         /// Datos
         /// </summary>
         public XDConduccion XdDat { get; set; }
@@ -217,7 +222,7 @@ namespace aqtResultados.definiciones
                         RS.seriesTodas[iPos0 + j] = qsale[j];
                         // seriesTodas keeps the raw value, while the database gets it passed
                         // through Hm3_a_m3s.
-                        RS.miBD.Add(Hm3_a_m3s(qsale[j]), j);
+                        RS.miBD.Add(qsale[j].Hm3_a_m3s(), j);
                     }
                     iPos0 += nFilas;
                 }
@@ -229,7 +234,7 @@ namespace aqtResultados.definiciones
                     {
                         decimal filt = MisDatosRF.get_filtracion(j);
                         RS.seriesTodas[iPos0 + j] = filt;
-                        RS.miBD.Add(Hm3_a_m3s(filt), j);
+                        RS.miBD.Add(filt.Hm3_a_m3s(), j);
                     }
                     iPos0 += nFilas;
                 }
@@ -242,7 +247,7 @@ namespace aqtResultados.definiciones
                     {
                         qMinimo[j] = MisDatosRF.Get_CaudalMinimo(j);
                         RS.seriesTodas[iPos0 + j] = qMinimo[j];
-                        RS.miBD.Add(Hm3_a_m3s(qMinimo[j]), j);
+                        RS.miBD.Add(qMinimo[j].Hm3_a_m3s(), j);
                         // Needs qsale[j] from the outflow loop, so the outflow block must run
                         // before this one.
                         g_VerificaCaudalMinimo_paso(j, qMinimo[j], qsale[j]);
@@ -259,7 +264,7 @@ namespace aqtResultados.definiciones
                         // and outflow 3 give 2, while outflow 6 gives 0.
                         decimal diff = Math.Max(0, qMinimo[j] - qsale[j]);
                         RS.seriesTodas[iPos0 + j] = diff;
-                        RS.miBD.Add(Hm3_a_m3s(diff), j);
+                        RS.miBD.Add(diff.Hm3_a_m3s(), j);
                     }
                     iPos0 += nFilas;
                 }

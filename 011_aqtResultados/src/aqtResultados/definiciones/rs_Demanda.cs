@@ -904,6 +904,24 @@ namespace aqtResultados.definiciones
         /// </summary>
         internal bool? SeEscribe { get; set; }
 
+        /// <summary>
+        /// Desplazamiento que se suma al código base del tipo de dato (c3) en los encabezados de la tabla
+        /// </summary>
+        public int PosicionDenteTabla = 0;
+        /// <summary>
+        /// Longitud de los encabezados de la tabla al añadir la serie del elemento (bg/ed y dg/dd)
+        /// </summary>
+        public int bg, ed, dd, dg;
+
+        /// <summary>
+        /// Banderas de escritura del elemento: "1" se escribe, "0" no se escribe, "" sin selección
+        /// </summary>
+        public string Banderas()
+        {
+            if (SeEscribe == null) return "";
+            return SeEscribe.Value ? "1" : "0";
+        }
+
         public rs_Elemento(int codElem)
         {
             XD = Listas.ListaElementos.FirstOrDefault(o => o.CodElemento == codElem);
