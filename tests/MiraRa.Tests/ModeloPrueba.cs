@@ -1,0 +1,49 @@
+/*
+ * Modelos hechos para las pruebas: se escriben como archivo .mirara con los métodos Save* de
+ * ArchivoZip, como los guardan las páginas, y se abren con Proyecto como los abre el anfitrión.
+ */
+using MiraRa.Compartido.Proyecto;
+using MiraRa.CSV;
+
+namespace MiraRa.Tests
+{
+    public static class ModeloPrueba
+    {
+        /// <summary>
+        /// Nudo 1 con una aportación (3) de 1,5 m3/s en los doce pasos de 2000 y una conducción (4)
+        /// hasta el nudo final 2.
+        /// </summary>
+        public static string Minimo(ECodModelo modelo = ECodModelo.AQT_SIM)
+        {
+            string bd = Path.Combine(Directory.CreateTempSubdirectory("modelo").FullName, "modelo.mirara");
+            var zip = new ArchivoZip(bd);
+            zip.SaveXdVersion(new XDVersion { Version = XDVersion.VersionActualBaseDatos });
+            zip = new ArchivoZip(bd);
+            zip.SaveXdEscenario(new XDEscenario { Escala = 12, CodTiempo = 0, PasoIni = 1, AnyoIni = 2000, PasoFin = 12, AnyoFin = 2000, CodModelo = modelo, Titulo = "Minimo" });
+            zip.SaveElementos(new List<XDElemento>
+            {
+                new() { CodElemento = 1, CodTipoElem = eTipoElemento.teNudo, NomElem = "N1", NumUser = 1 },
+                new() { CodElemento = 2, CodTipoElem = eTipoElemento.teNudo, NomElem = "Salida", NumUser = 0 },
+                new() { CodElemento = 3, CodTipoElem = eTipoElemento.teAportacionesIntermedias, NomElem = "A1", NudoDestino = 1 },
+                new() { CodElemento = 4, CodTipoElem = eTipoElemento.teConduccion, NomElem = "C1", NudoOrigen = 1, NudoDestino = 2 },
+            });
+            zip.SaveXdAportaciones(new List<XDAportacion> { new() { CodElemento = 3, TipoDatoAportacion = eTipoDatoSerie.SerieTemporal } });
+            zip.SaveXdSeriesTiempos(Enumerable.Range(1, 12).Select(p =>
+                new XDSeriesTiempo { CodElemento = 3, TipoDato = eTipoValor.Aportacion, Annio = 2000, Paso = p, Valor = 1.5m }).ToList());
+            return bd;
+        }
+
+        /// <summary>
+        /// Abre el modelo como AbrirModelo: Escenario, ArchivoZip y CSVCargar.
+        /// </summary>
+        public static Proyecto Abrir(string bd)
+        {
+            Listas.NewListas();
+            var proyecto = new Proyecto { MRU = new() };
+            proyecto.Escenario = new Escenario(bd);
+            proyecto.ArchivoZip = new ArchivoZip(bd);
+            proyecto.CSVCargar();
+            return proyecto;
+        }
+    }
+}
