@@ -4,20 +4,6 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Windows.Forms;
 using MiraRa._2021;
-using MiraRa._2021.CartografiaNuevo;
-using MiraRa._2021.Componentes;
-using MiraRa._2021.Composiciones;
-using MiraRa._2021.EvalHid;
-using MiraRa._2021.Escenarios;
-using MiraRa._2021.GescalAnteriores;
-using MiraRa._2021.GISs;
-using MiraRa._2021.Herramientas;
-using MiraRa._2021.Modelos;
-using MiraRa._2021.Propios;
-using MiraRa._2021.Restricciones;
-using MiraRa._2021.Topologia;
-using MiraRa._2021.VisorMapasClasico;
-using MiraRa.PublicFunctions;
 
 namespace MiraRa._2021
 {
@@ -172,6 +158,7 @@ namespace MiraRa._2021
             Save1 = new SaveFileDialog();
             BackgroundWorker1 = new BackgroundWorker();
             PanelFondo = new System.Windows.Forms.Panel();
+            HerramientasDataSet1 = new HerramientasDataSet();
             MenuStrip.SuspendLayout();
             ToolStrip.SuspendLayout();
             StatusStrip.SuspendLayout();

@@ -38,7 +38,7 @@ public partial class Main : System.Windows.Forms.Form
         set => _HerramientasSeparator = value;
     }
 
-    internal virtual global::MiraRa._2021.MiraRa._2021.HerramientasDataSet HerramientasDataSet1
+    internal virtual global::MiraRa._2021.HerramientasDataSet HerramientasDataSet1
     {
         get
         {

@@ -15,10 +15,6 @@ using System.Diagnostics;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using Process = System.Diagnostics.Process;
-using GrafX;
-using GAGeneradorInformesYGraficos;
-using GACompartido;
-using MiraRa._2021.Webview;
 
 namespace MiraRa._2021
 {

@@ -49,6 +49,7 @@ namespace AqtCal.Comunes
 				{
 					return 1;
 				}
+				ctmt.Clear(); cod_cont.Clear(); eutro_od = eutro_nitr = 0; // cada carga parte de cero
 
 				foreach (var line in Listas.QContaminantes)
 				{
@@ -188,6 +189,7 @@ namespace AqtCal.Comunes
 
 		public static int Crea_Masas(Dictionary<int, Nodo> nodos, Dictionary<int, Transfer> transfers)
 		{
+			Control.num_tiemp_rsk = 0; // tablas de riesgo nuevas: aún no cuentan simulaciones
 			var col = nodos.Keys;
 			foreach (var i in col)
 			{
@@ -214,15 +216,19 @@ namespace AqtCal.Comunes
 		// ***************************************************************************************************************
 		public static int Conc_Inic(CargaSeriesCSV? Series, string nomarch = "Q_CondInicial.csv")
 		{
+			c_ini.Clear();
 			if (Series != null)
 			{
-				foreach (var elem in Listas.ListaElementos.Where(o => o.CodTipoElem == MiraRa.CSV.eTipoElemento.Embalse))
+				// Embalses: concentración inicial; acuíferos: la de su agua (la llevan los bombeos que salen de ellos)
+				foreach (var elem in Listas.ListaElementos.Where(o => o.CodTipoElem == MiraRa.CSV.eTipoElemento.Embalse || ((int)o.CodTipoElem >= 110 && (int)o.CodTipoElem <= 117)))
 				{
 					foreach (var cont in Listas.QContaminantes)
 					{
 						try
 						{
-							double c = Series.Get_Serie(elem.CodElemento, (int)MiraRa.CSV.eTipoDatoSerie.ConcentracionEmbInicial, 1, (MiraRa.CSV.eTipoDatoSerie)1, cont.CodContaminante)[0];
+							double c = elem.CodTipoElem == MiraRa.CSV.eTipoElemento.Embalse
+								? Series.Get_Serie(elem.CodElemento, (int)MiraRa.CSV.eTipoDatoSerie.ConcentracionEmbInicial, 1, (MiraRa.CSV.eTipoDatoSerie)1, cont.CodContaminante)[0]
+								: Series.Get_Serie(elem.CodElemento, (int)MiraRa.CSV.eTipoValor.ConcContaminanteAcuifero, 1, MiraRa.CSV.eTipoDatoSerie.QCalidad, cont.CodContaminante)[0];
 							if (ctmt.ContainsKey(cont.CodContaminante))
 							{
 								string key = $"{cont.CodContaminante}_{elem.CodElemento}";
@@ -322,6 +328,7 @@ namespace AqtCal.Comunes
 		{
 			try
 			{
+				k_degr.Clear(); v_sed.Clear();
 				if (Listas.QArb.Any())
 				{
 					foreach (var lin in Listas.QArb)
@@ -357,6 +364,7 @@ namespace AqtCal.Comunes
 		{
 			try
 			{
+				k_a.Clear(); k_d.Clear(); vs_d.Clear(); k_norg.Clear(); vs_norg.Clear(); k_nitr.Clear(); k_desnitr.Clear();
 				if (Listas.QOD != null)
 				{
 					foreach (var lin in Listas.QOD)
@@ -405,6 +413,7 @@ namespace AqtCal.Comunes
 		{
 			try
 			{
+				depu.Clear();
 				if (Listas.QDepu != null)
 				{
 					foreach (var lin in Listas.QDepu)

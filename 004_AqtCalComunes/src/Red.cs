@@ -35,13 +35,13 @@ namespace AqtCal.Comunes
         public static int Lect_tomas(string nomarch_tomas = "XD_DemandaToma.csv")
         {
             // A missing list only clears Control.existe_arch_Tomas; the method always returns 0.
+            toma_ret.Clear(); coefte_ret.Clear();
             if (Listas.XdTomas != null)
             {
                 foreach (XD_DemandaToma xdt in Listas.XdTomas)
                 {
                     // A null return element becomes 0, and only positive codes are kept. Add
-                    // throws on a repeated intake code, so a second call in the same process
-                    // throws.
+                    // throws on a repeated intake code.
                     int aux = xdt.CodElemRetorno ?? 0;
                     if (aux > 0)
                     {

@@ -37,6 +37,7 @@ namespace AqtCal.Comunes
 			try
 			{
 				int n = 0;
+				codigos.Clear();
 				if (Listas.rsListaSeriesResultVolumen != null)
 				{
 					foreach (var resul in Listas.rsListaSeriesResultVolumen)
@@ -198,12 +199,12 @@ namespace AqtCal.Comunes
 				// Replaces sr_txt, and the finally block below nulls it, so this must run before
 				// Apertura_aqtTablacsv and not between row reads.
 				sr_txt = new StreamReader("aqtTablaCaudal.csv");
+				Control.num_tiemp = 0;
 				while (sr_txt.ReadLine() != null)
 				{
 					Control.num_tiemp++;
 				}
-				// Removes the header from the count, e.g. 366 lines give 365 steps; the result is
-				// added to whatever num_tiemp already held.
+				// Removes the header from the count, e.g. 366 lines give 365 steps.
 				Control.num_tiemp--;
 				sr_txt.Close();
 			}

@@ -157,9 +157,9 @@ namespace aqtOptimizador
                 misResultados.inicia(miSimQnk.misDatos, miSimQnk);
                 misResultados.DefineFecha1();
 
-                // The risk results object is created only for AQTOPTIMIZADORRISK and is linked
-                // into misResultados before the result files are opened.
-                if (Comm.MiPrograma == ECodModelo.AQTOPTIMIZADORRISK)
+                // The risk results object is created for both risk programs and is linked into
+                // misResultados before the result files are opened.
+                if (Comm.MiPrograma == ECodModelo.AQTOPTIMIZADORRISK || Comm.MiPrograma == ECodModelo.AQTOPTIMIZADORRISKPORTABLE)
                 {
                     misResultadosRisk = new aqtResultados.ResultadosRISK(misResultados);
                     misResultados.RISK = misResultadosRisk;
@@ -370,6 +370,7 @@ namespace aqtOptimizador
                 case (int)ECodModelo.AQTCOMPRUEBASECAS:
                 case (int)ECodModelo.AQTOPTIMIZADORPORTABLE:
                 case (int)ECodModelo.AQTOPTIMIZADORLIGHT:
+                case (int)ECodModelo.SeguimientoEjecucion:
                     calculaserie();
                     OnCalculandoPasoTiempo(99, 100, Textos.TX.EscrituraFinal);
                     // Balances are written once, after every step of the series has been written.

@@ -842,6 +842,7 @@ public class RevisaDatos
                             }
 
                         case eTipoDatoSerie.TEMPORAL:
+                        case eTipoDatoSerie.Temporal_Mensual_Externo:
                             {
                                 List<XDSeriesTiempo> s = ArchivosCSVExtenos.DameXdSeriesTiempo_Externo(aV.Archivo);
                                 if (s.Count == 0)

@@ -663,11 +663,11 @@ namespace MiraRa.RevisionDatos {
             if (Tipo == eTipoDatoSerie.ValorPorMeses)
                 numNOks = MiraRa.CSV.Listas.XdSeriesMensualMedio.Where(o => o.CodElemento == RD.CodElemento && o.TipoDato == TipoDato && (o.Mes > 12 || o.Mes < 1)).Count();
             else if (Tipo == eTipoDatoSerie.ValorPorPasos)
-                numNOks = MiraRa.CSV.Listas.XdSeriesMedio.Where(o => o.CodElemento == RD.CodElemento && o.TipoDato == TipoDato && (o.Paso >= MiraRa.CSV.Listas.XdEscenario.Escala || o.Paso < 0)).Count();
+                numNOks = MiraRa.CSV.Listas.XdSeriesMedio.Where(o => o.CodElemento == RD.CodElemento && o.TipoDato == TipoDato && (o.Paso > MiraRa.CSV.Listas.XdEscenario.Escala || o.Paso < 0)).Count();
             else if (Tipo == eTipoDatoSerie.SerieTiempos)
-                numNOks = MiraRa.CSV.Listas.XdSeriesTiempos.Where(o => o.CodElemento == RD.CodElemento && o.TipoDato == (TipoDato) && (o.Paso >= MiraRa.CSV.Listas.XdEscenario.Escala || o.Paso < 0)).Count();
+                numNOks = MiraRa.CSV.Listas.XdSeriesTiempos.Where(o => o.CodElemento == RD.CodElemento && o.TipoDato == (TipoDato) && (o.Paso > MiraRa.CSV.Listas.XdEscenario.Escala || o.Paso < 0)).Count();
             else if (Tipo == eTipoDatoSerie.SerieTiemposMensual)
-                numNOks = MiraRa.CSV.Listas.XdSeriesTiempos.Where(o => o.CodElemento == RD.CodElemento && o.TipoDato == (TipoDato) && (o.Paso > 12 || o.Paso < 1)).Count();
+                numNOks = MiraRa.CSV.Listas.XdSeriesTiempoMensual.Where(o => o.CodElemento == RD.CodElemento && o.TipoDato == (TipoDato) && (o.Paso > 12 || o.Paso < 1)).Count();
             // The count is not part of the message; a single out-of-range record is enough to
             // report it.
             if (numNOks > 0) {

@@ -138,6 +138,7 @@ namespace MiraRa.CSV
         public const string csvXDIsop = "XD_Isop.csv";
         public const string csvXDTomasDeEmbalse = "XD_TomaDeEmbalse.csv";
         public const string csvXDBombeos = "XD_Bombeo.csv";
+        public const string csvXDCostos = "XD_Costos.csv";
         public const string csvXDCentralHidros = "XDCentralHidro.csv";
         public const string csvXDCoducDemNiveles = "XD_CoducDemNiveles.csv";
         public const string csvXDConducciones = "XDConducciones.csv";
@@ -664,6 +665,31 @@ namespace MiraRa.CSV
             }
         }
 
+
+        /// <summary>
+        /// Reads XD_Costos.csv, the cost entries the engine's CargaCostos applies; written with
+        /// SaveXd and csvXDCostos. A missing entry gives an empty list.
+        /// </summary>
+        public List<XD_Costos> DameXdCostos()
+        {
+            try
+            {
+                string xddatosArchive = Path.ChangeExtension(this.FileNameDB, csvMiraRa);
+                using (ZipArchive archive = ZipFile.OpenRead(xddatosArchive))
+                {
+                    ZipArchiveEntry entry = archive.GetEntry(csvXDCostos);
+                    if (entry == null) return new List<XD_Costos>();
+                    using (StreamReader reader = new StreamReader(entry.Open()))
+                    using (CsvReader csv = new CsvReader(reader, Cultura.CulturaInfo(XdVersion), false))
+                        return csv.GetRecords<XD_Costos>().ToList();
+                }
+            }
+            catch (Exception ex)
+            {
+                ErrorCarga?.Invoke("XdCostos", ex.Message);
+                return new List<XD_Costos>();
+            }
+        }
 
         /// <summary>
         /// XDCentralHidro has a Dto map registered in the constructor, but no typed Save for it

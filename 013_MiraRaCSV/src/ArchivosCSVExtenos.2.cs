@@ -123,7 +123,7 @@ namespace MiraRa.CSV
                             foreach (var xdSeriesCtte in datosXDSeriesCttes)
                                 xdSeriesCtte.CodElemento = CodElemento;
                         // Descarto si ya existe.
-                        var miTemp = Listas.XdAcuiferos.Where(o => o.CodElemento == CodElemento).First();
+                        var miTemp = Listas.XdAcuiferos.Where(o => o.CodElemento == CodElemento).FirstOrDefault();
                         Listas.XdAcuiferos.Remove(miTemp);
                         Listas.XdAcuiferos.Add(miAcuifero);
                         // The matches are copied with ToList first, because removing from the list

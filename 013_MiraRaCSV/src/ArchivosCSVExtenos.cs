@@ -728,9 +728,8 @@ namespace MiraRa.CSV
                             {
                                 try
                                 {
-                                    // Path.Combine uses the platform's separator, whereas the kept
-                                    // entry added below is always named with "/".
-                                    var entry = archive.CreateEntry(Path.Combine(miSimulacion.ArchivoCopiaBD, archivoSalida) ?? "");
+                                    // An earlier copy of the entry is removed before it is added again.
+                                    var entry = archive.GetEntry(miSimulacion.ArchivoCopiaBD + "/" + archivoSalida);
                                     try
                                     {
                                         entry.Delete();

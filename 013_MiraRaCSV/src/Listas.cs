@@ -12,9 +12,9 @@ namespace MiraRa.CSV
     public static class Listas
     {
         /// <summary>
-        /// Resets state between models. QEscenario, XdConducQGen, sG_Cambios,
-        /// rsListaSeriesResultVolumen and ArchivosExternos are not cleared here, so they keep the
-        /// previous model's values.
+        /// Resets state between models. QEscenario, XdConducQGen, sG_Cambios and
+        /// rsListaSeriesResultVolumen are not cleared here, so they keep the previous model's
+        /// values.
         /// </summary>
         public static void NewListas()
         {
@@ -76,6 +76,7 @@ namespace MiraRa.CSV
             QSeriesDistribucion = null;
             sG_Elementos = null;
             sG_SeriesAforos = null;
+            ArchivosExternos = null;
             TodosResultadosFecha = null;
             TodosResultadosPaso = null;
             TodosResultadosMensual = null;

@@ -8,13 +8,11 @@
  * scenario back before opening the execution window.
  */
 using MiraRa.CSV;
-using MiraRa.CSV.Listas;
+using static MiraRa.CSV.Listas;
 using MiraRa.RevisionDatos;
 using MiraRa.Webview.Pages.Calidad;
 using MiraRa.Webview.Pages.Componentes;
-using MiraRa.Webview.Pages.Componentes.Optimizacion;
 using MiraRa.Webview.Pages.Componentes.SeriesTiempo;
-using MiraRa.Webview.Pages.Simulacion;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Web;
 using Radzen;

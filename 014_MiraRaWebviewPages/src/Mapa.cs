@@ -12,6 +12,8 @@
 using BlazorLeaflet;
 using BlazorLeaflet.Models;
 using BlazorLeaflet.Models.Events;
+using LatLng = BlazorLeaflet.Models.LatLng;
+using Point = GeoJSON.Net.Geometry.Point;
 using MiraRa.Compartido;
 using MiraRa.Compartido.Proyecto;
 using MiraRa.CSV;
@@ -35,7 +37,6 @@ using Microsoft.JSInterop;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using System.Windows.Forms;
 using MiraRa.Webview.Clases;
 using Textos;
 
@@ -65,6 +66,7 @@ namespace MiraRa.Webview.Pages
         /// Passed to the Map constructor so the Leaflet map can call into the browser side.
         /// </summary>
         [Inject] private IJSRuntime jsRuntime { get; set; }
+        [Inject] private CurrieTechnologies.Razor.Clipboard.ClipboardService clipboard { get; set; }
 
         //Mensajes al usuario
         public string Mensaje { get; set; } = "";
@@ -1536,8 +1538,7 @@ namespace MiraRa.Webview.Pages
                 // on the page.
                 if (proyecto?.Escenario?.features != null && proyecto.Escenario.features.Count > 0)
                 {
-                    // Windows Forms Clipboard needs to run on an STA thread.
-                    Clipboard.SetText(proyecto.Escenario.GetGeoJson());
+                    await clipboard.WriteTextAsync(proyecto.Escenario.GetGeoJson());
                     await ShowMensaje("El mapa se ha copiado al portapapeles");
                 }
             }

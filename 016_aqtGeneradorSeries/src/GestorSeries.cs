@@ -83,6 +83,8 @@ namespace aqt.GeneradorSeries
             if (Listas.QSeriesDistribucion == null)
                 Listas.QSeriesDistribucion = Archivozip.DameQSeriesDistribucion();
 
+            // Every instance starts autonomous; synchronous RISK switches it after construction.
+            ModoTrabajo = eModoTrabajo.Autonomo;
             //Se comprueba su el modo de trabajo es autónomo para inicializar las fechas.
             if (ModoTrabajo == eModoTrabajo.Autonomo)
                 SFechas.InicializaFechas();//lee y redefine en opt_fechas
@@ -121,8 +123,7 @@ namespace aqt.GeneradorSeries
 
         public float[] GeneraUno(S_ModeloGeneracionSeries? s, bool permiteNegativos = false)
         {
-            // A null model or an unhandled model type returns an all-zero array. The loops below
-            // fill up to aqtOptimizador.Fechas.opt_num_pasos, which must not exceed this length.
+            // A null model or an unhandled model type returns an all-zero array.
             var serie = new float[SFechas.opt_num_pasos];
             if (s != null)
                 switch (s.OpcionTipoModelo)
@@ -139,7 +140,7 @@ namespace aqt.GeneradorSeries
                             punteo = new Punteo(DatosHistoricos);
                         }
 
-                        for (int i = 0; i < aqtOptimizador.Fechas.opt_num_pasos; i++)
+                        for (int i = 0; i < SFechas.opt_num_pasos; i++)
                         {
                             // Step i is turned into a date by SFechas.FechaEnCurso and read from
                             // the historical year drawn for the current series.
@@ -157,7 +158,7 @@ namespace aqt.GeneradorSeries
 
                         }
 
-                        for (int i = 0; i < aqtOptimizador.Fechas.opt_num_pasos; i++)
+                        for (int i = 0; i < SFechas.opt_num_pasos; i++)
                         {
                             serie[i] = (float)punteoVariacion.DameValor(s, SFechas.FechaEnCurso(i));
                         }
@@ -166,7 +167,7 @@ namespace aqt.GeneradorSeries
                     case eModeloGenerarSeries.Aletorios_distribución:
                         if (aleatorio == null)
                             aleatorio = new Aleatorio();
-                        for (int i = 0; i < aqtOptimizador.Fechas.opt_num_pasos; i++)
+                        for (int i = 0; i < SFechas.opt_num_pasos; i++)
                         {
                             // Id2Dato is passed as the contaminant code and must be non-null; a
                             // missing distribution row makes .Value throw.
@@ -277,6 +278,8 @@ namespace aqt.GeneradorSeries
                 AvanzaPunteo();
                
             }
+            // As at the end of a simulation, the next run reloads its scenario into Fechas.
+            aqtOptimizador.Fechas.iniciado = false;
             // 1.01 becomes iPaso 101, which OnCalculandoPasoTiempo turns into 100·101/101 = 100.
             WriteInfo("Finalizado", 1.01M);
         }

@@ -86,7 +86,7 @@ namespace aqt.GeneradorSeries {
       set { if (ModoTrabajo == eModoTrabajo.Autonomo) _Annio_i = value; }
     } //solo para series temporales en años y pasos
     internal static int Paso_i {
-      get => ModoTrabajo == eModoTrabajo.Sincrono ? paso_i : _Paso_i;
+      get => ModoTrabajo == eModoTrabajo.Sincrono ? paso_i_annio() : _Paso_i;
       set { if (ModoTrabajo == eModoTrabajo.Autonomo) _Paso_i = value; }
     } //solo para series temporales en años y pasos
     private static int IntervaloDias { get; set; }
@@ -117,6 +117,8 @@ namespace aqt.GeneradorSeries {
       } else {
         _FechaFin = Listas.XdEscenario.FechaFin.Value;
         _FechaInicio = Listas.XdEscenario.FechaIni.Value;
+        _Annio1 = _FechaInicio.Year;
+        _AnnioFin = _FechaFin.Year;
         IntervaloDias = Listas.XdEscenario.Escala.Value;
       }
       // The scenario values must be stored before IniciaPeriodo runs, because it copies the start
@@ -133,7 +135,7 @@ namespace aqt.GeneradorSeries {
       }
     }
     /// <summary>
-    /// Only step mode moves here; in date mode the call changes nothing.
+    /// Moves the current position on by opt_num_pasos steps.
     /// </summary>
     internal static void siguiente() {
       if (ModoTiempo == eModoTiempo.pasos) {
@@ -145,6 +147,7 @@ namespace aqt.GeneradorSeries {
           Annio_i++;
         }
       }
+      else Fecha_i = FechaEnCurso(opt_num_pasos);
     }
   }
   public enum eModoTiempo { pasos, fechas};

@@ -58,7 +58,8 @@ namespace AqtCal.Calculo
         /// <summary>
         /// Static, so it is shared by every Calc instance: once a load succeeds, later loads skip
         /// the control, scenario, contaminant and simulation-result files and rebuild only the
-        /// network, conduits and reservoirs.
+        /// network, conduits and reservoirs. ProcesoCompleto clears it, so each full run reads
+        /// them again.
         /// </summary>
         public static bool CArgadoDatos = false;
 
@@ -84,6 +85,7 @@ namespace AqtCal.Calculo
             // rethrown, so the final completion message is only written on success.
             try
             {
+                CArgadoDatos = false; // proceso completo: puede ser otro escenario, se vuelven a leer los datos
                 // El primer parámetro es el que pondrá en las tablas, lo pongo el origen GS, 
                 // porque no todas las opciones utilizan GA
                 // no es excluyente con el uso de GA
@@ -464,7 +466,7 @@ namespace AqtCal.Calculo
                                         // avoids dividing by zero.
                                         if (nodos[i_n].qs == 0)
                                         {
-                                            transfers[tr].Me[i_c] = 0;
+                                            transfers[tr].Me[idc] = 0;
                                         }   // según el texto la entrada y salida al ciclo urbano: el Mo=Mi*(Qo/Qi), Qi es la cota piezometrica del nodo de salida del acuifero
                                         else
                                         {

@@ -30,6 +30,14 @@ namespace MiraRa.Tests
             zip.SaveXdAportaciones(new List<XDAportacion> { new() { CodElemento = 3, TipoDatoAportacion = eTipoDatoSerie.SerieTemporal } });
             zip.SaveXdSeriesTiempos(Enumerable.Range(1, 12).Select(p =>
                 new XDSeriesTiempo { CodElemento = 3, TipoDato = eTipoValor.Aportacion, Annio = 2000, Paso = p, Valor = 1.5m }).ToList());
+            zip.SaveGisCoordenadas(new List<GisCoordenadas> { new() { multX = 1, multY = 1 } });
+            zip.SaveGisElementos(new List<GisElementos>
+            {
+                new() { CodElemento = 1, Lat = 39.47, Lng = -0.38 },
+                new() { CodElemento = 2, Lat = 39.40, Lng = -0.33 },
+                new() { CodElemento = 3, Lat = 39.52, Lng = -0.42 },
+            });
+            zip.SaveGisPuntos(new List<GisPuntos> { new() { CodElemento = 3, Orden = 1, Lat = 39.52m, Lng = -0.42m } });
             return bd;
         }
 

@@ -72,6 +72,7 @@ namespace aqtDatos
             if (Listas.sG_Elementos == null) Listas.sG_Elementos = Zip.DameSGElementos();
             if (Listas.sG_SeriesAforos == null) Listas.sG_SeriesAforos = Zip.DameSGSeries();
             if (Listas.sG_Cambios == null) Listas.sG_Cambios = Zip.DameSGCambios();
+            LCostos = Zip.DameXdCostos();
         }
 
         /// <summary>
@@ -163,8 +164,8 @@ namespace aqtDatos
 
         public List<XD_Isop> LIsop => Listas.Xd_Isop;
         /// <summary>
-        /// Unlike the other tables, this list is held per instance and not in Listas. The
-        /// constructor never assigns it, so it is null until a caller sets it.
+        /// Unlike the other tables, this list is held per instance and not in Listas; the
+        /// constructor reads it from the archive every time.
         /// </summary>
         public List<XD_Costos> LCostos { get; set; }
         public List<XDEmbalses> LEmbalses => Listas.XdEmbalses;

@@ -1695,7 +1695,7 @@ namespace aqtOptimizador
                         // step; other step types read at the first date. Either failure falls back
                         // to the series start, then to 0.
                         if (Fechas.TipoPaso == 0)
-                            vi = misSeries.Get_Serie(E.CodElemento, 201, 1, eTipoDatoSerie.Historia, Fechas.fecha_annio1, Fechas.paso_1_Annio + 1);
+                            vi = misSeries.Get_Serie(E.CodElemento, 201, 1, eTipoDatoSerie.Historia, null, Fechas.fecha_annio1, Fechas.paso_1_Annio + 1);
                         else
                             vi = misSeries.Get_Serie(E.CodElemento, 201, 1, eTipoDatoSerie.Historia, null,null,null, Fechas.fecha_1);
                     }
@@ -1703,7 +1703,7 @@ namespace aqtOptimizador
                     {
                         try
                         {
-                            vi = misSeries.Get_Serie(E.CodElemento, 201, 1);
+                            vi = misSeries.Get_Serie(E.CodElemento, 201, 1) ?? vi;
                         }
                         catch (Exception)
                         {

@@ -99,6 +99,9 @@ public class sim1cuenca
 
         int i;
 
+        // Dated changes of this step are applied to the data before the step's values are read.
+        if (Comm.MiPrograma == ECodModelo.SIGES4VC) MiControlCambios.DefineCambios();
+
         // recogemos y definimos las nuevas opciones que ahora queremos optimizar
         int ik = misDatos.nElem((int) ETipoElemComportamiento.Aportacion);
         for (i = 0; i < ik; i++)
@@ -209,12 +212,11 @@ public class sim1cuenca
             c.nuevaOpt();
         }
 
-        // Gauge assignment and change control run only under SIGES4VC, the same condition under
-        // which MiControlCambios is created.
+        // Gauge assignment runs only under SIGES4VC, the same condition under which
+        // MiControlCambios is created.
         if (Comm.MiPrograma == ECodModelo.SIGES4VC)
         {
             misDatos.misAforos.AsignaAforos();
-            MiControlCambios.DefineCambios();
         }
 
         return 0;

@@ -4,7 +4,7 @@
  * counter shared by all kinds, so each index is unique across the dictionaries. The loader's
  * `Posiciones` entries are tagged with that index and kind and appended to `LocalizacionSeries`. A
  * request is resolved by finding the first matching entry and dispatching to the loader its tag
- * names. With external series off, `LocalizacionSeries` stays null.
+ * names. OpcionSeriesDatos 1 loads them as well; with both off, `LocalizacionSeries` stays null.
  */
 using MiraRa.CSV;
 using MiraRa.CSV.aqtcal;
@@ -36,7 +36,7 @@ namespace aqtCargaSeriesTemporales
          try
          {
             BD = bd;
-            if (Listas.XdEscenario.SeriesExternas == true)
+            if (Listas.XdEscenario.SeriesExternas == true || aqtComunes.Comm.OpcionSeriesDatos == 1)
             {
                if (Listas.ArchivosExternos == null)
                   Listas.ArchivosExternos = ArchivosCSVExtenos.dameArchivosSeriesExternos();

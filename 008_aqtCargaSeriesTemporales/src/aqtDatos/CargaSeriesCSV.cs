@@ -4,8 +4,8 @@
  * Listas.XdEscenario: the path constructor loads it from the archive, and the other constructor
  * assumes it is already set. Get_Serie tries RISK random series first, then external files and
  * dated series when OpcionSeriesDatos is 1, then external files again, and last the reader for the
- * requested source type. The result is then scaled by the step length or converted, unless the
- * value type is a quality, sediment, temperature or treatment kind. Get_SerieNull and the DameDato
+ * requested source type. Flows are then converted from m3/s to hm3 per step, unless the value
+ * type is a volume or a quality, sediment, temperature or treatment kind. Get_SerieNull and the DameDato
  * methods wrap Get_Serie so that failures become null or -1, and in RISK runs reIniciaLecturaRISK
  * must run first, or the asynchronous reader stays null and requests fall through to the other
  * sources.
@@ -62,7 +62,7 @@ namespace aqtDatos
         /// </summary>
         bool SeriesExternas = false;
         /// <summary>
-        /// At most one of these two flags is set, and only when the running program is GeoAqRISK.
+        /// At most one of these two flags is set, and only in the two risk programs.
         /// </summary>
         private bool RiskSincrono = false;
         private bool RiskAsincrono = false;
@@ -94,7 +94,7 @@ namespace aqtDatos
             // The scenario flag RKGenSeriesSincrona picks the RISK mode: synchronous mode
             // generates values on request from the scheme, while asynchronous mode reads
             // pre-generated files that reIniciaLecturaRISK opens.
-            if (Comm.MiPrograma == ECodModelo.GeoAqRISK )
+            if (Comm.MiPrograma == ECodModelo.GeoAqRISK || Comm.MiPrograma == ECodModelo.AQTOPTIMIZADORRISKPORTABLE)
             {
                 //Para leer el esquema de series aleatorias
                 if (Listas.XdEscenario.RKGenSeriesSincrona)
@@ -349,6 +349,15 @@ namespace aqtDatos
 
                         break;
 
+                    // Initial state (201 reservoir, 1101 aquifer): read with the source the
+                    // element's record sets in TipoVolumenInicial; none means a single value, as
+                    // the element's page shows it.
+                    case eTipoDatoSerie.Historia:
+                        eTipoDatoSerie? fuenteVI = aTipoDato == (int)eTipoValor.EmbalseVolumenInicial
+                            ? Listas.XdEmbalses?.FirstOrDefault(o => o.CodElemento == aCodE)?.TipoVolumenInicial
+                            : Listas.XdAcuiferos?.FirstOrDefault(o => o.CodElemento == aCodE)?.TipoVolumenInicial;
+                        return Get_Serie(aCodE, aTipoDato, nDatos, fuenteVI ?? eTipoDatoSerie.Ctte, orden2, annio1, paso1, fecha1);
+
                     // Each value is a separate random draw for orden2, so orden2 must be given
                     // here.
                     case eTipoDatoSerie.Estadisticos:
@@ -368,23 +377,18 @@ namespace aqtDatos
 
                 switch (aTipoDato)
                 {
-                    // These inflow and demand types are multiplied by the step length in days (a
-                    // value of 2 over a 30-day step gives 60), and they skip the general
+                    // Volumes are stored in hm3, as the engine holds them, and skip the
                     // conversion.
-                    case (int)eTipoValor.Aportacion:
-                    case (int)eTipoValor.Aportacion2:
-                    case (int)eTipoValor.Demanda:
-                        {
-                            for (int i = 0; i < valores.Length; i++)
-                            {
-                                valores[i] *= Fechas.DiasPaso;
-                            }
-                            return valores;
-                        }
+                    case (int)eTipoValor.VolMaximo:
+                    case (int)eTipoValor.VolMinimo:
+                    case (int)eTipoValor.EmbalseVolumenObjetivo1:
+                    case (int)eTipoValor.EmbalseVolumenInicial:
+                    case (int)eTipoValor.AcuiferoVolumenInicial1:
+                        return valores;
 
 
-                    // All other types go through Comm.m3s_a_Hm3 with -1 as its second argument,
-                    // value by value, in place.
+                    // Flows (inflows and demands among them, in m3/s) go through Comm.m3s_a_Hm3
+                    // with -1 as its second argument, value by value, in place.
                     default:
                         for (int i = 0; i < valores.Length; i++)
                         {
@@ -560,8 +564,13 @@ namespace aqtDatos
             return sb.ToString();
         }
 
+        /// <summary>
+        /// Closes the finished series, so the next one's initial state is read from the model's
+        /// own data, as for the first series, until reIniciaLecturaRISK opens its file.
+        /// </summary>
         public void NuevaSerieRISK()
         {
+            miSeriesRISK = null;
         }
 
 

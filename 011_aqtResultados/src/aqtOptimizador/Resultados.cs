@@ -616,9 +616,9 @@ namespace aqtOptimizador
 		/// </summary>
 		internal void GeneraEncabezadostabla()
 		{
-			// Runs only once: after the first call misTitulos1 is no longer empty, so later calls
-			// leave the headers, ts and the index file as they are.
-			if (misTitulos1.Length < 1)
+			// Only when the result objects gave no series of their own (they already add theirs to
+			// ts and misTitulosCSV, with element code and result code) and only once.
+			if (misTitulos1.Length < 1 && ts.Count < 1)
 			{
 				misTitulos3 = misTitulos2 = misTitulos1 = "\"Fecha\"\t";
 				misTitulos3c = misTitulos2c = misTitulos1c = "0\t";
@@ -989,6 +989,7 @@ namespace aqtOptimizador
 						}
 					}
 				}
+			}
 
 				// Drops the trailing separator so the header ends on the last entry.
 				misTitulosCSV = misTitulosCSV.Trim(';');
@@ -1004,7 +1005,6 @@ namespace aqtOptimizador
 				aqtEscritura esc = new aqtEscritura("ListaSeriesresultados.csv", 0);
 				esc.escribe(sb.ToString(), 1);
 				esc.cierra();
-			}
 		}
 
 		/// <summary>
@@ -1336,7 +1336,7 @@ namespace aqtOptimizador
 				}
 			}
 			// In Risk mode every loaded row goes to RISK, whatever escribeArchTabla says.
-			if (Comm.MiPrograma == ECodModelo.Risk)
+			if (Comm.CodPrograma == 3 || Comm.CodPrograma == 4)
 			{
 				for (int i1 = 0; i1 < nf; i1++)
 				{
@@ -1454,7 +1454,7 @@ namespace aqtOptimizador
 			using (StreamWriter sw = File.AppendText(archivo("balan")))
 				sw.Write(sb.ToString());
 
-			if (misDemandas.Count > 0 && Comm.MiPrograma != ECodModelo.Risk)
+			if (misDemandas.Count > 0 && Comm.CodPrograma != 3 && Comm.CodPrograma != 4)
 			{
 				// escribir siempre las garantías
 				sb = new StringBuilder(); ;

@@ -291,7 +291,7 @@ namespace aqtResultados
             for (i = 0; i < n; i++)
             {
                 a.Write(fraccion[i], 0);
-                a.escribe(";");
+                a.escribe(";", 0);
                 // In the database each quantile level is a range, and each element's row has
                 // result type 700 with one value per step.
                 if (opcionBD)
@@ -318,7 +318,7 @@ namespace aqtResultados
                             a.Write(rk_tablaRes[po], 0);
                             if (j != rk_nElementos - 1 || k != rk_nPasosTiempo - 1)
                             {
-                                a.escribe(";");
+                                a.escribe(";", 0);
                             }
                             if (opcionBD)
                                 miBD.Add(rk_tablaRes[po], k);

@@ -11,7 +11,6 @@
 namespace MiraRa.Webview.Pages.Componentes
 {
     using MiraRa.Compartido;
-    using MiraRa.RevisionDatos.Objetos;
     using Microsoft.AspNetCore.Components.Rendering;
     using Microsoft.AspNetCore.Components.Web;
     using Radzen;

@@ -12,7 +12,6 @@ using MiraRa.CSV;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using System;
-using System.Windows.Forms;
 using Textos;
 using AppContext = System.AppContext;
 using MouseEventArgs = Microsoft.AspNetCore.Components.Web.MouseEventArgs;

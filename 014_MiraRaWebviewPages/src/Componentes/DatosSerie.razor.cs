@@ -9,7 +9,6 @@
  * table, and the chart reads the same data through SeriesVer.
  */
 using AqtCal.Calculo;
-using aqt.GestorSeries;
 using aqtOptimizador;
 using CsvHelper;
 using CurrieTechnologies.Razor.Clipboard;

@@ -10,7 +10,6 @@ using MiraRa.Compartido.Proyecto;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
-using Microsoft.AspNetCore.Components.WebView.WindowsForms;
 using Radzen;
 using Radzen.Blazor;
 using System.Linq;

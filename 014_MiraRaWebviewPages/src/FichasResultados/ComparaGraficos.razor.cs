@@ -9,8 +9,6 @@
 using MiraRa.CSV;
 using MiraRa.CSV.resultados;
 using MiraRa.Compartido.Proyecto;
-using MiraRa.Webview.Pages.FichasEmbalses;
-using MiraRa.Webview.Shared;
 using Microsoft.AspNetCore.Components;
 using Radzen;
 using Radzen.Blazor;

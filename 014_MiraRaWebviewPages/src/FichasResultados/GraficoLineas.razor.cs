@@ -7,7 +7,6 @@
  * get each chart's points. Risk result types bypass this and use the stacked chart.
  */
 using CsvHelper;
-using Faso.Blazor.SpinKit;
 using MiraRa.CSV;
 using MiraRa.CSV.resultados;
 using Microsoft.AspNetCore.Components;

@@ -51,7 +51,7 @@ namespace MiraRa.Webview.Pages.FichasResultados
             // Starts empty so the radio list renders no items when the reader returns null or no
             // rows.
             TiposResultados = new List<eTipoResultado>();
-            if (proyecto.Escenario.XdEscenario.CodTiempo == (int)eTiempo.SerieFechas)
+            if (proyecto.Escenario.XdEscenario.CodTiempo == (int)aqt.GeneradorSeries.eModoTiempo.fechas)
             {
                 SeriesFecha = ArchivosCSVExtenos.DameSerieResultadosFecha(Elemento, "aqtBDRisk.csv");
 
@@ -90,7 +90,7 @@ namespace MiraRa.Webview.Pages.FichasResultados
                 // The backing field is stored first because the filter lambdas below read
                 // _TipoResultadoElegido, not the incoming value.
                 _TipoResultadoElegido = value;                
-                if (proyecto.Escenario.XdEscenario.CodTiempo == (int)eTiempo.SerieFechas)
+                if (proyecto.Escenario.XdEscenario.CodTiempo == (int)aqt.GeneradorSeries.eModoTiempo.fechas)
                 {
                     // The chart series is rebuilt on every selection: with rows of types A and B,
                     // choosing B keeps only the B rows before they go to RsGraficoLineasList.Set.

@@ -4,7 +4,6 @@
 using MiraRa.Compartido;
 using MiraRa.CSV;
 using MiraRa.CSV.aqtcal;
-using MiraRa.CSV.balan_hidro;
 using Microsoft.AspNetCore.Components;
 
 namespace MiraRa.Webview.Pages.FichasResultados

@@ -75,11 +75,11 @@ namespace MiraRa.Compartido.Database
                 string nombre_db = Path.ChangeExtension(filename, csvMiraRa);
                 string Base = Path.GetFileName(Path.ChangeExtension(filename, "mdb"));
                 // Answering No returns false and keeps the old archive; Yes deletes it first,
-                // because ZipArchiveMode.Create cannot open a file that already exists.
+                // because ZipArchiveMode.Create cannot open a file that already exists. Where
+                // WinForms is absent the prompt throws, and the old archive is kept as with No.
                 if (File.Exists(nombre_db))
                 {
-                    DialogResult Resultado = MessageBox.Show("Ya existe un archivo llamado " + nombre_db + ". ¿Desea sobreescribirlo?", "MiraRa", MessageBoxButtons.YesNo);
-                    if (Resultado == DialogResult.Yes)
+                    if (PreguntaSobreescribir(nombre_db))
                     {
                         File.Delete(nombre_db);
                     }
@@ -114,6 +114,7 @@ namespace MiraRa.Compartido.Database
                     CopiaAZip(archive, ruta, "XDSeriesCttes.csv");
                     CopiaAZip(archive, ruta, "XDSeriesMensualTemporal.csv");
                     CopiaAZip(archive, ruta, "XDDemanda.csv");
+                    CopiaAZip(archive, ruta, "XD_CoducDemNiveles.csv");
                     CopiaAZip(archive, ruta, "XD_DemandaToma.csv");
                     CopiaAZip(archive, ruta, "XD_Bombeo.csv");
                     CopiaAZip(archive, ruta, "XDAportacion.csv");
@@ -143,6 +144,13 @@ namespace MiraRa.Compartido.Database
                 return false;
             }
             return true;
+        }
+        /// <summary>
+        /// The WinForms prompt sits in its own method so MigracionBda itself runs without WinForms.
+        /// </summary>
+        private static bool PreguntaSobreescribir(string nombre_db)
+        {
+            return MessageBox.Show("Ya existe un archivo llamado " + nombre_db + ". ¿Desea sobreescribirlo?", "MiraRa", MessageBoxButtons.YesNo) == DialogResult.Yes;
         }
         /// <summary>
         /// Moves one file into the archive under its bare name, so entries sit at the archive root.

@@ -470,13 +470,13 @@ namespace MiraRa.Compartido.Proyecto
 
         /// <summary>
         /// Writes the monitoring elements as held; the gauging series and the changes are first
-        /// converted to DTO lists with the scenario's mapper.
+        /// converted to DTO lists with the archive's mapper.
         /// </summary>
         private void CSVGuardarSEG()
         {
             ArchivoZip.SaveXd(sG_Elementos, "SG_Elementos.csv");
-            ArchivoZip.SaveXd(Escenario.mapper.Map<List<SG_SeriesAforoDto>>(sG_SeriesAforos), "SG_SeriesAforo.csv");
-            ArchivoZip.SaveXd(Escenario.mapper.Map<List<SG_CambiosDto>>(sG_Cambios), "SG_Cambios.csv");
+            ArchivoZip.SaveXd(CSV.ArchivoZip.mapper.Map<List<SG_SeriesAforoDto>>(sG_SeriesAforos), "SG_SeriesAforo.csv");
+            ArchivoZip.SaveXd(CSV.ArchivoZip.mapper.Map<List<SG_CambiosDto>>(sG_Cambios), "SG_Cambios.csv");
         }
 
         public void OnSaveVersion()
@@ -509,9 +509,9 @@ namespace MiraRa.Compartido.Proyecto
 
         public void OnSaveTomas()
         {
-            // Intakes are mapped to DTOs with the scenario's mapper before writing. Other tables,
+            // Intakes are mapped to DTOs with the archive's mapper before writing. Other tables,
             // such as the reservoir intakes below, are written as held.
-            ArchivoZip.SaveXd(Escenario.mapper.Map<List<XD_DemandaTomaDto>>(Escenario.XdTomas), "XD_DemandaToma.csv");
+            ArchivoZip.SaveXd(CSV.ArchivoZip.mapper.Map<List<XD_DemandaTomaDto>>(Escenario.XdTomas), "XD_DemandaToma.csv");
         }
 
         public void OnSaveTomasDeEmbalse()
@@ -527,7 +527,7 @@ namespace MiraRa.Compartido.Proyecto
         public void OnSaveCentralHidros()
         {
             // Hydro plants are converted to DTOs before writing, like the intakes.
-            ArchivoZip.SaveXd(Escenario.mapper.Map<List<XDCentralHidroDto>>(Escenario.XdCentralHidro), "XDCentralHidro.csv");
+            ArchivoZip.SaveXd(CSV.ArchivoZip.mapper.Map<List<XDCentralHidroDto>>(Escenario.XdCentralHidro), "XDCentralHidro.csv");
         }
 
         public void OnSaveCoducDemNiveles()
@@ -549,7 +549,7 @@ namespace MiraRa.Compartido.Proyecto
         {
             // Alarm indicator elements are converted to DTOs. The restrictions and volume
             // coefficients below are written as held.
-            ArchivoZip.SaveXd(Escenario.mapper.Map<List<XD_IAElementosDto>>(Escenario.XDIAElementos), "XD_IAElementos.csv");
+            ArchivoZip.SaveXd(CSV.ArchivoZip.mapper.Map<List<XD_IAElementosDto>>(Escenario.XDIAElementos), "XD_IAElementos.csv");
         }
 
         public void OnSaveIARestricciones()

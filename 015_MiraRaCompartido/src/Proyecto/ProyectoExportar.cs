@@ -16,7 +16,9 @@ namespace MiraRa.Compartido.Proyecto
         public ProyectoExportar(Compartido.Proyecto.Proyecto proy)
         {
             Copia = new Compartido.Proyecto.Proyecto();
-            Copia.ArchivoZip = new ArchivoZip("PublicacionWeb.MiraRa");
+            var version = Listas.XdVersion;
+            Copia.ArchivoZip = new ArchivoZip("PublicacionWeb.mirara");
+            Listas.XdVersion = version;
             Copia.Escenario = proy.Escenario;
             Resultados= new MiraRa.CSV.resultados.GestorResultados(proy.ArchivoZip);
         }

@@ -12,7 +12,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using System.Linq.Expressions;
 using Radzen.Blazor;
-using MiraRa.CSV.aqtcal.Geometria;
 using MiraRa.CSV.aqtcal;
 using MiraRa.CSV;
 using MiraRa.Webview.Pages.Componentes;

@@ -21,22 +21,12 @@ namespace MiraRa.Webview.Pages.Calidad.Fichas
     using Microsoft.JSInterop;
     using MiraRa.CSV;
     using MiraRa.CSV.aqtcal;
-    using aqtOptimiza;
     using Radzen;
     using Radzen.Blazor;
     using BlazorLeaflet;
-    using Faso.Blazor.SpinKit;
     using MiraRa.Webview;
     using MiraRa.Webview.Pages;
     using MiraRa.Webview.Pages.Componentes;
-    using MiraRa.Webview.Pages.Optimizador.DatosEntrada;
-    using MiraRa.Webview.Pages.Proyecto;
-    using MiraRa.Webview.Pages.Sim;
-    using MiraRa.Webview.Pages.Sim.Resumen;
-    using MiraRa.Webview.Pages.Sim.ResultadosValidacion;
-    using MiraRa.Webview.Pages.Sim.Subcuencas;
-    using MiraRa.Webview.Pages.Taboas;
-
     public class FichaCalidadEmbalse : Microsoft.AspNetCore.Components.ComponentBase
     {
         /// <summary>
@@ -176,14 +166,14 @@ namespace MiraRa.Webview.Pages.Calidad.Fichas
         /// <summary>
         /// Uses sequence numbers sequence to sequence+3. The change callback is bound to this
         /// component, so the sheet re-renders after each edit. The expression is passed through as
-        /// the input's ValorExpression.
+        /// the input's ValueExpression.
         /// </summary>
         private void AddInputDecimal(RenderTreeBuilder __builder, int sequence, double valor, Action<double> alCambiar, Expression<Func<double>> expresion)
         {
-            __builder.OpenComponent<global::MiraRa.Webview.Pages.Componentes.CreateInputDecimalPositive<double>>(sequence);
-            __builder.AddAttribute(sequence + 1, "Valor", valor);
-            __builder.AddAttribute(sequence + 2, "ValorChanged", EventCallback.Factory.Create<double>(this, Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, alCambiar, valor)));
-            __builder.AddAttribute(sequence + 3, "ValorExpression", expresion);
+            __builder.OpenComponent<global::MiraRa.Webview.Clases.InputDecimalPositive<double>>(sequence);
+            __builder.AddAttribute(sequence + 1, "Value", valor);
+            __builder.AddAttribute(sequence + 2, "ValueChanged", EventCallback.Factory.Create<double>(this, Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, alCambiar, valor)));
+            __builder.AddAttribute(sequence + 3, "ValueExpression", expresion);
             __builder.CloseComponent();
         }
 

@@ -3,7 +3,6 @@
  * builds a second list by passing each one to the Rs_SimulacionesPreviasGuardadas2 constructor.
  * Export hands that second list to ProyectoExportar and then has it write a copy of the project.
  */
-using Faso.Blazor.SpinKit;
 using MiraRa.CSV.resultados;
 using MiraRa.Compartido.Proyecto;
 using Microsoft.AspNetCore.Components;

@@ -8,8 +8,6 @@
  * For aquifers with subsystem, the count input is disabled and coefficients are shown read-only.
  */
 using MiraRa.CSV;
-using MiraRa.Webview.Pages.Interfaces;
-
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;

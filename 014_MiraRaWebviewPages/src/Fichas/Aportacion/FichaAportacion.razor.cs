@@ -9,8 +9,6 @@
  */
 using MiraRa.CSV;
 using MiraRa.Webview.Pages.Componentes;
-using MiraRa.Webview.Pages.Interfaces;
-
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 

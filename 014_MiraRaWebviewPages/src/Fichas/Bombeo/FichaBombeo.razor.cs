@@ -55,9 +55,9 @@ Prioridad = 1
 proyecto.Escenario.XdBombeos.Add(Datos);
 }
 
-// The aquifer is the scenario element whose code equals this element's origin node, and it stays
-// null if none matches.
-Acuifero = proyecto.Escenario.ListaElementos.FirstOrDefault(o => o.CodElemento == Elemento.NudoOrigen);
+// The aquifer is the scenario element whose code equals this element's origin node (its destination
+// node for a recharge, which ends in the aquifer), and it stays null if none matches.
+Acuifero = proyecto.Escenario.ListaElementos.FirstOrDefault(o => o.CodElemento == (Elemento.CodTipoElem == eTipoElemento.Recarga ? Elemento.NudoDestino : Elemento.NudoOrigen));
 // A missing aquifer becomes the nada type, which later swaps both dropdowns for fixed labels.
 TipoAcuifero = Acuifero?.CodTipoElem ?? eTipoElemento.nada;
 // Actions and parameters are filtered by the aquifer's code, the same key each dropdown's Data

@@ -5,7 +5,6 @@
  */
 using MiraRa.Compartido.Proyecto;
 using MiraRa.CSV;
-using MiraRa.CSV.Series;
 using MiraRa.Webview.Pages.Componentes;
 using MiraRa.Webview.Pages.Fichas.IndicadorAlarma;
 using Microsoft.AspNetCore.Components;

@@ -15,10 +15,6 @@ using MiraRa.CSV;
 
 using Textos;
 using static Textos.TX;
-
-using static aqtComunes.aqtCommon;
-using static MiraRa.RevisionDatos.Validaciones.RevisaRangoYTipo;
-
 namespace MiraRa.Webview.Pages.Fichas.IndicadorAlarma
 {
 	public class DefineUmbralesEscala : ComponentBase

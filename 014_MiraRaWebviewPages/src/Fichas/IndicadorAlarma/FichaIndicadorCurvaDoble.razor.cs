@@ -7,7 +7,6 @@
  * nEstadosB, which are recounted from the series list on every read, and OnInitialized fills
  * Estados before OnParametersSet makes OrdenaEtiquetas read it.
  */
-using aqtComunes.Calculo.Algoritmos.Alarmas.Composicion;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;

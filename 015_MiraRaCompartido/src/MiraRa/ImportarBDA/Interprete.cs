@@ -23,8 +23,8 @@ namespace MiraRa.ImportarBDA
 {
     /// <summary>
     /// Holds the conversion constants used across the import and the settings that ImportarBDA
-    /// reads. The coordinate properties and, when datosEscenario is set, the header defaults must
-    /// be assigned before ImportarBDA is called.
+    /// reads. When datosEscenario is set, the header defaults must be assigned before ImportarBDA
+    /// is called; the coordinate properties start as factor 1 and offset 0.
     /// </summary>
     public class Interprete
     {
@@ -62,8 +62,8 @@ namespace MiraRa.ImportarBDA
         /// </summary>
         public double deltaX { get; set; }
         public double deltaY { get; set; }
-        public double factorX { get; set; }
-        public double factorY { get; set; }
+        public double factorX { get; set; } = 1;
+        public double factorY { get; set; } = 1;
         public string Incidencias { get; set; } = "";
         /// <summary>
         /// The historical series files are written only when this is true and the run is monthly
@@ -2004,7 +2004,7 @@ namespace MiraRa.ImportarBDA
                     string[] n7 = new string[] { "CodDato" };
                     cambiaNombresEnDT(ref dtST, c7, n7);
                     //
-                    rutaDSM = Path.Combine(carpeta, "s_DatosHistoricos.csv");
+                    rutaDSM = Path.Combine(carpeta, "S_DatosHistoricos.csv");
                     csv2dt.TableToFile(dtST, rutaDSM, ';', false);
                     //los nombres de las series en la descripción
                     string[] c8 = new string[] { "CodDato", "Nombre", "Descriptor" };
@@ -2023,7 +2023,7 @@ namespace MiraRa.ImportarBDA
                             dtSB.Rows.Add(rd1);
                         }
                     }
-                    rutaDSM = Path.Combine(carpeta, "s_DatosHistoricosId.csv");
+                    rutaDSM = Path.Combine(carpeta, "S_DatosHistoricosId.csv");
                     csv2dt.TableToFile(dtSB, rutaDSM, ';', false);
                     ///modelo generación de series 
                     string[] c2a = new string[] { "CodElemento", "TipoValor","Id2Dato","OpcionTipoModelo","Id2Modelo" };

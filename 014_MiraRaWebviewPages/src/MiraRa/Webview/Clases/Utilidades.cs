@@ -7,7 +7,6 @@
  */
 using MiraRa.Compartido;
 using MiraRa.CSV;
-using MiraRa.CSV.ModeloAg;
 using MiraRa.RevisionDatos;
 using GeoJSON.Net.Feature;
 using GeoJSON.Net.Geometry;
