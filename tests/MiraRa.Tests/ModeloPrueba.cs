@@ -5,6 +5,9 @@
 using MiraRa.Compartido.Proyecto;
 using MiraRa.CSV;
 
+// Las ejecuciones cambian el directorio de trabajo y comparten estado estático (Listas, Fechas, Comm).
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace MiraRa.Tests
 {
     public static class ModeloPrueba

@@ -152,9 +152,9 @@ namespace aqtOptimizador
 		}
 
 		/// <summary>
-		/// Header line for the CSV tables. It starts with the quoted date title, gains one
-		/// "type-name - label;" entry per series in GeneraEncabezadostabla, and then loses its
-		/// trailing semicolon. IniciaArchivos writes it at the top of each output table.
+		/// Header line for the CSV tables. It starts with the quoted date title, gains one quoted
+		/// entry per series as each result object is built, and then loses its trailing semicolon
+		/// in GeneraEncabezadostabla. IniciaArchivos writes it at the top of each output table.
 		/// </summary>
 		internal string misTitulosCSV = "\"" + TX.Fecha + "\";";
 		/// <summary>
