@@ -247,6 +247,7 @@ namespace MiraRa._2021
                     break;
                 case eFuncionMenus.Cerrar:
                     CerrarProyecto(MsgBoxStyle.YesNo);
+                    Dis_EnableMenuItems();
                     OcultarMapaBlazor();
                     break;
                 case eFuncionMenus.Salir:
@@ -262,7 +263,7 @@ namespace MiraRa._2021
 
         private void OcultarWebVELDEVIK()
         {
-            WebVELDEVIK.NavigateToString("");
+            WebVELDEVIK.CoreWebView2?.NavigateToString("");
             this.PanelFondo.Controls.Remove(WebMenuInicial);
         }
 
@@ -507,7 +508,7 @@ namespace MiraRa._2021
 
         private void OpenFile(object sender, EventArgs e)
         {
-            AbrirModelo("", -1);
+            AbrirProyecto("");
         }
 
         private void AbrirProyecto(string _Filename)

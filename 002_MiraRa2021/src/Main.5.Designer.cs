@@ -123,7 +123,7 @@ namespace MiraRa._2021
                     CSVCargar();
 
                     // Actualizar el MRU
-                    ActualizarMRU(m_FileName);
+                    ActualizarMRU(FileName);
 
                     BackgroundWorker1_RunWorkerCompleted(null, null);
                     proyecto.Escenario.SetEscenario(proyecto.Escenario.PraCodEscenario);
@@ -195,7 +195,7 @@ namespace MiraRa._2021
         {
             if (proyecto.Escenario?.SinCambios == false)
             {
-                switch (Interaction.MsgBox(MiraRa._2021.My.Resources.Resources.msgGuardarCambios, MsgBoxStyle.OkCancel | MsgBoxStyle.AbortRetryIgnore | MsgBoxStyle.Question, "MiraRa"))
+                switch (Interaction.MsgBox(MiraRa._2021.My.Resources.Resources.msgGuardarCambios, Pregunta | MsgBoxStyle.Question, "MiraRa"))
                 {
                     // Restaurar copia de seguridad
                     case MsgBoxResult.No:

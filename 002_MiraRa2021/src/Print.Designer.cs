@@ -149,6 +149,9 @@ namespace MiraRa._2021
         {
             if (!string.IsNullOrEmpty(My.MyProject.Forms.Main.proyecto.Escenario.praBaseDatos))
             {
+                var Fondo = My.MyProject.Forms.Main.PanelFondo;
+                img = new Bitmap(Fondo.Width, Fondo.Height);
+                using (var g = Graphics.FromImage(img)) g.CopyFromScreen(Fondo.PointToScreen(Point.Empty), Point.Empty, Fondo.Size);
                 PrintDocument1.DocumentName = My.MyProject.Forms.Main.Text;
                 PrintDocument1.DefaultPageSettings.Landscape = Orientacion();
                 PageSetupDialog1.AllowMargins = false;

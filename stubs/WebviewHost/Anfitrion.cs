@@ -58,7 +58,6 @@ namespace WebviewHost
                 if (proyecto.Escenario.ListaElementos.Any() && !proyecto.Escenario.CargaFeatures())
                     return "No se ha podido cargar la información GIS";
                 proyecto.Escenario.SysFileName = archivo;
-                proyecto.Escenario.SinCambios = true;
                 return null;
             }
             catch (Exception ex)

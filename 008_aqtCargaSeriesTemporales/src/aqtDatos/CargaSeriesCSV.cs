@@ -5,10 +5,10 @@
  * assumes it is already set. Get_Serie tries RISK random series first, then external files and
  * dated series when OpcionSeriesDatos is 1, then external files again, and last the reader for the
  * requested source type. Flows are then converted from m3/s to hm3 per step, unless the value
- * type is a volume or a quality, sediment, temperature or treatment kind. Get_SerieNull and the DameDato
- * methods wrap Get_Serie so that failures become null or -1, and in RISK runs reIniciaLecturaRISK
- * must run first, or the asynchronous reader stays null and requests fall through to the other
- * sources.
+ * type is a volume or a quality, sediment, temperature or treatment kind. Get_SerieNull and the
+ * DameDato methods wrap Get_Serie so that failures become null or -1, and in RISK runs
+ * reIniciaLecturaRISK must run first, or the asynchronous reader stays null and requests fall
+ * through to the other sources.
  */
 using aqt.GeneradorSeries;
 using aqtCargaSeriesTemporales;

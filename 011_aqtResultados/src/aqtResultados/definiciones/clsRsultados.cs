@@ -329,12 +329,13 @@ namespace aqtResultados.definiciones
             // Restrictions are built after the indicator's own columns, so their columns come
             // after the indicator's; they are built whether or not the indicator's own series was
             // selected.
-            if (aro.misRestricciones.Any())
+            if (aro.misRestricciones?.Any() == true)
             {
                 Restricciones = new();
                 foreach (RO_IARestricciones? Restriccion in aro.misRestricciones)
                 {
                     Restricciones.Add(new (Restriccion, RS, ref nCol, iOrden));
+                    coef.Add(Restricciones.Last().Coef);
                 }
             }
         }
@@ -406,7 +407,7 @@ namespace aqtResultados.definiciones
     class rs_RO_Restricciones : rs_Elemento
     {
         private RO_IARestricciones MisDat { get; set; }
-        int Coef = -1;
+        internal int Coef = -1;
 
         public rs_RO_Restricciones(RO_IARestricciones Elem, Resultados RS, ref int nCol, int iOrden) :
             base(Elem.XD.CodCorreccion)
