@@ -1,16 +1,16 @@
 /*
- * Tipos de estadístico de riesgo (AQT-RISK) que se piden por elemento en RK_Estadisticas.TipoDato:
- * para entregas a malla de riego el déficit por % de volumen (Rf) y por probabilidad (Rp), y para
- * elementos subterráneos el resumen de captación/inyección y del déficit de captación. Cada uno es
- * el código del resultado de probabilidad de eTipoResultado que lo describe (Comm.EticResultado).
+ * Tipos de estadístico de riesgo (AQT-RISK) que RISK_DatosElementos pide por elemento en
+ * RK_Estadisticas.TipoDato, con los códigos que lee el cálculo (Rs_risk): para embalses los % de
+ * volumen (701) y las probabilidades (702); para demandas los % de déficit (703) y las
+ * probabilidades (704). Comm.EticResultado da su descripción.
  */
 namespace MiraRa.CSV
 {
     public enum indRKResultado
     {
-        Rf_Déficit = eTipoResultado.Probabilidadexcedenciadeficit,
-        Rp_Déficit = eTipoResultado.ProbabilidadNiveles,
-        Resumen_CteCaptInyec = eTipoResultado.ProbabilidadNoEscedencia,
-        Resumen_DéficitCapt = eTipoResultado.ProbabilidadFalloNivel,
+        Rf_Déficit = eTipoResultado.ProbabilidadNiveles,
+        Rp_Déficit = eTipoResultado.ProbabilidadNoEscedencia,
+        Resumen_CteCaptInyec = eTipoResultado.ProbabilidadFalloNivel,
+        Resumen_DéficitCapt = eTipoResultado.Probabilidadexcedenciadeficit,
     }
 }

@@ -208,6 +208,8 @@ namespace aqt.GeneradorSeries
                 // last index of that sequence throws.
                 punteo.IdSerieLectura++;
             }
+            // PunteoVariacion reads through its own Punteo, which moves on in the same way.
+            if (punteoVariacion != null) punteoVariacion.punteo.IdSerieLectura++;
         }
 
         public float DameAleatorioCalidad(int codelemento, int codCont)

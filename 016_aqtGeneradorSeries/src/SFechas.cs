@@ -40,7 +40,7 @@ namespace aqt.GeneradorSeries {
     internal static int Annio1 {
       get => ModoTrabajo == eModoTrabajo.Sincrono ? fecha_annio1 : _Annio1;
       set { if (ModoTrabajo == eModoTrabajo.Autonomo) _Annio1 = value; }
-    } //solo para series temporales en años y pasos
+    } //año de inicio; también con fechas
     internal static int Paso1 {
       get => ModoTrabajo == eModoTrabajo.Sincrono ? paso_1_Annio : _Paso1;
       set { if (ModoTrabajo == eModoTrabajo.Autonomo) _Paso1 = value; }
@@ -50,7 +50,7 @@ namespace aqt.GeneradorSeries {
     internal static int AnnioFin {
       get => ModoTrabajo == eModoTrabajo.Sincrono ? aqtOptimizador.Fechas.annioFin() : _AnnioFin;
       set { if (ModoTrabajo == eModoTrabajo.Autonomo) _AnnioFin = value; }
-    } //solo para series temporales en años y pasos
+    } //año final; también con fechas
     internal static int PasoFin {
       get => ModoTrabajo == eModoTrabajo.Sincrono ? aqtOptimizador.Fechas.pasoFin() : _PasoFin;
       set { if (ModoTrabajo == eModoTrabajo.Autonomo) _PasoFin = value; }

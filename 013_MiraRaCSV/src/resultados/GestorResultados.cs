@@ -57,9 +57,11 @@ namespace MiraRa.CSV.resultados
             foreach(var o in ArchivosCSVExtenos.ArchivosResultados)
             {
                 try {
-                    // Each file keeps its own name inside dir and overwrites an earlier copy. A
-                    // failure is rethrown, so no list is updated for this run.
-                    File.Copy(o, Path.Combine(dir, o), true);
+                    // Each file keeps its own name inside dir and overwrites an earlier copy; a
+                    // file the run did not write is skipped. A failure is rethrown, so no list is
+                    // updated for this run.
+                    if (File.Exists(o))
+                        File.Copy(o, Path.Combine(dir, o), true);
                 }
                 catch (Exception ex)
                 {
@@ -81,7 +83,7 @@ namespace MiraRa.CSV.resultados
 
 
         /// <summary>
-        /// Each call builds a new loader, which replaces the shared result lists in Listas.
+        /// Each call builds a new loader holding that run's results.
         /// </summary>
         public ResultadosParaGraficos CargaArchivoResultados(Rs_SimulacionesPreviasGuardadas2 archivo)
         {

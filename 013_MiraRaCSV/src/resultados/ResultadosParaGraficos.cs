@@ -1,10 +1,8 @@
 /*
- * Loads the series file of one saved run into the shared lists in Listas and answers chart queries
- * against that data. The file is read as date-based or step-based according to the run's
- * CodTiempo. Callers narrow down from TiposElementos to NombresElementos to TiposResultados, then
- * fetch points with Serie. Every query reads the static list, so building another instance for a
- * different run changes what earlier instances return. Queries return null when nothing was loaded
- * or an exception occurs.
+ * Loads the series file of one saved run into its own lists and answers chart queries against
+ * that data. The file is read as date-based or step-based according to the run's CodTiempo.
+ * Callers narrow down from TiposElementos to NombresElementos to TiposResultados, then fetch
+ * points with Serie. Queries return null when nothing was loaded or an exception occurs.
  */
 using System;
 using System.Collections.Generic;
@@ -21,6 +19,8 @@ namespace MiraRa.CSV.resultados
         public bool TengoResultados { get; private set; }=false;
 
         Rs_SimulacionesPreviasGuardadas2 Rs_InfoSimulacion { get; set; }
+        List<TablaResultadosFecha> TodosResultadosFecha { get; set; }
+        List<TablaResultadosPaso> TodosResultadosPaso { get; set; }
         /// <summary>
         /// Returns the distinct, sorted result names for one element of a type.
         /// </summary>
@@ -32,11 +32,11 @@ namespace MiraRa.CSV.resultados
                 {
                     if (ResultadosTipoFecha)
                     {
-                        return Listas.TodosResultadosFecha.Where(o => o.TipoElem == tipo && o.NomElem == nombre).Select(o => o.TipoResultado).Distinct().OrderBy(o => o).ToList();
+                        return TodosResultadosFecha.Where(o => o.TipoElem == tipo && o.NomElem == nombre).Select(o => o.TipoResultado).Distinct().OrderBy(o => o).ToList();
                     }
                     else
                     {
-                        return Listas.TodosResultadosPaso.Where(o => o.TipoElem == tipo && o.NomElem == nombre).Select(o => o.TipoResultado).Distinct().OrderBy(o => o).ToList();
+                        return TodosResultadosPaso.Where(o => o.TipoElem == tipo && o.NomElem == nombre).Select(o => o.TipoResultado).Distinct().OrderBy(o => o).ToList();
                     }
                 }
             }
@@ -55,11 +55,11 @@ namespace MiraRa.CSV.resultados
                 {
                     if (ResultadosTipoFecha)
                     {
-                        return Listas.TodosResultadosFecha.Where(o => o.TipoElem == tipo).Select(o => o.NomElem).Distinct().OrderBy(o=> o).ToList();
+                        return TodosResultadosFecha.Where(o => o.TipoElem == tipo).Select(o => o.NomElem).Distinct().OrderBy(o=> o).ToList();
                     }
                     else
                     {
-                        return Listas.TodosResultadosPaso.Where(o => o.TipoElem == tipo).Select(o => o.NomElem).Distinct().OrderBy(o => o).ToList();
+                        return TodosResultadosPaso.Where(o => o.TipoElem == tipo).Select(o => o.NomElem).Distinct().OrderBy(o => o).ToList();
                     }
                 }
             }
@@ -93,21 +93,21 @@ namespace MiraRa.CSV.resultados
                         // Zip runs read the entry from the archive at Zip.FileNameDB; other runs
                         // read the file from their folder.
                         if (Rs_InfoSimulacion.EnZip)
-                            Listas.TodosResultadosFecha = ArchivosCSVExtenos.DameTodosResultadosFechaZip(Zip.FileNameDB, archivo);
+                            TodosResultadosFecha = ArchivosCSVExtenos.DameTodosResultadosFechaZip(Zip.FileNameDB, archivo);
                         else
-                            Listas.TodosResultadosFecha = ArchivosCSVExtenos.DameTodosResultadosFecha(archivo);
+                            TodosResultadosFecha = ArchivosCSVExtenos.DameTodosResultadosFecha(archivo);
                         // A null load leaves TiposElementos null, so TengoResultados stays false.
-                        if (Listas.TodosResultadosFecha != null)
-                            TiposElementos = Listas.TodosResultadosFecha.Select(o => o.TipoElem).Distinct().OrderBy(o => o).ToList();
+                        if (TodosResultadosFecha != null)
+                            TiposElementos = TodosResultadosFecha.Select(o => o.TipoElem).Distinct().OrderBy(o => o).ToList();
                     }
                     else
                     {
                         if (Rs_InfoSimulacion.EnZip)
-                            Listas.TodosResultadosPaso = ArchivosCSVExtenos.DameTodosResultadosPasoZip(Zip.FileNameDB, archivo);
+                            TodosResultadosPaso = ArchivosCSVExtenos.DameTodosResultadosPasoZip(Zip.FileNameDB, archivo);
                         else
-                            Listas.TodosResultadosPaso = ArchivosCSVExtenos.DameTodosResultadosPaso(archivo);
-                        if (Listas.TodosResultadosPaso != null)
-                            TiposElementos = Listas.TodosResultadosPaso.Select(o => o.TipoElem).Distinct().OrderBy(o => o).ToList();
+                            TodosResultadosPaso = ArchivosCSVExtenos.DameTodosResultadosPaso(archivo);
+                        if (TodosResultadosPaso != null)
+                            TiposElementos = TodosResultadosPaso.Select(o => o.TipoElem).Distinct().OrderBy(o => o).ToList();
                     }
                     // An empty file also leaves TengoResultados false.
                     if (TiposElementos != null && TiposElementos.Any())
@@ -128,7 +128,7 @@ namespace MiraRa.CSV.resultados
                     List<RsGraficoLineas> r1 = new List<RsGraficoLineas>();
                     if (ResultadosTipoFecha)
                     {
-                        var r = Listas.TodosResultadosFecha.Where(o => o.TipoElem == tipo && o.NomElem == nombre && o.TipoResultado == resul).ToList();
+                        var r = TodosResultadosFecha.Where(o => o.TipoElem == tipo && o.NomElem == nombre && o.TipoResultado == resul).ToList();
                         foreach (var rx in r)
                         {
                             r1.Add(new RsGraficoLineas(rx, Opcion));
@@ -136,7 +136,7 @@ namespace MiraRa.CSV.resultados
                     }
                     else
                     {
-                        var r = Listas.TodosResultadosPaso.Where(o => o.TipoElem == tipo && o.NomElem == nombre && o.TipoResultado == resul).ToList();
+                        var r = TodosResultadosPaso.Where(o => o.TipoElem == tipo && o.NomElem == nombre && o.TipoResultado == resul).ToList();
                         // Steps per month for date conversion: Escala 12 gives 1 and 36 gives 3.
                         // The value goes to a static field that RsGraficoLineas reads, so it must
                         // be set before the points are built.

@@ -27,9 +27,10 @@ namespace MiraRa.Webview.Pages.Calidad
         {
             if (Nuevo != null)
             {
-                // With 3 pollutants listed, the new code is 13; the table shows only codes of 10
-                // or more.
+                // With 3 pollutants listed, the new code is 13, or the next one not in use; the
+                // table shows only codes of 10 or more.
                 Nuevo.CodContaminante = Listas.QContaminantes.Count + 10;
+                while (Listas.QContaminantes.Any(o => o.CodContaminante == Nuevo.CodContaminante)) Nuevo.CodContaminante++;
                 Listas.QContaminantes.Add(Nuevo);
                 // A new instance keeps later typing from changing the entry just added.
                 Nuevo = new Q_Contaminantes();

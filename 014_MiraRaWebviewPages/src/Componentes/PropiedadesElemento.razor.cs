@@ -308,17 +308,17 @@ namespace MiraRa.Webview.Pages.Componentes
         }
         /// <summary>
         /// Chooses the chart dialog in the same order as ActivaBotonGraficos: stored results take
-        /// priority and open GraficoProbabilidad, otherwise GraficoGestion is opened.
+        /// priority and open GraficoEscenarios, otherwise GestorGraficos is opened.
         /// </summary>
         public async Task btnGraficosAsync()
         {
             Dictionary<string, object> pars = new Dictionary<string, object>();
-            // Same check as in ActivaBotonGraficos; when true, the scenarios (probability) chart wins
+            // Same check as in ActivaBotonGraficos; when true, the scenario comparison chart wins
             // even if the RevisaResultados checks would also pass.
             if (proyecto.ArchivoZip.DimeSiTengoResultadosAlmacenados(XdElemento.CodElemento))
             {
                 pars.Add("Elemento", XdElemento);
-                await DialogService.OpenAsync<GraficoProbabilidad>(XdElemento.NomElem, pars, new DialogOptions()
+                await DialogService.OpenAsync<GraficoEscenarios>(XdElemento.NomElem, pars, new DialogOptions()
                 {
                     Draggable = false,
                     Resizable = true,
@@ -337,10 +337,10 @@ namespace MiraRa.Webview.Pages.Componentes
             }
             else
             {
-                // Any other type without stored results reaches GraficoGestion, which receives the
+                // Any other type without stored results reaches GestorGraficos, which receives the
                 // same "Elemento" parameter.
                 pars.Add("Elemento", XdElemento);
-                await DialogService.OpenAsync<GraficoGestion>(XdElemento.NomElem, pars, new DialogOptions()
+                await DialogService.OpenAsync<GestorGraficos>(XdElemento.NomElem, pars, new DialogOptions()
                 {
                     Draggable = false,
                     Resizable = true,

@@ -70,9 +70,8 @@ namespace MiraRa.Webview.Pages.Componentes
                     else
                     {
                         // Every code other than AQT_CAL and GENERA_SERIES lands here. The engine
-                        // receives the scenario's own model code, falling back to AQT_SIM when
-                        // that is null, not the Modelo parameter.
-                        Sistema0 problema = new Sistema0(proyecto.Escenario.XdEscenario.CodModelo ?? ECodModelo.AQT_SIM, proyecto.Escenario.FileNameDB, String.Empty, true);
+                        // receives the Modelo parameter, the model chosen in the menu.
+                        Sistema0 problema = new Sistema0(Modelo, proyecto.Escenario.FileNameDB, String.Empty, true);
                         problema.CalculandoPasoTiempo += Pp_CalculandoPasoTiempo;
                         problema.InformaProblemas += Pp_InformaProblemas;
                         problema.ProcesoCompleto();

@@ -237,11 +237,14 @@ public partial class ComparaGraficos
         {
         }
 
-        // An entry for the current run, titled after the scenario, is appended and selected. The
-        // save section edits this same object's description.
+        // An entry for the current run, titled after the scenario, with its results in the working
+        // folder and its list position as Id, is appended and selected. The save section edits
+        // this same object's description.
         NewEstaSimulacion = new Rs_SimulacionesPreviasGuardadas2()
         {
-            Descripcion = $"{Listas.XdEscenario.Titulo}"
+            Descripcion = $"{Listas.XdEscenario.Titulo}",
+            ArchivoCopiaBD = ".",
+            Id = SimulacionesPrevias.Count
         };
         SimulacionesPrevias.Add(NewEstaSimulacion);
         SimulacionSeleccionada = NewEstaSimulacion;
@@ -368,7 +371,7 @@ public partial class ComparaGraficos
         };
 
         await CargaArchivoResultados(a);
-
+        ResultadoYaCargado = true;
     }
     /// <summary>
     ///  Selecciona los resultados de un archivo
@@ -396,7 +399,7 @@ public partial class ComparaGraficos
     {
         // Offers every result type not yet in the shared selection.
         GraficosTipoDisp = new List<GraficosTipo>();
-        foreach(eTipoResultado item in Enum.GetValues(typeof(eTipoResultado)))
+        foreach(eTipoResultado item in Enum.GetValues(typeof(eTipoResultado)).Cast<eTipoResultado>().Distinct())
         {
             if (!Listas.Rs_SeleccionGraficosTipo.Any(o => o.CodTipoResultado == item))
             {

@@ -159,17 +159,17 @@ namespace aqtIteradores.ReglasOperacion
                     for (int i = 0; i < TamOptimizacion; i++)
                     {
                         int mes = aqtOptimizador.Fechas.fecha_mes(i);
-                        // The mean and variance rows are matched on the indicator code, the step
-                        // number as Cod2TipoDato (i + 1), and the calendar month of that step; if
+                        // The mean and variance rows are matched on the indicator code, the
+                        // element code as Cod2TipoDato, and the calendar month of that step; if
                         // either row is missing, the step throws.
                         XDSeriesMensualMedio media = Listas.XdSeriesMensualMedio.Where(o => o.CodElemento == this.XD.CodIndicador &&
                                                                                             o.TipoDato == eTipoValor.MEDIA &&
-                                                                                            o.Cod2TipoDato == i + 1 &&
+                                                                                            o.Cod2TipoDato == this.XD.CodElementoSuma &&
                                                                                             o.Mes == mes).FirstOrDefault();
                         if (media == null) throw new Exception($"Sin datos de media para indicador {this.XD.CodIndicador} dato {i + 1}.");
                         XDSeriesMensualMedio varianza = Listas.XdSeriesMensualMedio.Where(o => o.CodElemento == this.XD.CodIndicador &&
                                                                                             o.TipoDato == eTipoValor.VARIANZA &&
-                                                                                            o.Cod2TipoDato == i + 1 &&
+                                                                                            o.Cod2TipoDato == this.XD.CodElementoSuma &&
                                                                                             o.Mes == mes).FirstOrDefault();
                         if (varianza == null) throw new Exception($"Sin datos de varianza para indicador {this.XD.CodIndicador} dato {i + 1}.");
 

@@ -313,10 +313,10 @@ namespace aqtResultados.definiciones
                 {
                     RS.misTitulosCSV += $"\"RO_VlA_{nombre}\";";
                     RS.ts.Add(new(iOrden++, TX.Reglaoperacion, nombre, TX.Volumen1 + "(A)", t, CodElemento, (int)e));
-                    nCol++;
+                    coef.Add(nCol++);
                     RS.misTitulosCSV += $"\"RO_VlB_{nombre}\";";
                     RS.ts.Add(new(iOrden++, TX.Reglaoperacion, nombre, TX.Volumen1 + "(B)", t, CodElemento, (int)e));
-                    nCol++;
+                    coef.Add(nCol++);
                     RS.misTitulosCSV += $"\"RO_Es_{nombre}\";";
                     RS.ts.Add(new(iOrden++, TX.Reglaoperacion, nombre, TX.Estado, t, CodElemento, (int)e));
                 }
