@@ -1,5 +1,5 @@
 /*
- * Loads the historical series from the project archive and records each series' first date, last
+ * Loads the historical series from Listas or the archive and records each series' first date, last
  * date and record count. From these it works out how many whole-year windows of the reference
  * period can cover the simulated period. DameValor returns the historical value for an element and
  * date, times the element's correction factor. Dates outside the data are mapped onto a random
@@ -60,9 +60,10 @@ namespace aqt.GeneradorSeries
                 SFechas.InicializaFechas();
 
                 Zip = a;
-                Datos = Zip.DameSDatosHistoricos();
-                Ids = Zip.DameSDatosHistoricosId();
-                Elems = Zip.DameSDatosHistoricosElems();
+                // Like GestorSeries, the tables already in Listas (the pages' data) are used.
+                Datos = Listas.SDatosHistoricos ?? Zip.DameSDatosHistoricos();
+                Ids = Listas.SDatosHistoricosId ?? Zip.DameSDatosHistoricosId();
+                Elems = Listas.SDatosHistoricosElementos ?? Zip.DameSDatosHistoricosElems();
                 Info = new Dictionary<int, DetalleDatos>();
 
                 miConsola.WriteLine("Análisis datos históricos:");
