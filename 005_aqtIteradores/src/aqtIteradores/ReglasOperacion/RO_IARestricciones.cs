@@ -220,9 +220,10 @@ namespace aqtIteradores.ReglasOperacion
                                                 break;
                                             case 30:
                                                 rfDemanda rfDem30 = aRF.get_Demanda(ele.IdRF);
-                                                // Type 30 scales the demand's monthly volume series
-                                                // for this step and sets it as the allocation.
-                                                float[] serieDot = aD.get_serie(ele.CodElem, TamOptimizacion, 216, eTipoDatoSerie.VolumenMes);
+                                                // Type 30 scales the demand's gross demand series,
+                                                // read with its own source type, for this step and
+                                                // sets it as the allocation.
+                                                float[] serieDot = aD.get_serie(ele.CodElem, TamOptimizacion, 216, aD.misDemandas[ele.IdRF].XD.TipoDemandaBruta);
                                                 float q0Dot = valor * serieDot[i];
                                                 rfDem30.def_dotacion(i, q0Dot);
                                                 break;

@@ -224,6 +224,8 @@ namespace MiraRa.Webview.Pages.Fichas.IndicadorAlarma
 			if (NumUmbrales == 0)
 			{
 				AddSerie(1);
+				Umbrales = Listas.XdSeriesMensualMedio.Where(o => o.CodElemento == Indicador.CodIndicador && o.TipoDato == (Indice == 0 ? eTipoValor.Inferior : eTipoValor.Superior)).ToList();
+				numUmbrales = Umbrales.Select(o => o.Cod2TipoDato).Distinct().Count();
 			}
 
 			Umbrales2 = new();
@@ -264,6 +266,7 @@ namespace MiraRa.Webview.Pages.Fichas.IndicadorAlarma
 				CargaUmbrales();
 			}
 
+			if (Listas.XdSeriesMensualMedio.RemoveAll(o => Umbrales.Contains(o) && !NumMeses.Contains(o.Mes)) > 0) bCambioSeries = true;
 			int iOrden = 1;
 			foreach (List<XDSeriesMensualMedio> umbral2 in Umbrales2)
 			{

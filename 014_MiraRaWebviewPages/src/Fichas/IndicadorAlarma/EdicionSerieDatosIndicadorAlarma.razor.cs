@@ -27,7 +27,7 @@ namespace MiraRa.Webview.Pages.Fichas.IndicadorAlarma
         {
             base.OnInitialized();
 
-            Elementos = Listas.ListaElementos.Where(o => o.CodTipoElem == eTipoElemento.IndicadorAlarma).ToList();
+            Elementos = Listas.ListaElementos.Where(o => o.CodTipoElem == eTipoElemento.SerieXD_IA).ToList();
             NuevoElemento();
         }
 
@@ -35,12 +35,12 @@ namespace MiraRa.Webview.Pages.Fichas.IndicadorAlarma
         {
             // The code is one above the highest CodElemento across all types. NumUser is the
             // number of series already shown, e.g. 2 series give 2.
-            Nuevo = new() { CodElemento = (Listas.ListaElementos?.Max(o => o.CodElemento) ?? 0) + 1, CodTipoElem = eTipoElemento.IndicadorAlarma, NomElem = "Nueva serie", NumUser = Elementos.Count };
+            Nuevo = new() { CodElemento = (Listas.ListaElementos?.Max(o => o.CodElemento) ?? 0) + 1, CodTipoElem = eTipoElemento.SerieXD_IA, NomElem = "Nueva serie", NumUser = Elementos.Count };
         }
         void btnRemoveSerie(XDElemento item)
         {
             Listas.ListaElementos.Remove(item);
-            Elementos = Listas.ListaElementos.Where(o => o.CodTipoElem == eTipoElemento.IndicadorAlarma).ToList();
+            Elementos = Listas.ListaElementos.Where(o => o.CodTipoElem == eTipoElemento.SerieXD_IA).ToList();
         }
 
         async Task btnAddAsync()
@@ -50,7 +50,7 @@ namespace MiraRa.Webview.Pages.Fichas.IndicadorAlarma
             await btnEditAsync(Nuevo);
 
             NuevoElemento();
-            Elementos = Listas.ListaElementos.Where(o => o.CodTipoElem == eTipoElemento.IndicadorAlarma).ToList();
+            Elementos = Listas.ListaElementos.Where(o => o.CodTipoElem == eTipoElemento.SerieXD_IA).ToList();
         }
         async Task btnEditAsync(XDElemento item)
         {

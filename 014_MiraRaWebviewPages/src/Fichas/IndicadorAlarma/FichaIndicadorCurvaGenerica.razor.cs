@@ -100,6 +100,7 @@ namespace MiraRa.Webview.Pages.Fichas.IndicadorAlarma
                 SeriesElementos = proyecto.Escenario.XDIAElementos.Where(o => o.CodIndicador == Datos.CodIndicador && o.GrupoEnTipoMixto == Indice).ToList();
             }
             _NumSeries = SeriesElementos.Count();
+            _MesesAcumulaAportaciones = SeriesElementos[0].MesesAcumula ?? 1;
             // The first record's type becomes the group type, and the setter pushes it onto every
             // record.
             TipoElemento = SeriesElementos.Where(o => o.GrupoEnTipoMixto == Indice).FirstOrDefault()!.TipoElemento;
@@ -116,8 +117,8 @@ namespace MiraRa.Webview.Pages.Fichas.IndicadorAlarma
             }
         }
         /// <summary>
-        /// The months value starts at 1 for each instance and changes only through the public
-        /// setter.
+        /// The months value is read from the first series on initialization, 1 when unset, and
+        /// changes only through the public setter.
         /// </summary>
         int _MesesAcumulaAportaciones { get; set; } = 1;
         public int MesesAcumulaAportaciones
