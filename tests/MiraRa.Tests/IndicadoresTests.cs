@@ -370,10 +370,10 @@ namespace MiraRa.Tests
             var selector = dialogos.FindComponent<SelectorIndicAlarma>();
             Assert.Equal(20, selector.FindComponent<RadzenDropDown<int?>>().Instance.Value);
             selector.Find("button").Click();
-            Assert.Equal(20, dialogos.FindComponent<FichaIndicadorAlarma>().Instance.Elemento.CodElemento);
+            dialogos.WaitForAssertion(() => Assert.Equal(20, dialogos.FindComponent<FichaIndicadorAlarma>().Instance.Elemento.CodElemento));
             selector.FindAll("li").Single(l => l.TextContent.Contains("Nuevo")).Click();
             Assert.Equal(2, proyecto.Escenario.ListaIndicadoresAlarma().Count());
-            Assert.Equal(2, dialogos.FindComponents<FichaIndicadorAlarma>().Count);
+            dialogos.WaitForAssertion(() => Assert.Equal(2, dialogos.FindComponents<FichaIndicadorAlarma>().Count));
             for (int i = 0; i < 3; i++) ctx.Services.GetRequiredService<Radzen.DialogService>().Close();
 
             Boton(restricciones, TX.Eliminar).Click();
