@@ -1,7 +1,7 @@
 /*
  * Shows risk results for one element as a line chart with a result-type picker. On initialization
- * it reads aqtBDRisk.csv through ArchivosCSVExtenos, picking the date-series or step-series reader
- * by the scenario's CodTiempo, and collects the distinct result types found. The render tree draws
+ * it reads the element's rows of aqtBDRisk.csv through ArchivosCSVExtenos, picking the date-table or
+ * step-table reader by the scenario's CodTiempo, and collects the distinct result types found. The render tree draws
  * one radio button per type. Picking one runs the TipoResultadoElegido setter, which filters the
  * loaded rows to that type and builds SeriesVer. The chart is drawn only after a type has been
  * chosen.
@@ -53,7 +53,7 @@ namespace MiraRa.Webview.Pages.FichasResultados
             TiposResultados = new List<eTipoResultado>();
             if (proyecto.Escenario.XdEscenario.CodTiempo == (int)aqt.GeneradorSeries.eModoTiempo.fechas)
             {
-                SeriesFecha = ArchivosCSVExtenos.DameSerieResultadosFecha(Elemento, "aqtBDRisk.csv");
+                SeriesFecha = ArchivosCSVExtenos.DameTodosResultadosFecha("aqtBDRisk.csv")?.Where(o => o.CodElemento == Elemento.CodElemento).ToList();
 
                 // Distinct keeps one button per result type, in first-seen order, even though many
                 // rows share a type.
@@ -62,7 +62,7 @@ namespace MiraRa.Webview.Pages.FichasResultados
             }
             else
             {
-                SeriesPaso = ArchivosCSVExtenos.DameSerieResultadosPaso(Elemento, "aqtBDRisk.csv");
+                SeriesPaso = ArchivosCSVExtenos.DameTodosResultadosPaso("aqtBDRisk.csv")?.Where(o => o.CodElemento == Elemento.CodElemento).ToList();
 
                 if (SeriesPaso != null && SeriesPaso.Count() > 0)
                     TiposResultados = SeriesPaso.Select(o => o.CodTipoResultado).Distinct().ToList();
