@@ -346,14 +346,14 @@ namespace MiraRa.Webview.Pages
         /// <param name="elemento"></param>
         private void Proyecto_NombreChanged(XDElemento elemento)
         {
-            // The feature is looked up by the page's CodElemento property, the currently selected
-            // element, and only its Nombre property is rewritten. A found feature is then sent to
+            // The feature is looked up by the renamed element's code, and only its Nombre property
+            // is rewritten. A found feature is then sent to
             // the map through NombreElementoChanged so its label updates; if none is found the map
             // is left as it is.
             Feature feat = null;
             if (geoFeatures != null)
             {
-                feat = geoFeatures.Where(o => o.Id == CodElemento.ToString()).FirstOrDefault();
+                feat = geoFeatures.Where(o => o.Id == elemento.CodElemento.ToString()).FirstOrDefault();
                 if (feat != null)
                 {
                     feat.Properties["Nombre"] = elemento.NomElem;
@@ -364,7 +364,7 @@ namespace MiraRa.Webview.Pages
                 // Deserializing the layer data also caches it in geoFeatures, so the next lookup
                 // takes the first branch.
                 geoFeatures = JsonConvert.DeserializeObject<List<Feature>>(geoJson.GeoJsonData);
-                feat = geoFeatures.Where(o => o.Id == CodElemento.ToString()).FirstOrDefault();
+                feat = geoFeatures.Where(o => o.Id == elemento.CodElemento.ToString()).FirstOrDefault();
                 if (feat != null)
                 {
                     feat.Properties["Nombre"] = elemento.NomElem;
@@ -1132,7 +1132,7 @@ namespace MiraRa.Webview.Pages
 
                 // Each element type then loses its own rows: series records through
                 // EliminarDeLasSeries and the type's data table. Aquifer types clear five tables.
-                // Types without a case, such as Nudo, Confluencia, RetornoPuntual or Recarga, lose
+                // Types without a case, such as Nudo, Confluencia or RetornoPuntual, lose
                 // only the element and its feature.
                 try
                 {
@@ -1171,6 +1171,7 @@ namespace MiraRa.Webview.Pages
                             break;
                         case eTipoElemento.TuberiaEntrada:
                         case eTipoElemento.BombeoADemanda:
+                        case eTipoElemento.Recarga:
                             EliminarDeLasSeries(codElemento);
                             proyecto.Escenario.XdBombeos.RemoveAll(o => o.CodElemento == codElemento);
                             break;
@@ -1198,6 +1199,8 @@ namespace MiraRa.Webview.Pages
                 catch (Exception)
                 {
                 }
+                Limpiar();
+                await InvokeAsync(StateHasChanged);
             }
         }
 

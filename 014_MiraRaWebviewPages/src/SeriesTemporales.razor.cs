@@ -80,7 +80,7 @@ public class SeriesTemporales : ComponentBase
   /// </summary>
   private List<Arbol> ListaArbol = new List<Arbol>()
   {
-    new Arbol() { Tipo = eTipoElemento.Aportacion, Nombre = "Aportación", TiposDatos = new List<Arbol.TipoDato>() { new Arbol.TipoDato() { Nombre = "Aportación", Tipo = 311 } } },
+    new Arbol() { Tipo = eTipoElemento.Aportacion, Nombre = "Aportación", TiposDatos = new List<Arbol.TipoDato>() { new Arbol.TipoDato() { Nombre = "Aportación", Tipo = 202 } } },
     new Arbol() { Tipo = eTipoElemento.Embalse, Nombre = "Embalse", TiposDatos = new List<Arbol.TipoDato>()
     {
       new Arbol.TipoDato() { Nombre = "Volumen máximo", Tipo = 101 },
@@ -93,7 +93,7 @@ public class SeriesTemporales : ComponentBase
       new Arbol.TipoDato() { Nombre = "Caudal máximo", Tipo = 219 }
     } },
     new Arbol() { Tipo = eTipoElemento.Demanda, Nombre = "Demanda", TiposDatos = new List<Arbol.TipoDato>() { new Arbol.TipoDato() { Nombre = "Demanda", Tipo = 216 } } },
-    new Arbol() { Tipo = eTipoElemento.Toma, Nombre = "Toma", TiposDatos = new List<Arbol.TipoDato>() { new Arbol.TipoDato() { Nombre = "Suministro máximo", Tipo = 217 } } },
+    new Arbol() { Tipo = eTipoElemento.Toma, Nombre = "Toma", TiposDatos = new List<Arbol.TipoDato>() { new Arbol.TipoDato() { Nombre = "Suministro máximo", Tipo = 210 } } },
     new Arbol() { Tipo = eTipoElemento.Hidroelectrica, Nombre = "Hidroeléctrica", TiposDatos = new List<Arbol.TipoDato>() { new Arbol.TipoDato() { Nombre = "Caudal objetivo ", Tipo = 211 } } },
     new Arbol() { Tipo = eTipoElemento.Acuifero, Nombre = "Ac. Manantial", TiposDatos = new List<Arbol.TipoDato>() { new Arbol.TipoDato() { Nombre = "Caudal drenaje", Tipo = 212 } } },
     new Arbol() { Tipo = eTipoElemento.Acuifero, Nombre = "Ac. Tres niveles", TiposDatos = new List<Arbol.TipoDato>() { new Arbol.TipoDato() { Nombre = "Parámetro alfa", Tipo = 215 } } }

@@ -524,10 +524,9 @@ public partial class DatosSerie {
 							// Because && binds before ||, this is the same year/step test as
 							// IsComplete.
 							if (proyecto.Escenario.XdEscenario.CodTiempo == 0 && !FechaValor || TipoDatoSerie == eTipoDatoSerie.TiempoMensual) {
-								// Steps run 1 to 12 for TiempoMensual and 0 to Escala-1 otherwise;
-								// with Escala 12, a step of 12 is rejected and reported.
-								int rangoMaximo = (TipoDatoSerie == eTipoDatoSerie.TiempoMensual) ? 12 : MiraRa.CSV.Listas.XdEscenario.Escala.Value - 1;
-								int rangoMinimo = (TipoDatoSerie == eTipoDatoSerie.TiempoMensual) ? 1 : 0;
+								// Steps run 1 to 12 for TiempoMensual and 1 to Escala otherwise.
+								int rangoMaximo = (TipoDatoSerie == eTipoDatoSerie.TiempoMensual) ? 12 : MiraRa.CSV.Listas.XdEscenario.Escala.Value;
+								int rangoMinimo = 1;
 								try {
 									int annio = int.Parse(words[0]);
 									int paso = int.Parse(words[1]);
