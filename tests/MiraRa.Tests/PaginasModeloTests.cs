@@ -306,9 +306,9 @@ namespace MiraRa.Tests
             menu.FindAll("button").First(b => b.TextContent.Contains(TX.ExportarDatos)).Click();
 
             var carpeta = Path.GetDirectoryName(bd);
-            Assert.True(File.Exists(Path.Combine(carpeta, "XDSeriesTiempo.csv")));
+            menu.WaitForAssertion(() => Assert.True(File.Exists(Path.Combine(carpeta, "XDSeriesTiempo.csv"))));
             menu.FindAll(".collapsable .title").First().Click();
-            Assert.Contains(menu.FindComponents<UnDatoExterno>(), d => d.Instance.ArchivoSeries?.Archivo == "XDSeriesTiempo.csv");
+            menu.WaitForAssertion(() => Assert.Contains(menu.FindComponents<UnDatoExterno>(), d => d.Instance.ArchivoSeries?.Archivo == "XDSeriesTiempo.csv"));
             var abierto = GuardarYAbrir(proyecto, bd);
             Assert.True(abierto.Escenario.XdEscenario.SeriesExternas);
             Assert.Contains(ArchivosCSVExtenos.dameArchivosSeriesExternos(), a => a.Archivo == "XDSeriesCttes.csv");

@@ -18,6 +18,8 @@ namespace MiraRa.Tests
         /// <summary>Contexto con los servicios que las páginas inyectan, como en stubs/WebviewHost.</summary>
         public static BunitContext Contexto(Proyecto proyecto)
         {
+            // Las ejecuciones y los diálogos acaban en otro hilo: en CI la espera de un segundo no basta.
+            BunitContext.DefaultWaitTimeout = TimeSpan.FromSeconds(15);
             var ctx = new BunitContext();
             ctx.JSInterop.Mode = JSRuntimeMode.Loose;
             ctx.Services.AddSingleton(proyecto);
