@@ -45,6 +45,21 @@ namespace MiraRa.Tests
         }
 
         /// <summary>
+        /// Añade al modelo una demanda (5) de valor constante servida desde el nudo 1 por una toma (6).
+        /// </summary>
+        public static void ConDemanda(string bd, double valor)
+        {
+            var zip = new ArchivoZip(bd);
+            var elems = zip.DameElementos();
+            elems.Add(new() { CodElemento = 5, CodTipoElem = eTipoElemento.Demanda, NomElem = "D1" });
+            elems.Add(new() { CodElemento = 6, CodTipoElem = eTipoElemento.TomaDemanda, NomElem = "T1", NudoOrigen = 1, NudoDestino = 5 });
+            zip.SaveElementos(elems);
+            zip.SaveXdDemandas(new List<XDDemanda> { new() { CodElemento = 5, TipoDemandaBruta = eTipoDatoSerie.Ctte, CoefConsumoEfAplicacion = 1 } });
+            zip.SaveXdTomas(new List<XD_DemandaToma> { new() { CodElemento = 6, Prioridad = 1 } });
+            zip.SaveXDSeriesCttes(new List<XDSeriesCtte> { new() { CodElemento = 5, TipoDato = eTipoValor.Demanda, Valor = valor } });
+        }
+
+        /// <summary>
         /// Abre el modelo como AbrirModelo: Escenario, ArchivoZip y CSVCargar.
         /// </summary>
         public static Proyecto Abrir(string bd)

@@ -31,14 +31,7 @@ namespace MiraRa.Tests
         static string ModeloDemanda(ECodModelo modelo = ECodModelo.AQT_SIM)
         {
             var bd = ModeloPrueba.Minimo(modelo);
-            var zip = new ArchivoZip(bd);
-            var elems = zip.DameElementos();
-            elems.Add(new() { CodElemento = 5, CodTipoElem = eTipoElemento.Demanda, NomElem = "D1" });
-            elems.Add(new() { CodElemento = 6, CodTipoElem = eTipoElemento.TomaDemanda, NomElem = "T1", NudoOrigen = 1, NudoDestino = 5 });
-            zip.SaveElementos(elems);
-            zip.SaveXdDemandas(new List<XDDemanda> { new() { CodElemento = 5, TipoDemandaBruta = eTipoDatoSerie.Ctte, CoefConsumoEfAplicacion = 1 } });
-            zip.SaveXdTomas(new List<XD_DemandaToma> { new() { CodElemento = 6, Prioridad = 1 } });
-            zip.SaveXDSeriesCttes(new List<XDSeriesCtte> { new() { CodElemento = 5, TipoDato = eTipoValor.Demanda, Valor = 1 } });
+            ModeloPrueba.ConDemanda(bd, 1);
             return bd;
         }
 

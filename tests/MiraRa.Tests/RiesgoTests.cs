@@ -51,14 +51,8 @@ namespace MiraRa.Tests
         {
             var bd = ModeloPrueba.Minimo(modelo);
             CambiaEscenario(bd, e => { e.RKNumeroSimulaciones = 3; e.RKGenSeriesSincrona = sincrona; });
+            ModeloPrueba.ConDemanda(bd, 3);
             var zip = new ArchivoZip(bd);
-            var elems = zip.DameElementos();
-            elems.Add(new() { CodElemento = 5, CodTipoElem = eTipoElemento.Demanda, NomElem = "D1" });
-            elems.Add(new() { CodElemento = 6, CodTipoElem = eTipoElemento.TomaDemanda, NomElem = "T1", NudoOrigen = 1, NudoDestino = 5 });
-            zip.SaveElementos(elems);
-            zip.SaveXdDemandas(new List<XDDemanda> { new() { CodElemento = 5, TipoDemandaBruta = eTipoDatoSerie.Ctte, CoefConsumoEfAplicacion = 1 } });
-            zip.SaveXdTomas(new List<XD_DemandaToma> { new() { CodElemento = 6, Prioridad = 1 } });
-            zip.SaveXDSeriesCttes(new List<XDSeriesCtte> { new() { CodElemento = 5, TipoDato = eTipoValor.Demanda, Valor = 3 } });
             zip.SaveXd(new List<RK_Estadisticas> { new() { CodElemento = 5, TipoDato = 703, Valor = 50 }, new() { CodElemento = 5, TipoDato = 704, Valor = 50 } }, ArchivoZip.csvRKEstadisticas);
             return bd;
         }
