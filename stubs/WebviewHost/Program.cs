@@ -25,7 +25,9 @@ System.Globalization.CultureInfo.DefaultThreadCurrentCulture = System.Globalizat
 
 var builder = WebApplication.CreateBuilder(opciones);
 builder.WebHost.UseStaticWebAssets();
-builder.Services.AddRazorComponents().AddInteractiveServerComponents();
+// Una sola ventana: el circuito de una página cerrada o recargada no se guarda, y sus componentes
+// dejan de atender los eventos del Proyecto del proceso.
+builder.Services.AddRazorComponents().AddInteractiveServerComponents(o => o.DisconnectedCircuitMaxRetained = 0);
 builder.Services.AddSingleton(new Proyecto { MRU = Anfitrion.LeerMRU() });
 builder.Services.AddScoped<DialogService>();
 builder.Services.AddScoped<NotificationService>();

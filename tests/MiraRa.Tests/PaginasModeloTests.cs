@@ -156,17 +156,18 @@ namespace MiraRa.Tests
             Assert.DoesNotContain(abierto.Escenario.XdSeriesCttes, s => s.CodElemento == 11);
         }
 
-        [Fact(Skip = "Radzen.Blazor 4.32.7 con System.Linq.Dynamic.Core 1.6.2: el desplegable múltiple lanza MissingMethodException")]
+        [Fact]
         public void LaListaDelMapaFiltraPorTipo()
         {
             var proyecto = Abrir(Modelo());
             using var ctx = PaginasTests.Contexto(proyecto);
 
-            var lista = ctx.Render<VerListaElementos>(p => p
-                .Add(x => x.ListaElementos, proyecto.Escenario.ListaElementos)
-                .Add(x => x.values, new[] { (int)eTipoElemento.Embalse, (int)eTipoElemento.Demanda }));
+            var lista = ctx.Render<VerListaElementos>(p => p.Add(x => x.ListaElementos, proyecto.Escenario.ListaElementos));
 
-            Assert.Equal(new[] { "D1", "E1" }, lista.FindAll(".rz-data-row").Select(f => f.TextContent.Trim()));
+            foreach (var tipo in new[] { "Embalse", "Demanda" })
+                lista.FindAll(".rz-multiselect-item").First(i => i.TextContent.Trim() == tipo).Click();
+
+            lista.WaitForAssertion(() => Assert.Equal(new[] { "D1", "E1" }, lista.FindAll(".rz-data-row").Select(f => f.TextContent.Trim())));
         }
 
         [Fact]
