@@ -27,10 +27,7 @@ namespace MiraRa.Tests
         /// </summary>
         static string Modelo(int riesgo = 0)
         {
-            string bd = Path.Combine(Directory.CreateTempSubdirectory("calidad").FullName, "calidad.mirara");
-            var zip = new ArchivoZip(bd);
-            zip.SaveXdVersion(new XDVersion { Version = XDVersion.VersionActualBaseDatos });
-            zip = new ArchivoZip(bd);
+            var zip = ModeloPrueba.Nuevo("calidad", "calidad.mirara", out string bd);
             zip.SaveXdEscenario(new XDEscenario { Escala = 12, CodTiempo = 0, PasoIni = 1, AnyoIni = 2000, PasoFin = 12, AnyoFin = 2000, CodModelo = ECodModelo.AQT_SIM, Titulo = "Calidad", AqtCal = true });
             zip.SaveElementos(new List<XDElemento>
             {
@@ -90,9 +87,7 @@ namespace MiraRa.Tests
         /// <summary>Como VentanaEjecucion: carpeta del escenario y Sistema0 con el modelo del escenario.</summary>
         static void Simula(Proyecto proyecto)
         {
-            Directory.SetCurrentDirectory(Directory.GetParent(proyecto.Escenario.FileNameDB).FullName);
-            var problema = new Sistema0(proyecto.Escenario.XdEscenario.CodModelo ?? ECodModelo.AQT_SIM, proyecto.Escenario.FileNameDB, string.Empty, true);
-            Assert.Equal(0, problema.ProcesoCompleto());
+            Assert.Equal(0, ModeloPrueba.Ejecuta(proyecto));
         }
 
         /// <summary>Como VentanaEjecucion con AQT_CAL: carpeta del escenario y Calc con el ArchivoZip del proyecto.</summary>
@@ -166,10 +161,7 @@ namespace MiraRa.Tests
         [Fact]
         public void BombeoLlevaLaCalidadDelAcuifero()
         {
-            string bd = Path.Combine(Directory.CreateTempSubdirectory("calidad").FullName, "calidad.mirara");
-            var zip = new ArchivoZip(bd);
-            zip.SaveXdVersion(new XDVersion { Version = XDVersion.VersionActualBaseDatos });
-            zip = new ArchivoZip(bd);
+            var zip = ModeloPrueba.Nuevo("calidad", "calidad.mirara", out string bd);
             zip.SaveXdEscenario(new XDEscenario { Escala = 12, CodTiempo = 0, PasoIni = 1, AnyoIni = 2000, PasoFin = 12, AnyoFin = 2000, CodModelo = ECodModelo.AQT_SIM, Titulo = "Bombeo", AqtCal = true });
             zip.SaveElementos(new List<XDElemento>
             {

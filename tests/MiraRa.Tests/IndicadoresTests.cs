@@ -47,10 +47,7 @@ namespace MiraRa.Tests
         /// </summary>
         static string Modelo(Action<ArchivoZip> mas = null)
         {
-            string bd = Path.Combine(Directory.CreateTempSubdirectory("indicador").FullName, "modelo.mirara");
-            var zip = new ArchivoZip(bd);
-            zip.SaveXdVersion(new XDVersion { Version = XDVersion.VersionActualBaseDatos });
-            zip = new ArchivoZip(bd);
+            var zip = ModeloPrueba.Nuevo("indicador", "modelo.mirara", out string bd);
             zip.SaveXdEscenario(new XDEscenario { Escala = 12, CodTiempo = 0, PasoIni = 1, AnyoIni = 2000, PasoFin = 12, AnyoFin = 2000, CodModelo = ECodModelo.AQT_SIM, Titulo = "Indicador" });
             zip.SaveElementos(Elementos());
             zip.SaveXdAportaciones(new List<XDAportacion> { new() { CodElemento = 3, TipoDatoAportacion = eTipoDatoSerie.Ctte } });
@@ -70,13 +67,8 @@ namespace MiraRa.Tests
         /// <summary>Abre y ejecuta el modelo como VentanaEjecucion; devuelve aqtTablaCaudal.csv por columnas.</summary>
         static Dictionary<string, double[]> Ejecuta(string bd)
         {
-            var proyecto = ModeloPrueba.Abrir(bd);
-            Directory.SetCurrentDirectory(Directory.GetParent(proyecto.Escenario.FileNameDB).FullName);
-            var problema = new Sistema0(proyecto.Escenario.XdEscenario.CodModelo ?? ECodModelo.AQT_SIM, proyecto.Escenario.FileNameDB, string.Empty, true);
-            Assert.Equal(0, problema.ProcesoCompleto());
-            var filas = File.ReadAllLines(Path.Combine(Path.GetDirectoryName(bd), "aqtTablaCaudal.csv")).Select(l => l.TrimStart('\uFEFF').Split(';')).ToList();
-            return filas[0].Select((t, i) => (t.Trim('"'), i)).Skip(1).ToDictionary(c => c.Item1,
-                c => filas.Skip(1).Select(f => double.Parse(f[c.i], CultureInfo.InvariantCulture)).ToArray());
+            Assert.Equal(0, ModeloPrueba.Ejecuta(ModeloPrueba.Abrir(bd)));
+            return ModeloPrueba.TablaCaudal(Path.GetDirectoryName(bd));
         }
 
         static double[] Columna(Dictionary<string, double[]> t, string prefijo) => t.Single(c => c.Key.StartsWith(prefijo)).Value;

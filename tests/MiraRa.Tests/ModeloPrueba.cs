@@ -2,8 +2,11 @@
  * Modelos hechos para las pruebas: se escriben como archivo .mirara con los métodos Save* de
  * ArchivoZip, como los guardan las páginas, y se abren con Proyecto como los abre el anfitrión.
  */
+using System.Globalization;
+using aqtOptimizador;
 using MiraRa.Compartido.Proyecto;
 using MiraRa.CSV;
+using Xunit;
 
 // Las ejecuciones cambian el directorio de trabajo y comparten estado estático (Listas, Fechas, Comm).
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -13,15 +16,22 @@ namespace MiraRa.Tests
     public static class ModeloPrueba
     {
         /// <summary>
+        /// Un .mirara nuevo en una carpeta temporal, con la versión actual de la base de datos.
+        /// </summary>
+        public static ArchivoZip Nuevo(string carpeta, string archivo, out string bd)
+        {
+            bd = Path.Combine(Directory.CreateTempSubdirectory(carpeta).FullName, archivo);
+            new ArchivoZip(bd).SaveXdVersion(new XDVersion { Version = XDVersion.VersionActualBaseDatos });
+            return new ArchivoZip(bd);
+        }
+
+        /// <summary>
         /// Nudo 1 con una aportación (3) de 1,5 m3/s en los doce pasos de 2000 y una conducción (4)
         /// hasta el nudo final 2.
         /// </summary>
         public static string Minimo(ECodModelo modelo = ECodModelo.AQT_SIM)
         {
-            string bd = Path.Combine(Directory.CreateTempSubdirectory("modelo").FullName, "modelo.mirara");
-            var zip = new ArchivoZip(bd);
-            zip.SaveXdVersion(new XDVersion { Version = XDVersion.VersionActualBaseDatos });
-            zip = new ArchivoZip(bd);
+            var zip = Nuevo("modelo", "modelo.mirara", out string bd);
             zip.SaveXdEscenario(new XDEscenario { Escala = 12, CodTiempo = 0, PasoIni = 1, AnyoIni = 2000, PasoFin = 12, AnyoFin = 2000, CodModelo = modelo, Titulo = "Minimo" });
             zip.SaveElementos(new List<XDElemento>
             {
@@ -70,6 +80,22 @@ namespace MiraRa.Tests
             proyecto.ArchivoZip = new ArchivoZip(bd);
             proyecto.CSVCargar();
             return proyecto;
+        }
+
+        /// <summary>Como VentanaEjecucion: carpeta del escenario y Sistema0 con el modelo del escenario.</summary>
+        public static int Ejecuta(Proyecto proyecto)
+        {
+            Directory.SetCurrentDirectory(Directory.GetParent(proyecto.Escenario.FileNameDB).FullName);
+            return new Sistema0(proyecto.Escenario.XdEscenario.CodModelo ?? ECodModelo.AQT_SIM, proyecto.Escenario.FileNameDB, string.Empty, true).ProcesoCompleto();
+        }
+
+        /// <summary>aqtTablaCaudal.csv de la carpeta por columnas, con el título de cada una.</summary>
+        public static Dictionary<string, double[]> TablaCaudal(string dir)
+        {
+            var filas = File.ReadAllLines(Path.Combine(dir, "aqtTablaCaudal.csv")).Select(l => l.TrimStart('\uFEFF').Split(';')).ToList();
+            Assert.All(filas, f => Assert.Equal(filas[0].Length, f.Length));
+            return filas[0].Select((t, i) => (t.Trim('"'), i)).Skip(1).ToDictionary(c => c.Item1,
+                c => filas.Skip(1).Select(f => double.Parse(f[c.i], CultureInfo.InvariantCulture)).ToArray());
         }
     }
 }

@@ -68,10 +68,7 @@ namespace MiraRa.Tests
         /// </summary>
         static string ModeloCalidad()
         {
-            string bd = Path.Combine(Directory.CreateTempSubdirectory("calidad").FullName, "calidad.mirara");
-            var zip = new ArchivoZip(bd);
-            zip.SaveXdVersion(new XDVersion { Version = XDVersion.VersionActualBaseDatos });
-            zip = new ArchivoZip(bd);
+            var zip = ModeloPrueba.Nuevo("calidad", "calidad.mirara", out string bd);
             zip.SaveXdEscenario(new XDEscenario { Escala = 12, CodTiempo = 0, PasoIni = 1, AnyoIni = 2000, PasoFin = 12, AnyoFin = 2000, CodModelo = ECodModelo.AQT_SIM, Titulo = "Calidad", AqtCal = true });
             zip.SaveElementos(new List<XDElemento>
             {

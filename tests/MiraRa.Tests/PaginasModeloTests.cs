@@ -34,10 +34,7 @@ namespace MiraRa.Tests
         /// </summary>
         public static string Modelo()
         {
-            string bd = Path.Combine(Directory.CreateTempSubdirectory("modelo").FullName, "modelo.mirara");
-            var zip = new ArchivoZip(bd);
-            zip.SaveXdVersion(new XDVersion { Version = XDVersion.VersionActualBaseDatos });
-            zip = new ArchivoZip(bd);
+            var zip = ModeloPrueba.Nuevo("modelo", "modelo.mirara", out string bd);
             zip.SaveXdEscenario(new XDEscenario { Escala = 12, CodTiempo = 0, PasoIni = 1, AnyoIni = 2000, PasoFin = 12, AnyoFin = 2001, CodModelo = ECodModelo.AQT_SIM, Titulo = "Fichas" });
             XDElemento E(int cod, eTipoElemento tipo, string nombre, int? origen = null, int? destino = null) =>
                 new() { CodElemento = cod, CodTipoElem = tipo, NomElem = nombre, NudoOrigen = origen, NudoDestino = destino, NumUser = 1 };

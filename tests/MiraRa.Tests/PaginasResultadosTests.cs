@@ -39,8 +39,7 @@ namespace MiraRa.Tests
         static Proyecto Ejecuta(string bd)
         {
             var proyecto = ModeloPrueba.Abrir(bd);
-            Directory.SetCurrentDirectory(Directory.GetParent(proyecto.Escenario.FileNameDB).FullName);
-            new Sistema0(proyecto.Escenario.XdEscenario.CodModelo ?? ECodModelo.AQT_SIM, proyecto.Escenario.FileNameDB, string.Empty, true).ProcesoCompleto();
+            ModeloPrueba.Ejecuta(proyecto);
             return proyecto;
         }
 

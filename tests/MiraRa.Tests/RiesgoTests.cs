@@ -19,10 +19,7 @@ namespace MiraRa.Tests
         /// <summary>Como VentanaEjecucion: carpeta del escenario y Sistema0 con el modelo del escenario.</summary>
         static string Ejecuta(string bd)
         {
-            var proyecto = ModeloPrueba.Abrir(bd);
-            Directory.SetCurrentDirectory(Directory.GetParent(proyecto.Escenario.FileNameDB).FullName);
-            var problema = new Sistema0(proyecto.Escenario.XdEscenario.CodModelo ?? ECodModelo.AQT_SIM, proyecto.Escenario.FileNameDB, string.Empty, true);
-            problema.ProcesoCompleto();
+            ModeloPrueba.Ejecuta(ModeloPrueba.Abrir(bd));
             return Directory.GetCurrentDirectory();
         }
 

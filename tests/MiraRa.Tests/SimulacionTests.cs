@@ -26,10 +26,7 @@ namespace MiraRa.Tests
         static string Modelo(ECodModelo modelo = ECodModelo.AQT_SIM, int? ventana = null, bool externas = false,
             eTipoDatoSerie? tipoVolIni = eTipoDatoSerie.V, Action<ArchivoZip> mas = null)
         {
-            string bd = Path.Combine(Directory.CreateTempSubdirectory("modelo").FullName, "modelo.mirara");
-            var zip = new ArchivoZip(bd);
-            zip.SaveXdVersion(new XDVersion { Version = XDVersion.VersionActualBaseDatos });
-            zip = new ArchivoZip(bd);
+            var zip = ModeloPrueba.Nuevo("modelo", "modelo.mirara", out string bd);
             zip.SaveXdEscenario(new XDEscenario { Escala = 12, CodTiempo = 0, PasoIni = 1, AnyoIni = 2000, PasoFin = 12, AnyoFin = 2000,
                 CodModelo = modelo, NumPOpt = ventana, NumPSalto = ventana, SeriesExternas = externas, Titulo = "Embalse" });
             zip.SaveElementos(new List<XDElemento>
@@ -70,20 +67,8 @@ namespace MiraRa.Tests
         /// <summary>Abre el modelo como el anfitrión y lo ejecuta como VentanaEjecucion; devuelve la carpeta.</summary>
         static string Ejecuta(string bd)
         {
-            var proyecto = ModeloPrueba.Abrir(bd);
-            Directory.SetCurrentDirectory(Directory.GetParent(proyecto.Escenario.FileNameDB).FullName);
-            var problema = new Sistema0(proyecto.Escenario.XdEscenario.CodModelo ?? ECodModelo.AQT_SIM, proyecto.Escenario.FileNameDB, string.Empty, true);
-            Assert.Equal(0, problema.ProcesoCompleto());
+            Assert.Equal(0, ModeloPrueba.Ejecuta(ModeloPrueba.Abrir(bd)));
             return Path.GetDirectoryName(bd);
-        }
-
-        /// <summary>aqtTablaCaudal.csv por columnas, con el título de cada una.</summary>
-        static Dictionary<string, double[]> Tabla(string dir)
-        {
-            var filas = File.ReadAllLines(Path.Combine(dir, "aqtTablaCaudal.csv")).Select(l => l.TrimStart('\uFEFF').Split(';')).ToList();
-            Assert.All(filas, f => Assert.Equal(filas[0].Length, f.Length));
-            return filas[0].Select((t, i) => (t.Trim('"'), i)).Skip(1).ToDictionary(c => c.Item1,
-                c => filas.Skip(1).Select(f => double.Parse(f[c.i], CultureInfo.InvariantCulture)).ToArray());
         }
 
         [Fact]
@@ -92,7 +77,7 @@ namespace MiraRa.Tests
             string dir = Ejecuta(Modelo());
             foreach (var a in new[] { "aqtTablaCaudal.csv", "ListaSeriesresultados.csv", "GarantiaDemandas.csv", "ResumenMensual.txt", "EcoDatos.txt", "InfoUltimaSimulacion.csv" })
                 Assert.True(File.Exists(Path.Combine(dir, a)), a);
-            var t = Tabla(dir);
+            var t = ModeloPrueba.TablaCaudal(dir);
             // Una columna por serie de ListaSeriesresultados, sin títulos repetidos
             Assert.Equal(File.ReadAllLines(Path.Combine(dir, "ListaSeriesresultados.csv")).Count(l => l.Trim().Length > 0) - 1, t.Count);
             // La aportación sale en m3/s, como entra
@@ -117,8 +102,8 @@ namespace MiraRa.Tests
         [Fact]
         public void OptimizacionConVentanaGuardaAguaParaLaDemandaUrbana()
         {
-            double[] sim = Tabla(Ejecuta(Modelo()))["Dc_Sm_D1"];
-            double[] opt = Tabla(Ejecuta(Modelo(ECodModelo.AQT_OPT, 12)))["Dc_Sm_D1"];
+            double[] sim = ModeloPrueba.TablaCaudal(Ejecuta(Modelo()))["Dc_Sm_D1"];
+            double[] opt = ModeloPrueba.TablaCaudal(Ejecuta(Modelo(ECodModelo.AQT_OPT, 12)))["Dc_Sm_D1"];
             // Con la ventana de 12 pasos el agua del embalse se reserva para D1 (urbana)
             Assert.True(opt.Sum() > sim.Sum() + 1, $"{opt.Sum()} frente a {sim.Sum()}");
         }
@@ -131,7 +116,7 @@ namespace MiraRa.Tests
             ArchivosCSVExtenos.SaveXdSeriesTiempos(Enumerable.Range(1, 12).Select(p =>
                 new XDSeriesTiempo { CodElemento = 3, TipoDato = eTipoValor.Aportacion, Annio = 2000, Paso = p, Valor = 2m }).ToList(), "AportacionExterna.csv");
             ArchivosCSVExtenos.SaveListaArchivosSeriesExternas(new() { new ArchivoSeriesExternas { Archivo = "AportacionExterna.csv", TipoDatos = eTipoDatoSerie.TIME } });
-            Assert.All(Tabla(Ejecuta(bd))["Ap_Ap_A1"], v => Assert.Equal(2, v));
+            Assert.All(ModeloPrueba.TablaCaudal(Ejecuta(bd))["Ap_Ap_A1"], v => Assert.Equal(2, v));
         }
 
         /// <summary>
@@ -144,7 +129,7 @@ namespace MiraRa.Tests
         [InlineData(null, 0)]
         public void VolumenInicialDelEmbalse(eTipoDatoSerie? tipo, double v0)
         {
-            var t = Tabla(Ejecuta(Modelo(tipoVolIni: tipo)));
+            var t = ModeloPrueba.TablaCaudal(Ejecuta(Modelo(tipoVolIni: tipo)));
             Assert.Equal(v0, t["Em_Vl_E1"][0] - (t["Em_En_E1"][0] - t["Em_Sl_E1"][0]) * Hm3Mes, 2);
         }
 
@@ -153,7 +138,7 @@ namespace MiraRa.Tests
         {
             try
             {
-                var t = Tabla(Ejecuta(Modelo(mas: z => z.SaveConfigAQT("<OpcionSeriesDatos> 1\n"))));
+                var t = ModeloPrueba.TablaCaudal(Ejecuta(Modelo(mas: z => z.SaveConfigAQT("<OpcionSeriesDatos> 1\n"))));
                 Assert.Equal(0.5, t["Ap_Ap_A1"][0]);
             }
             finally
@@ -166,7 +151,7 @@ namespace MiraRa.Tests
         public void CostesDelModeloCambianElReparto()
         {
             // Con más valor para la dotación de D2, el agua que queda en julio va a D2 y no a D1
-            var t = Tabla(Ejecuta(Modelo(mas: z => z.SaveXd(new List<XD_Costos> { new() { CodElemento = 11, IdCosto = "DOTACION", Valor = -20000 } }, ArchivoZip.csvXDCostos))));
+            var t = ModeloPrueba.TablaCaudal(Ejecuta(Modelo(mas: z => z.SaveXd(new List<XD_Costos> { new() { CodElemento = 11, IdCosto = "DOTACION", Valor = -20000 } }, ArchivoZip.csvXDCostos))));
             Assert.Equal(0, t["Dc_Sm_D1"][6]);
             Assert.True(t["Dc_Sm_D2"][6] > 0.5);
         }

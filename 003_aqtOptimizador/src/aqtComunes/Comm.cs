@@ -6,6 +6,7 @@
  * que usan los días del paso de tiempo de Fechas.
  */
 using System.Globalization;
+using System.Numerics;
 using System.Reflection;
 using aqtOptimizador;
 using MiraRa.CSV;
@@ -402,20 +403,9 @@ namespace aqtComunes
         /// Interpolación lineal de x0 en la tabla (x, y) de n puntos con x creciente; fuera de la
         /// tabla da el primer o el último y. Una tabla vacía da 0.
         /// </summary>
-        public static float interpola(float[] x, float[] y, float x0, int n)
+        public static T interpola<T>(T[] x, T[] y, T x0, int n) where T : INumber<T>
         {
-            if (n < 1) return 0;
-            if (x0 <= x[0]) return y[0];
-            for (int i = 1; i < n; i++)
-            {
-                if (x0 <= x[i])
-                    return y[i - 1] + (y[i] - y[i - 1]) * (x0 - x[i - 1]) / (x[i] - x[i - 1]);
-            }
-            return y[n - 1];
-        }
-        public static decimal interpola(decimal[] x, decimal[] y, decimal x0, int n)
-        {
-            if (n < 1) return 0;
+            if (n < 1) return T.Zero;
             if (x0 <= x[0]) return y[0];
             for (int i = 1; i < n; i++)
             {
