@@ -243,7 +243,7 @@ namespace MiraRa._2021
                     break;
 
                 case eFuncionMenus.GuardarComo:
-
+                    SaveAsToolStripMenuItem_Click(this, EventArgs.Empty);
                     break;
                 case eFuncionMenus.Cerrar:
                     CerrarProyecto(MsgBoxStyle.YesNo);
@@ -571,12 +571,29 @@ namespace MiraRa._2021
         {
             var SaveFileDialog = new SaveFileDialog();
             SaveFileDialog.InitialDirectory = My.MyProject.Computer.FileSystem.SpecialDirectories.MyDocuments;
-            SaveFileDialog.Filter = "Text Files (*.txt)|*.txt|All Files (*.*)|*.*";
+            SaveFileDialog.Filter = "MiraRa (*.mirara)|*.mirara";
             if (SaveFileDialog.ShowDialog(this) == DialogResult.OK)
             {
                 var FileName = SaveFileDialog.FileName;
                 m_FileName = FileName;
+                GuardarProyectoComo(FileName);
             }
+        }
+
+        /// <summary>
+        /// Guarda el proyecto abierto en otro .mirara: una copia del archivo abierto (con sus
+        /// resultados) donde se guardan los datos, que después se abre como al abrir un modelo
+        /// (Escenario y ArchivoZip del archivo nuevo, SysFileName y MRU).
+        /// </summary>
+        private void GuardarProyectoComo(string FileName)
+        {
+            File.Copy(proyecto.Escenario.praBaseDatos, FileName, overwrite: true);
+            var version = proyecto.Escenario.XdVersion;
+            proyecto.ArchivoZip = new CSV.ArchivoZip(FileName);
+            proyecto.Escenario.XdVersion = version;
+            CSVGuardar();
+            proyecto.Escenario.SinCambios = true;
+            AbrirModelo(FileName);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining | MethodImplOptions.NoOptimization)]

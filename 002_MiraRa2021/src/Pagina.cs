@@ -2,7 +2,8 @@
  * A WinForms control that shows one Blazor page of MiraRa.Webview (T: Mapa, MenuInicial,
  * DatosGeneralesSimulacion, SeriesTemporales) in a BlazorWebView, with the services the pages
  * inject: the shell's Proyecto (one for all the pages), Radzen's dialog services, the clipboard and
- * localization. stubs/WebviewHost registers the same set for the pages on Linux.
+ * localization, and a RadzenDialog for the dialogs of every page but the map, which renders its own.
+ * stubs/WebviewHost registers the same set for the pages on Linux.
  */
 using System.Windows.Forms;
 using CurrieTechnologies.Razor.Clipboard;
@@ -37,6 +38,9 @@ namespace MiraRa.Webview.UserControls
                 Services = services.BuildServiceProvider()
             };
             blazorWebView.RootComponents.Add<T>("#app");
+            // Los diálogos de la página se muestran en un RadzenDialog; el mapa pinta el suyo.
+            if (typeof(T) != typeof(MiraRa.Webview.Pages.Mapa))
+                blazorWebView.RootComponents.Add<Radzen.Blazor.RadzenDialog>("#dialogo");
             Controls.Add(blazorWebView);
         }
     }

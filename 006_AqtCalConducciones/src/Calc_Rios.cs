@@ -15,6 +15,7 @@ using System.Text;
 using MiraRa.CSV;
 using AqtCal.Comunes;
 using aqtDatos;
+using MiraRa.CSV.aqtcal;
 using System.Linq;
 
 /// <summary>
@@ -48,9 +49,14 @@ namespace AqtCal.Conducciones
             // a failed load.
             try
             {
-                if (Listas.QConducciones.Any())
+                // A conduction whose quality sheet was never opened has no row: it is read as that
+                // sheet creates it, not simulated, as the data review takes it.
+                var filas = Listas.QConducciones.Concat(Listas.ListaElementos
+                    .Where(e => (int)e.CodTipoElem is 50 or 51 or 52 && !Listas.QConducciones.Any(o => o.CodElemento == e.CodElemento))
+                    .Select(e => new Q_Conducc { CodElemento = e.CodElemento })).ToList();
+                if (filas.Any())
                 {
-                    foreach (var q in Listas.QConducciones)
+                    foreach (var q in filas)
                     {
                         // Copies one QConducciones record into a Conduc; Simulacion true maps to
                         // op_sim 1 and false to 0.
@@ -664,15 +670,15 @@ namespace AqtCal.Conducciones
                     break;
 
                 default:
-                    // k_degr and v_sed are looked up by the "contaminant_element" key and throw
-                    // KeyNotFoundException if that pair is missing.
-                    double deg = Co.k_degr[llave] * Corr_k(codcont, codelem);
+                    // k_degr and v_sed are looked up by the "contaminant_element" key; a pair with no
+                    // Q_Arb row (sheet never opened) takes that row's defaults, 0.
+                    double deg = Co.k_degr.GetValueOrDefault(llave) * Corr_k(codcont, codelem);
                     for (int ib = 0; ib < numint; ib++)
                     {
                         diag[ib] = diag[ib] + deg * incr_vol[ib];
                         if (hi[ib] > 0)
                         {
-                            diag[ib] = diag[ib] + Co.v_sed[llave] * (1 / Control.und_vs) * incr_vol[ib] / hi[ib];
+                            diag[ib] = diag[ib] + Co.v_sed.GetValueOrDefault(llave) * (1 / Control.und_vs) * incr_vol[ib] / hi[ib];
                         }
                     }
                     break;

@@ -600,9 +600,9 @@ namespace MiraRa.RevisionDatos {
                             // Taking annioh moves the outer loop on; after the last year wraps,
                             // annio goes past AnyoFin and the walk ends.
                             annio = annioh;
-                            // A wrapped step is smaller than the current one, which ends this
-                            // year's inner loop.
-                            if (pasoh < paso) {
+                            // A wrapped step is not larger than the current one (equal when the
+                            // jump is the whole scale), which ends this year's inner loop.
+                            if (pasoh <= paso) {
                                 break;
                             }
                             else paso = pasoh;

@@ -1,10 +1,9 @@
 /*
  * Stands in for the package CurrieTechnologies.Razor.Clipboard, which the package registry does not serve.
  * Only what the pages call: ClipboardService.ReadTextAsync / WriteTextAsync over the browser's
- * navigator.clipboard through IJSRuntime, and AddClipboard() to register it. The browser allows the
+ * navigator.clipboard through IJSRuntime. The browser allows the
  * clipboard only in a secure context (https or localhost), and reading asks the user's permission.
  */
-using Microsoft.Extensions.DependencyInjection;
 using Microsoft.JSInterop;
 using System.Threading.Tasks;
 
@@ -33,17 +32,6 @@ namespace CurrieTechnologies.Razor.Clipboard
         public ValueTask WriteTextAsync(string text)
         {
             return jsRuntime.InvokeVoidAsync("navigator.clipboard.writeText", text);
-        }
-    }
-
-    public static class ClipboardServiceExtensions
-    {
-        /// <summary>
-        /// Registra ClipboardService (uno por circuito, como IJSRuntime)
-        /// </summary>
-        public static IServiceCollection AddClipboard(this IServiceCollection services)
-        {
-            return services.AddScoped<ClipboardService>();
         }
     }
 }

@@ -10,7 +10,7 @@ namespace WebviewHost
 {
     public static class Anfitrion
     {
-        static string ArchivoMRU => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "MiraRa", "mru.txt");
+        static string ArchivoMRU => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create), "MiraRa", "mru.txt");
 
         public static List<string> LeerMRU() =>
             File.Exists(ArchivoMRU) ? File.ReadAllLines(ArchivoMRU).Where(l => l.Length > 0).Take(5).ToList() : new List<string>();

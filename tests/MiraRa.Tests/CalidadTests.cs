@@ -25,7 +25,7 @@ namespace MiraRa.Tests
         /// hasta el nudo final 4. En el embalse nada se degrada y su concentración inicial es la
         /// de la aportación; en el tramo el 10 se degrada y el 11 es conservativo.
         /// </summary>
-        static string Modelo(int riesgo = 0)
+        static string Modelo(int riesgo = 0, bool tramoSinFicha = false)
         {
             var zip = ModeloPrueba.Nuevo("calidad", "calidad.mirara", out string bd);
             zip.SaveXdEscenario(new XDEscenario { Escala = 12, CodTiempo = 0, PasoIni = 1, AnyoIni = 2000, PasoFin = 12, AnyoFin = 2000, CodModelo = ECodModelo.AQT_SIM, Titulo = "Calidad", AqtCal = true });
@@ -35,7 +35,11 @@ namespace MiraRa.Tests
                 new() { CodElemento = 2, CodTipoElem = eTipoElemento.teEmbalse, NomElem = "E1", NumUser = 1 },
                 new() { CodElemento = 3, CodTipoElem = eTipoElemento.teConduccion, NomElem = "C1", NudoOrigen = 2, NudoDestino = 4 },
                 new() { CodElemento = 4, CodTipoElem = eTipoElemento.teNudo, NomElem = "Salida", NumUser = 0 },
-            });
+            }.Concat(tramoSinFicha ? new List<XDElemento>
+            {
+                new() { CodElemento = 5, CodTipoElem = eTipoElemento.teConduccion, NomElem = "C2", NudoOrigen = 4, NudoDestino = 6 },
+                new() { CodElemento = 6, CodTipoElem = eTipoElemento.teNudo, NomElem = "Fin", NumUser = 0 },
+            } : new()).ToList());
             zip.SaveXdAportaciones(new List<XDAportacion> { new() { CodElemento = 1, TipoDatoAportacion = eTipoDatoSerie.SerieTemporal } });
             zip.SaveXdSeriesTiempos(Enumerable.Range(1, 12).Select(p =>
                 new XDSeriesTiempo { CodElemento = 1, TipoDato = eTipoValor.Aportacion, Annio = 2000, Paso = p, Valor = 1.5m }).ToList());
@@ -130,6 +134,27 @@ namespace MiraRa.Tests
             // Perfiles: un renglón por punto del tramo y por subpaso del embalse en cada paso
             Assert.Equal(1 + 12 * n, File.ReadAllLines("QS_conduc.csv").Length);
             Assert.Equal(1 + 12 * 4, File.ReadAllLines("QS_emb.csv").Length);
+        }
+
+        /// <summary>
+        /// Un segundo tramo cuya ficha de calidad nunca se abrió (sin Q_Conducc ni Q_Arb) no se
+        /// simula, como lo toma la revisión de datos: el cálculo acaba y da lo mismo que con la ficha abierta.
+        /// </summary>
+        [Fact]
+        public void TramoSinFichaDeCalidadNoSeSimula()
+        {
+            var proyecto = ModeloPrueba.Abrir(Modelo(tramoSinFicha: true));
+            Simula(proyecto);
+            Calcula(proyecto);
+            var sinFicha = File.ReadAllText("QS_Calidad.csv");
+            Assert.Equal(12 * 2 * 2, Calidad().Count);
+
+            // Lo que crea la ficha al abrirse
+            Listas.QConducciones.Add(new Q_Conducc { CodElemento = 5 });
+            Listas.QArb.AddRange(new Q_Arb[] { new() { CodElemento = 5, CodContaminante = 10 }, new() { CodElemento = 5, CodContaminante = 11 } });
+            Calcula(proyecto);
+
+            Assert.Equal(sinFicha, File.ReadAllText("QS_Calidad.csv"));
         }
 
         /// <summary>

@@ -153,6 +153,24 @@ namespace MiraRa.Tests
             Assert.DoesNotContain(abierto.Escenario.XdSeriesCttes, s => s.CodElemento == 11);
         }
 
+        /// <summary>El mapa muestra lo que pide y lo que rehúsa: el elemento inicial de una conducción, y borrar un nudo conectado.</summary>
+        [Fact]
+        public void ElMapaMuestraSusAvisos()
+        {
+            var proyecto = Abrir(Modelo());
+            using var ctx = PaginasTests.Contexto(proyecto);
+            var (mapa, map) = RenderMapa(ctx);
+
+            Opcion(mapa, "Conducción");
+            mapa.WaitForAssertion(() => Assert.Contains("Seleccione el elemento inicial", mapa.Markup));
+
+            Opcion(mapa, "Eliminar");
+            mapa.InvokeAsync(() => map.NotifyLayerClick(mapa.Instance.geoJson.Id, Pulsa(1, 1)));
+            mapa.WaitForAssertion(() => mapa.FindAll(".rz-dialog-confirm-buttons button").First().Click());
+            mapa.WaitForAssertion(() => Assert.Contains("Debe eliminar primero las conexiones", mapa.Markup));
+            Assert.Contains(proyecto.Escenario.ListaElementos, e => e.CodElemento == 1);
+        }
+
         [Fact]
         public void LaListaDelMapaFiltraPorTipo()
         {
@@ -254,6 +272,24 @@ namespace MiraRa.Tests
             serie.WaitForAssertion(() => Assert.Equal(esperado, valores(proyecto.Escenario)));
 
             Assert.Equal(esperado, valores(GuardarYAbrir(proyecto, bd).Escenario));
+        }
+
+        /// <summary>Un renglón con un paso fuera de la escala no se pega y se avisa; los demás se pegan.</summary>
+        [Fact]
+        public void UnPasoFueraDeLaEscalaSeAvisaAlPegar()
+        {
+            var proyecto = Abrir(Modelo());
+            using var ctx = PaginasTests.Contexto(proyecto);
+            ctx.JSInterop.Setup<string>("navigator.clipboard.readText").SetResult("2001\t13\t4" + Environment.NewLine + "2000\t1\t5");
+            var serie = ctx.Render<DatosSerie>(p => p
+                .Add(x => x.XdElemento, proyecto.Escenario.ListaElementos.Single(e => e.CodElemento == 3))
+                .Add(x => x.TipoDatoSerie, eTipoDatoSerie.TiempoFecha)
+                .Add(x => x.TipoValor, eTipoValor.VolMaximo));
+
+            serie.FindAll("button").First(b => b.TextContent.Contains(TX.Pegar)).Click();
+
+            serie.WaitForAssertion(() => Assert.Contains("Dato erróneo paso=13 en año 2001. No pegado.", serie.Markup));
+            Assert.Equal(5m, proyecto.Escenario.XdSeriesTiempos.Single(o => o.CodElemento == 3).Valor);
         }
 
         [Fact]

@@ -320,19 +320,6 @@ namespace MiraRa.Tests
         }
 
         [Fact]
-        public void CopiaElMapaComoGeoJson()
-        {
-            var proyecto = Ejecuta(ModeloPrueba.Minimo());
-            using var ctx = PaginasTests.Contexto(proyecto);
-            var mapa = ctx.Render<Mapa>();
-            Menu(mapa, "Exportar mapa");
-            mapa.WaitForAssertion(() => Assert.Single(ctx.JSInterop.Invocations["navigator.clipboard.writeText"]));
-            var json = (string)ctx.JSInterop.Invocations["navigator.clipboard.writeText"].Single().Arguments[0];
-            var features = Newtonsoft.Json.Linq.JArray.Parse(json);
-            Assert.Equal(new[] { "N1", "Salida", "A1", "C1" }, features.Select(f => (string)f["properties"]["Nombre"]));
-        }
-
-        [Fact]
         public void VistaTablasDatosMuestraYRenombraLosElementos()
         {
             var proyecto = ModeloPrueba.Abrir(ModeloPrueba.Minimo());

@@ -339,10 +339,11 @@ namespace MiraRa.Webview.Pages.Componentes
             // Picking an element cancels the current action, so Editar or Eliminar lose their
             // filled style at once.
             this.CodAccion = eTipoAccion.NoSet;
-            // The element is reported before the action; neither returned task is awaited, so the
+            // The action is reported before the element, so the prompt that the element sets on
+            // the map is not cleared by the action; neither returned task is awaited, so the
             // handler returns once both callbacks have started.
-            this.CodTipoElementoChanged.InvokeAsync(this.CodTipoElemento);
             this.CodAccionChanged.InvokeAsync(CodAccion);
+            this.CodTipoElementoChanged.InvokeAsync(this.CodTipoElemento);
         }
 
         /// <summary>
