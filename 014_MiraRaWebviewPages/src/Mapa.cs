@@ -1753,15 +1753,16 @@ namespace MiraRa.Webview.Pages
                 builder.AddAttribute(11, "CodAccion", CodAccion);
                 builder.AddAttribute(12, "CodAccionChanged", EventCallback.Factory.Create<eTipoAccion>(this, value => CodAccion = value));
                 builder.CloseComponent();
-                if (!string.IsNullOrEmpty(Mensaje))
-                {
-                    builder.OpenElement(13, "span");
-                    builder.AddAttribute(14, "class", "ml-2 text-danger");
-                    builder.AddContent(15, Mensaje);
-                    builder.CloseElement();
-                }
             }
             builder.CloseElement();
+            // Lo que pide o rehúsa el mapa, bajo la botonera de elementos y sobre el mapa
+            if (!string.IsNullOrEmpty(Mensaje))
+            {
+                builder.OpenElement(13, "div");
+                builder.AddAttribute(14, "class", "mensaje_mapa text-danger");
+                builder.AddContent(15, Mensaje);
+                builder.CloseElement();
+            }
         }
 
         /// <summary>
