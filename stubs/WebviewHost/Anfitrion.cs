@@ -10,7 +10,10 @@ namespace WebviewHost
 {
     public static class Anfitrion
     {
-        static string ArchivoMRU => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create), "MiraRa", "mru.txt");
+        /// <summary>Carpeta del usuario con los ajustes del anfitrión (proyectos recientes e idioma), creada si falta.</summary>
+        public static string CarpetaAjustes => Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create), "MiraRa")).FullName;
+
+        static string ArchivoMRU => Path.Combine(CarpetaAjustes, "mru.txt");
 
         public static List<string> LeerMRU() =>
             File.Exists(ArchivoMRU) ? File.ReadAllLines(ArchivoMRU).Where(l => l.Length > 0).Take(5).ToList() : new List<string>();
@@ -21,7 +24,6 @@ namespace WebviewHost
         static void ActualizarMRU(Proyecto proyecto, string archivo)
         {
             proyecto.MRU = new[] { archivo }.Concat(proyecto.MRU.Where(m => m != archivo)).Take(5).ToList();
-            Directory.CreateDirectory(Path.GetDirectoryName(ArchivoMRU));
             File.WriteAllLines(ArchivoMRU, proyecto.MRU);
         }
 

@@ -54,5 +54,5 @@ app.Run();
 public partial class Program
 {
     /// <summary>Donde se guarda el idioma elegido en el menú Ayuda (My.Settings.Idioma en la ventana de escritorio).</summary>
-    public static string ArchivoIdioma => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create), "MiraRa", "idioma.txt");
+    public static string ArchivoIdioma => Path.Combine(Anfitrion.CarpetaAjustes, "idioma.txt");
 }

@@ -254,6 +254,18 @@ namespace MiraRa.Tests
                 e => Listas.XdSeriesTiempoMensual.Where(o => o.CodElemento == 3).OrderBy(o => o.Annio).Select(o => o.Valor).ToList() },
         };
 
+        /// <summary>La serie (volumen máximo) del embalse 3 con lo pegado desde el portapapeles.</summary>
+        static IRenderedComponent<DatosSerie> Pega(BunitContext ctx, Proyecto proyecto, eTipoDatoSerie tipo, string pegado)
+        {
+            ctx.JSInterop.Setup<string>("navigator.clipboard.readText").SetResult(pegado);
+            var serie = ctx.Render<DatosSerie>(p => p
+                .Add(x => x.XdElemento, proyecto.Escenario.ListaElementos.Single(e => e.CodElemento == 3))
+                .Add(x => x.TipoDatoSerie, tipo)
+                .Add(x => x.TipoValor, eTipoValor.VolMaximo));
+            serie.FindAll("button").First(b => b.TextContent.Contains(TX.Pegar)).Click();
+            return serie;
+        }
+
         [Theory]
         [MemberData(nameof(Series))]
         public void UnaSeriePegadaQuedaEnElModeloGuardado(eTipoDatoSerie tipo, string pegado, Func<Escenario, List<decimal?>> valores)
@@ -261,13 +273,7 @@ namespace MiraRa.Tests
             string bd = Modelo();
             var proyecto = Abrir(bd);
             using var ctx = PaginasTests.Contexto(proyecto);
-            ctx.JSInterop.Setup<string>("navigator.clipboard.readText").SetResult(pegado);
-            var serie = ctx.Render<DatosSerie>(p => p
-                .Add(x => x.XdElemento, proyecto.Escenario.ListaElementos.Single(e => e.CodElemento == 3))
-                .Add(x => x.TipoDatoSerie, tipo)
-                .Add(x => x.TipoValor, eTipoValor.VolMaximo));
-
-            serie.FindAll("button").First(b => b.TextContent.Contains(TX.Pegar)).Click();
+            var serie = Pega(ctx, proyecto, tipo, pegado);
             var esperado = pegado.Split(Environment.NewLine).Select(l => (decimal?)decimal.Parse(l.Split('\t').Last(), new System.Globalization.CultureInfo("es-ES"))).ToList();
             serie.WaitForAssertion(() => Assert.Equal(esperado, valores(proyecto.Escenario)));
 
@@ -280,13 +286,7 @@ namespace MiraRa.Tests
         {
             var proyecto = Abrir(Modelo());
             using var ctx = PaginasTests.Contexto(proyecto);
-            ctx.JSInterop.Setup<string>("navigator.clipboard.readText").SetResult("2001\t13\t4" + Environment.NewLine + "2000\t1\t5");
-            var serie = ctx.Render<DatosSerie>(p => p
-                .Add(x => x.XdElemento, proyecto.Escenario.ListaElementos.Single(e => e.CodElemento == 3))
-                .Add(x => x.TipoDatoSerie, eTipoDatoSerie.TiempoFecha)
-                .Add(x => x.TipoValor, eTipoValor.VolMaximo));
-
-            serie.FindAll("button").First(b => b.TextContent.Contains(TX.Pegar)).Click();
+            var serie = Pega(ctx, proyecto, eTipoDatoSerie.TiempoFecha, "2001\t13\t4" + Environment.NewLine + "2000\t1\t5");
 
             serie.WaitForAssertion(() => Assert.Contains("Dato erróneo paso=13 en año 2001. No pegado.", serie.Markup));
             Assert.Equal(5m, proyecto.Escenario.XdSeriesTiempos.Single(o => o.CodElemento == 3).Valor);
