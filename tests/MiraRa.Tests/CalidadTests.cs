@@ -33,12 +33,12 @@ namespace MiraRa.Tests
             {
                 new() { CodElemento = 1, CodTipoElem = eTipoElemento.teAportacionesIntermedias, NomElem = "A1", NudoDestino = 2 },
                 new() { CodElemento = 2, CodTipoElem = eTipoElemento.teEmbalse, NomElem = "E1", NumUser = 1 },
-                new() { CodElemento = 3, CodTipoElem = eTipoElemento.teConduccion, NomElem = "C1", NudoOrigen = 2, NudoDestino = 4 },
+                new() { CodElemento = 3, CodTipoElem = eTipoElemento.teConduccion, NomElem = "C1", NudoOrigen = tramoSinFicha ? 6 : 2, NudoDestino = 4 },
                 new() { CodElemento = 4, CodTipoElem = eTipoElemento.teNudo, NomElem = "Salida", NumUser = 0 },
             }.Concat(tramoSinFicha ? new List<XDElemento>
             {
-                new() { CodElemento = 5, CodTipoElem = eTipoElemento.teConduccion, NomElem = "C2", NudoOrigen = 4, NudoDestino = 6 },
-                new() { CodElemento = 6, CodTipoElem = eTipoElemento.teNudo, NomElem = "Fin", NumUser = 0 },
+                new() { CodElemento = 5, CodTipoElem = eTipoElemento.teConduccion, NomElem = "C0", NudoOrigen = 2, NudoDestino = 6 },
+                new() { CodElemento = 6, CodTipoElem = eTipoElemento.teNudo, NomElem = "N1", NumUser = 1 },
             } : new()).ToList());
             zip.SaveXdAportaciones(new List<XDAportacion> { new() { CodElemento = 1, TipoDatoAportacion = eTipoDatoSerie.SerieTemporal } });
             zip.SaveXdSeriesTiempos(Enumerable.Range(1, 12).Select(p =>
@@ -137,8 +137,9 @@ namespace MiraRa.Tests
         }
 
         /// <summary>
-        /// Un segundo tramo cuya ficha de calidad nunca se abrió (sin Q_Conducc ni Q_Arb) no se
-        /// simula, como lo toma la revisión de datos: el cálculo acaba y da lo mismo que con la ficha abierta.
+        /// Un tramo C0 entre el embalse y C1 cuya ficha de calidad nunca se abrió (sin Q_Conducc ni
+        /// Q_Arb) no se simula, como lo toma la revisión de datos, pero lleva al nudo el agua del
+        /// embalse con lo que trae: el cálculo acaba y da lo mismo que con la ficha abierta.
         /// </summary>
         [Fact]
         public void TramoSinFichaDeCalidadNoSeSimula()
@@ -148,6 +149,7 @@ namespace MiraRa.Tests
             Calcula(proyecto);
             var sinFicha = File.ReadAllText("QS_Calidad.csv");
             Assert.Equal(12 * 2 * 2, Calidad().Count);
+            Assert.All(Calidad().Where(f => f.elem == 3 && f.cont == 11), f => Assert.Equal(5, f.valor, 6));
 
             // Lo que crea la ficha al abrirse
             Listas.QConducciones.Add(new Q_Conducc { CodElemento = 5 });

@@ -598,7 +598,7 @@ namespace aqtDatos
 
         /// <summary>
         /// Returns 0 when the conduit does not simulate diffuse pollution and -1 on any failure. A
-        /// missing conduit fails by dereferencing null inside the try.
+        /// conduit with no row (quality sheet never opened) reads as the row that sheet creates.
         /// </summary>
         public double DameDatoCalidadContDifusa(int codElemento, int codContaminante)
         {
@@ -606,7 +606,7 @@ namespace aqtDatos
 
             try
             {
-                var t = Listas.QConducciones.FirstOrDefault(o => o.CodElemento == codElemento);
+                var t = Listas.QConducciones.FirstOrDefault(o => o.CodElemento == codElemento) ?? new();
                 if (t.SimulaContaminacionDifusa)
                 {
                     eTipoDatoSerie fuente = t.TipoContaminacionDifusa.GetValueOrDefault();
@@ -665,7 +665,7 @@ namespace aqtDatos
             {
                 eTipoDatoSerie fuente;
                 if (tipoElem == (int)eTipoElemento.teConduccion)
-                    fuente = Listas.QConducciones.FirstOrDefault(o => o.CodElemento == codElemento).TipoTemperatura;
+                    fuente = (Listas.QConducciones.FirstOrDefault(o => o.CodElemento == codElemento) ?? new()).TipoTemperatura;
                 else
                     fuente = Listas.QEmbalses.FirstOrDefault(o => o.CodElemento == codElemento).TipoTemperatura;
                 valor = Get_Serie(codElemento, (int)eTipoValor.TemperaturaDifusa, 1, fuente, 1)[0];
