@@ -583,11 +583,13 @@ namespace MiraRa._2021
         /// <summary>
         /// Guarda el proyecto abierto en otro .mirara: una copia del archivo abierto (con sus
         /// resultados) donde se guardan los datos, que después se abre como al abrir un modelo
-        /// (Escenario y ArchivoZip del archivo nuevo, SysFileName y MRU).
+        /// (Escenario y ArchivoZip del archivo nuevo, SysFileName y MRU). Sobre el mismo archivo
+        /// abierto no hay copia: se guarda como en Guardar.
         /// </summary>
         private void GuardarProyectoComo(string FileName)
         {
-            File.Copy(proyecto.Escenario.praBaseDatos, FileName, overwrite: true);
+            if (!string.Equals(Path.GetFullPath(FileName), Path.GetFullPath(proyecto.Escenario.praBaseDatos), StringComparison.OrdinalIgnoreCase))
+                File.Copy(proyecto.Escenario.praBaseDatos, FileName, overwrite: true);
             var version = proyecto.Escenario.XdVersion;
             proyecto.ArchivoZip = new CSV.ArchivoZip(FileName);
             proyecto.Escenario.XdVersion = version;
