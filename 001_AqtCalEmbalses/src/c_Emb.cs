@@ -603,15 +603,15 @@ namespace AqtCal.Embalses
                 return 0;
             }
 
-            // Volumes below the table give the lowest level; volumes above it give the level
-            // range, maximum minus minimum.
-            if (v < emb.bat_vol.Min())
+            // Volumes below the table give the lowest level; volumes above it give the highest
+            // level.
+            if (v <= emb.bat_vol.Min())
             {
                 return (emb.bat_cota.Min());
             }
             if (v > emb.bat_vol.Max())
             {
-                return (emb.bat_cota.Max() - emb.bat_cota.Min());
+                return (emb.bat_cota.Max());
             }
 
             // Scans for the first table volume not below v, then interpolates linearly: volumes
@@ -876,7 +876,7 @@ namespace AqtCal.Embalses
                 sw_emb.Write(";");
                 sw_emb.Write(codelem);
                 sw_emb.Write(";");
-                sw_emb.Write(nomelem, Encoding.Default);
+                sw_emb.Write(nomelem);
                 sw_emb.Write(";");
                 sw_emb.Write(i);
 
