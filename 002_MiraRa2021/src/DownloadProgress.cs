@@ -175,6 +175,7 @@ namespace MiraRa._2021
 			InitializeComponent();
 			mFile = downloadfile;
 			mDestination = destination;
+			CreateHandle();
 			bgworker.RunWorkerAsync();
 		}
 
@@ -208,10 +209,12 @@ namespace MiraRa._2021
 			catch (Exception)
 			{
 				// If the connection or response fails, no file is created; the method reports a
-				// cancelled completion and returns.
+				// cancelled completion, closes the form and returns.
 				Interaction.MsgBox(My.Resources.Resources.msgErrorDescargando, MsgBoxStyle.Critical, "MiraRa");
 				DownloadCompleteSafe DownloadCompleteInvoke = new DownloadCompleteSafe(DownloadComplete);
 				Invoke(DownloadCompleteInvoke, new object[] { true });
+				mCancelled = true;
+				Invoke(new Action(Close));
 				return;
 			}
 			long FileSize = webResponse.ContentLength;
@@ -227,6 +230,8 @@ namespace MiraRa._2021
 
 			// Create a new file stream where we will be saving the data (local drive)
 			FileStream sw = new FileStream(mDestination, FileMode.Create);
+			try
+			{
 
 			Stopwatch stopwatch = new Stopwatch();
 			double speed = -1;
@@ -253,7 +258,7 @@ namespace MiraRa._2021
 				int percent;
 
 				// Example: 2048 of 8192 bytes gives 2048 / 8192 * 100 = 25.
-				percent = (int)Math.Round(Position / (double)FileSize * 100);
+				percent = FileSize > 0 ? (int)Math.Round(Position / (double)FileSize * 100) : 0;
 
 				// Any exception from the UI update is recorded and cleared, so a failed progress
 				// report never stops the download.
@@ -290,11 +295,15 @@ namespace MiraRa._2021
 					speedsampling = 0;
 				}
 			}
-
+			}
+			finally
+			{
 			// Close all streams
 			webResponse.GetResponseStream().Close();
+			webResponse.Close();
 			// The file is closed before any delete, so File.Delete is not blocked by this stream.
 			sw.Close();
+			}
 
 			if (mCancelDownload)
 			{
