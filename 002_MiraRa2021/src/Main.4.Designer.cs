@@ -168,6 +168,7 @@ namespace MiraRa._2021
                     Interaction.MsgBox($"Componente instalado.\r\n\r\nSe va a cerrar la aplicación", MsgBoxStyle.ApplicationModal);
 
                     Close();
+                    return;
 
                 }
             }
@@ -181,6 +182,7 @@ namespace MiraRa._2021
                 Interaction.MsgBox($"Componente instalado.\r\n\r\nSe va a cerrar la aplicación", MsgBoxStyle.ApplicationModal);
 
                 Close();
+                return;
             }
             MostrarWebVELDEVIK();
 
@@ -210,6 +212,7 @@ namespace MiraRa._2021
                     }
                     catch (Exception ex)
                     {
+                        Interaction.MsgBox(ex.Message, MsgBoxStyle.Critical, "MiraRa");
                     }
                 }
             }
@@ -308,6 +311,7 @@ namespace MiraRa._2021
                 }
                 catch (Exception ex)
                 {
+                    Interaction.MsgBox(ex.Message, MsgBoxStyle.Critical, "MiraRa");
                 }
             }
         }
@@ -458,6 +462,7 @@ namespace MiraRa._2021
                     }
                     catch (Exception ex)
                     {
+                        Interaction.MsgBox(ex.Message, MsgBoxStyle.Critical, "MiraRa");
                     }
                 }
 
@@ -562,6 +567,7 @@ namespace MiraRa._2021
                     }
                     catch (Exception ex)
                     {
+                        Interaction.MsgBox(ex.Message, MsgBoxStyle.Critical, "MiraRa");
                     }
                 }
             }
