@@ -41,7 +41,7 @@ namespace MiraRa._2021
                 {
                     try
                     {
-                        var temp = new MiraRa.Webview.UserControls.MigracionBDA(proyecto.Escenario.praBaseDatos);
+                        using var temp = new MiraRa.Webview.UserControls.MigracionBDA(proyecto.Escenario.praBaseDatos);
                         proyecto.Escenario = new MiraRa.Compartido.Proyecto.Escenario(proyecto.Escenario.praBaseDatos);
                         proyecto.ArchivoZip = new MiraRa.CSV.ArchivoZip(proyecto.Escenario.praBaseDatos);
                         temp.ListaEscenarios = proyecto.Escenario.bda.DameListaEscenarios();
@@ -322,7 +322,7 @@ namespace MiraRa._2021
 
         private void ConfiguraciónToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            var f = new ConfiguracionVisores();
+            using var f = new ConfiguracionVisores();
             if (f.ShowDialog() == DialogResult.OK) My.MySettingsProperty.Settings.Save();
         }
 #pragma warning disable CA1822
@@ -414,13 +414,14 @@ namespace MiraRa._2021
             {
                 ProjectData.SetProjectError(ex);
                 Exception e2 = ex;
+                Interaction.MsgBox("Mapa externo: " + e2.Message, MsgBoxStyle.Critical);
                 ProjectData.ClearProjectError();
             }
         }
 
         private void SeriesTemporalesToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            var f = new SeriesTemporales(proyecto);
+            using var f = new SeriesTemporales(proyecto);
             f.ShowDialog();
         }
 
@@ -435,12 +436,14 @@ namespace MiraRa._2021
             {
                 datosGeneralesSimulacion = new DatosGeneralesSimulacion(proyecto);
                 datosGeneralesSimulacion.ShowDialog();
+                datosGeneralesSimulacion.Dispose();
             }
             catch (Exception e2)
             {
                 ProjectData.SetProjectError(e2);
                 Exception e = e2;
                 Exception ex = e;
+                Interaction.MsgBox(ex.Message, MsgBoxStyle.Critical);
 
                 ProjectData.ClearProjectError();
             }
@@ -478,6 +481,7 @@ namespace MiraRa._2021
             {
                 ProjectData.SetProjectError(ex);
                 Exception e2 = ex;
+                Interaction.MsgBox("Mapa externo: " + e2.Message, MsgBoxStyle.Critical);
                 ProjectData.ClearProjectError();
             }
         }
