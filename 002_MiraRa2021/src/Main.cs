@@ -264,11 +264,11 @@ namespace MiraRa._2021
 			}
 			else
 			{
-				// With no model selected, only three result items are hidden here. The EvalHid
-				// results item keeps whatever visibility it already had.
+				// With no model selected, all four result items are hidden here.
 				mnuVerResultadosGesCal.Visible = false;
 				mnuVerResultadosSimGes.Visible = false;
 				mnuVerResultadosOptiGes.Visible = false;
+				mnuVerResultadosEvalHid.Visible = false;
 
 				Interaction.MsgBox(global::MiraRa._2021.My.Resources.Resources.errSeleccionarModelo, MsgBoxStyle.Information);
 			}
