@@ -122,7 +122,8 @@ namespace MiraRa._2021
                 f = e.PageSettings.PrintableArea.Width * (float)(img.Height / (double)img.Width);
                 e.Graphics.DrawImage(img, 0, 20 + (e.PageSettings.PrintableArea.Height - f) / 2, e.PageSettings.PrintableArea.Width, f);
             }
-            e.Graphics.DrawString(My.MyProject.Forms.Main.Text, new Font("Arial", 10), Brushes.Black, 0, 0);
+            using (var font = new Font("Arial", 10))
+                e.Graphics.DrawString(My.MyProject.Forms.Main.Text, font, Brushes.Black, 0, 0);
         }
 
         private void PrintDocument1_QueryPageSettings(object sender, QueryPageSettingsEventArgs e)
