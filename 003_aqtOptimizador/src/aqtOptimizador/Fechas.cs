@@ -148,16 +148,16 @@ namespace aqtOptimizador
     {
       int paso_f = (paso_1_Annio+1 + pasos_total) % PasosEnAnnio-1;  // +10 son los del annio inicial y luego los del final
                                                              // si es multiplo de 30 estamos en paso 29  % 30 -1 da 0
-      if (paso_f < 1) paso_f = pasos_total - paso_f; // el dltimo paso del annio anterior
+      if (paso_f < 1) paso_f = PasosEnAnnio + paso_f; // el dltimo paso del annio anterior
       return paso_f-1;
     }
     /// <summary>
-    /// With paso_1_Annio 9, 24 steps and 12 steps per year, this gives the start year plus 33/12,
+    /// With paso_1_Annio 9, 24 steps and 12 steps per year, this gives the start year plus 32/12,
     /// that is plus 2.
     /// </summary>
     public static int annioFin()
     {
-      return fecha_annio1 + (paso_1_Annio + pasos_total) / pasosEnAnnio;
+      return fecha_annio1 + (paso_1_Annio + pasos_total - 1) / pasosEnAnnio;
     }
 
     public static int Pasos_total { get => pasos_total;
@@ -221,7 +221,7 @@ namespace aqtOptimizador
     public static int fecha_mes(int iPaso=0)
     {
       if (TipoPaso == 0) {
-        int mes = (paso_i_annio() + iPaso) * Fechas.m12 / Fechas.pasosEnAnnio+1;
+        int mes = ((paso_i_annio() + iPaso) % Fechas.pasosEnAnnio) * Fechas.m12 / Fechas.pasosEnAnnio+1;
         if (mes == 0) mes = Fechas.m12;
         return mes;
       }
@@ -245,7 +245,7 @@ namespace aqtOptimizador
     {
       if (TipoPaso == 0)
       {
-         return paso_i_annio(i) % pasosEnMes() + 1;
+         return pasosEnMes() - paso_i_annio(i) % pasosEnMes();
       }
       else
       {
@@ -274,7 +274,7 @@ namespace aqtOptimizador
       {
         // se busca la fecha 1 en el año de la fecha en curso
         DateTime f1;
-        f1 = new DateTime(fecha_i.Year, fecha_1_Hid.Month, fecha_1_Hid.Day);
+        f1 = fecha_1_Hid.AddYears(fecha_i.Year - fecha_1_Hid.Year);
         if (f1 > fecha_i) f1 = f1.AddYears(-1);
 
         TimeSpan ts = fecha_i - f1;
@@ -319,7 +319,7 @@ namespace aqtOptimizador
        return paso_i;
     }
     /// <summary>
-    /// For daily runs this compares the month of the step before fecha_i with the month of the
+    /// For daily runs this compares the month of the step before the target with the month of the
     /// target step, and a target before fecha_1 counts as a month start.
     /// </summary>
     public static bool es1demes(int iPasoOptimizacion = 0)
@@ -329,7 +329,7 @@ namespace aqtOptimizador
       }
       else
       {
-        DateTime fAnterior = fecha_i.AddDays(-DiasPaso);
+        DateTime fAnterior = fecha_i.AddDays((iPasoOptimizacion - 1) * DiasPaso);
         DateTime fActual = fecha_i.AddDays((iPasoOptimizacion)*DiasPaso);
         if (fActual < fecha_1) return true; // hidrologia crudo
         if (fAnterior.Month != fActual.Month) return true;
@@ -378,17 +378,16 @@ namespace aqtOptimizador
       return pasos_total / acum_PasosEnMes();
     }
     /// <summary>
-    /// Daily runs return the day count of fecha_i's month, which equals steps per month only for
-    /// 1-day steps.
+    /// Daily runs return the whole steps that fit in fecha_i's month, at least one.
     /// </summary>
     public static int acum_PasosEnMes(int iMes=0)
     {
-      if (TipoPaso == 1) return DateTime.DaysInMonth(fecha_i.Year, fecha_i.Month);
+      if (TipoPaso == 1) return Math.Max(1, (int)(DateTime.DaysInMonth(fecha_i.Year, fecha_i.Month) / DiasPaso));
       else return pasosEnAnnio / acum_PasosAnnio;
     }
     public static int acum_pasoEnAnnio() // 
     {
-      return acum_paso1()+acum_paso()%acum_PasosAnnio;
+      return (acum_paso1() - 1 + acum_paso()) % acum_PasosAnnio + 1;
     }
     /// <summary>
     /// Daily runs given i return the months elapsed since the start month, wrapping at 12: a start
@@ -463,6 +462,7 @@ namespace aqtOptimizador
     public static void reinicia()
     {
       opt_i = 0;      paso_i = 0;
+      ContadorPasosParaEscrituraResultados = 0;
       fecha_i = fecha_1;
       Inicia();
     }
