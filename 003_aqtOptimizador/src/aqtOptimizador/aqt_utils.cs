@@ -103,13 +103,13 @@ namespace aqtOptimizador
     }
     public int leeVector(ref int[] D, int dim, int aCod)
     {
-      ir_a(aCod);
+      if (ir_a(aCod) != 0) return -1;
       int n= leeVector(ref D, dim);
       return n;
     }
     public int leeVector(ref string[] D, int dim, int aCod)
     {
-      ir_a(aCod);
+      if (ir_a(aCod) != 0) return -1;
       int n = leeVector(ref D, dim);
       return n;
     }
@@ -134,7 +134,7 @@ namespace aqtOptimizador
     {
       try
       {
-        ir_a(aCod);
+        if (ir_a(aCod) != 0) return -1;
         return leeVector(ref D, dim);
       }
       catch(Exception e)
@@ -193,10 +193,13 @@ namespace aqtOptimizador
 
       if (sp.Length < dim) throw new Exception(
           aqtComunes.Comm.msg(124));
+      int p = 0;
       for (int i = 0; i < dim; i++)
-      { PosicionEtiqueta+= sp[i].Length+1;
+      { if (s.IndexOf('"') >= 0) p = s.IndexOf('"', s.IndexOf('"', p) + 1) + 1;
+        else p = s.IndexOf(sp[i], p, StringComparison.Ordinal) + sp[i].Length + 1;
         D[i] = sp[i].Trim(sepLin);
       }
+      PosicionEtiqueta += p;
       return 0;
     }
     /// <summary>
@@ -240,7 +243,7 @@ namespace aqtOptimizador
       string S = "";
       if (posicion > 0)  // debe haberse definido, y ser un numero valido
       {
-        int im = TodoArchivo.IndexOf("<", posicion + 1);
+        int im = TodoArchivo.IndexOf("<", posicion);
         // es el comienzo de la siguiente etiqueta
         if (im < posicion) im = TodoArchivo.Length;
         int l = im - posicion;
