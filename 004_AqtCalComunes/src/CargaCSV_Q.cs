@@ -254,7 +254,7 @@ namespace AqtCal.Comunes
 			Control.existe_arch_Cini = true;
 			try
 			{
-				StreamReader data = new(nomarch);
+				using StreamReader data = new(nomarch);
 
 				string line;
 				List<string> etiqs = [];
@@ -424,7 +424,11 @@ namespace AqtCal.Comunes
 					}
 				}
 			}
-			catch (Exception) { }
+			catch (Exception)
+			{
+				Control.eti_error = nomarch;
+				return 9000;
+			}
 
 			return 0;
 		}
