@@ -147,7 +147,7 @@ namespace AqtCal.Comunes
 
 			try
 			{
-				StreamReader data = new StreamReader(nomarch, Encoding.UTF8);
+				using StreamReader data = new StreamReader(nomarch, Encoding.UTF8);
 
 				string line;
 				List<string> etiqs = new List<string>();
@@ -329,7 +329,7 @@ namespace AqtCal.Comunes
 			{
 				try
 				{
-					StreamReader data = new(arch_control_cont);
+					using StreamReader data = new(arch_control_cont);
 
 					string line;
 					while ((line = data.ReadLine()) != null)
@@ -369,9 +369,10 @@ namespace AqtCal.Comunes
 			// logging cannot end the run.
 			try
 			{
+				string texto = eti_errores[cod];
 				ErrorWriter = new StreamWriter(arch_inci, true);
 				// Writes one line made of the message text, "->" and the failing file name.
-				ErrorWriter.Write(eti_errores[cod]);
+				ErrorWriter.Write(texto);
 				ErrorWriter.Write("->");
 				ErrorWriter.Write(eti_error);
 				ErrorWriter.WriteLine("");
