@@ -164,6 +164,7 @@ namespace AqtCal.Comunes
                     {
                         Control.eti_error = nomarch;
                         // A missing column returns 1004 with the file name in Control.eti_error.
+                        fich.Close();
                         return 1004;
                     }
                     int[] ntipos = new int[3];
