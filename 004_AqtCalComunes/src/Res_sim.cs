@@ -60,6 +60,11 @@ namespace AqtCal.Comunes
 				string line = dato.ReadLine();
 				while (line != "<CODELEMENTOS>")
 				{
+					if (line == null)
+					{
+						dato.Close();
+						throw new EndOfStreamException();
+					}
 					line = dato.ReadLine();
 				}
 				// Skips the line right after the marker; the next two lines hold the element codes
@@ -178,7 +183,7 @@ namespace AqtCal.Comunes
 			string reg_car = sr_txt.ReadLine();
 			if (reg_car == null)
 			{
-				Console.WriteLine("Error. Lectura aqttabla se hace null");
+				throw new EndOfStreamException("Error. Lectura aqttabla se hace null");
 			}
 			string[] tok_car = reg_car.Split(';');
 
