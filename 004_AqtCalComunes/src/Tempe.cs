@@ -42,9 +42,10 @@ namespace AqtCal.Comunes
         /// </summary>
         public static int Lect_Cod_Temperatura(string nomarch = "Q_Temperatura.csv")
         {
+            StreamReader sR_temp = null;
             try
             {
-                StreamReader sR_temp = new StreamReader(nomarch);
+                sR_temp = new StreamReader(nomarch);
                 string s;
                 List<string> eti_lis = new List<string>();
                 List<int> pos_eti_lis = new List<int>();
@@ -82,7 +83,7 @@ namespace AqtCal.Comunes
                     // Dictionary.Add throws ArgumentException on a repeated element code, and that
                     // exception is not among those caught below.
                     tmpe.Add(cEle, new Temp_ele());
-                    tmpe[cEle].temp_base = Convert.ToInt32(p[pos_eti_lis[1]]);
+                    tmpe[cEle].temp_base = Convert.ToDouble(p[pos_eti_lis[1]]);
                     tmpe[cEle].cod_curva = Convert.ToInt32(p[pos_eti_lis[2]]);
                 }
                 sR_temp.Close();
@@ -101,6 +102,13 @@ namespace AqtCal.Comunes
             {
                 Control.eti_error = nomarch;
                 return 1003;
+            }
+            finally
+            {
+                if (sR_temp != null)
+                {
+                    sR_temp.Close();
+                }
             }
             return 0;
         }
