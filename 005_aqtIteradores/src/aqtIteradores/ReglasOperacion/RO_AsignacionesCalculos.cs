@@ -43,7 +43,7 @@ namespace aqtIteradores.ReglasOperacion
             EscalaAcumulados = Math.Max(1, (int)MiIndicador.XD.EscalaCalculo);
             // Asignación en número de meses
             this.MesesOpt = MiIndicador.TamOptimizacion / Fechas.pasosEnMes() + 1;
-            this.VolumenPasosOpt = new float[MesesOpt];
+            this.VolumenPasosOpt = new float[MiIndicador.TamOptimizacion];
             this.nPeriodosTratar = MesesOpt / EscalaAcumulados + 1;
             this.VolumenEntregado = new float[nPeriodosTratar];
             this.VolumenAsignado = new float[MiIndicador.TamOptimizacion];
