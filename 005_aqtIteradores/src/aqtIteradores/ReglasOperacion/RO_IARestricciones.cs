@@ -215,7 +215,7 @@ namespace aqtIteradores.ReglasOperacion
                                                 else
                                                 {
                                                     it_qMaxAnual miQ = miSim.misQMaxAnu.Find(x => x.CodElemento == ele.CodElem);
-                                                    miQ.coefRed = valor;
+                                                    if (miQ != null) miQ.coefRed = valor;
                                                 }
                                                 break;
                                             case 30:
