@@ -161,11 +161,15 @@ namespace aqtIteradores.ReglasOperacion
                                 // code equals the element code, and then through the reservoir
                                 // attached to that node.
                                 nudoEmb = miRF.misNudos.FindIndex(x => x.nudoUser1 == E.CodElementoSuma);
-                                datElemE.Add(miRF.misEmbalses.Find(x => x.miNudo == nudoEmb));
+                                rfEmbalse emb = miRF.misEmbalses.Find(x => x.miNudo == nudoEmb);
+                                if (emb == null) throw new Exception();
+                                datElemE.Add(emb);
                                 break;
                             // Aportación
                             case eTipoSerieEnIndicAlarma.Aportacion:
-                                datElemA.Add(miRF.misApoSup.Find(x => x.CodElemento == E.CodElementoSuma));
+                                rfAportacion apo = miRF.misApoSup.Find(x => x.CodElemento == E.CodElementoSuma);
+                                if (apo == null) throw new Exception();
+                                datElemA.Add(apo);
                                 break;
 
                             // Acuífero
