@@ -132,7 +132,7 @@ namespace aqtIteradores.ReglasOperacion
                     }
                     return;
                 case eTipoElemento.IndicadorCaudalMedioMensualR:
-                    for(int i = 0; i < tam; i++) { V[i] = 0; } // para no arrastrar valores anteriores con falta de datos, puede haber sumandos con y sin fósil, y luego el signo - puede dar valores
+                    for(int i = 0; i < tam; i++) { V[i] = 0; Vn[i] = null; } // para no arrastrar valores anteriores con falta de datos, puede haber sumandos con y sin fósil, y luego el signo - puede dar valores
                     // The first element found assigns Vn and later ones add to it. A missing
                     // element hits continue before primero is cleared, so it never counts as the
                     // first.
@@ -145,8 +145,8 @@ namespace aqtIteradores.ReglasOperacion
                         for (int i = 0; i < tam; i++)
                         {
                             // A null value sets V[i] to 0, dropping what earlier elements added at
-                            // that step, and leaves Vn[i] as it is. If Vn[i] is still null, the
-                            // lifted += keeps it null.
+                            // that step, and leaves Vn[i] as it is (null at the start of each
+                            // window). If Vn[i] is still null, the lifted += keeps it null.
                             if (vectorHm3Escalado[i] == null) V[i] = 0.0f; else
                             {
                                 if (primero)
@@ -303,18 +303,17 @@ namespace aqtIteradores.ReglasOperacion
                 int aux = 0;
                 // The state is the number of that month's thresholds the value exceeds. With
                 // thresholds 50, 100 and 150 and a value of 120, the loop stops at 150 and gives
-                // 2. A null value never stops the loop, because the lifted comparison is false, so
-                // it counts past every threshold.
+                // 2. A null value stops the loop at once and gives state 0.
                 foreach(var un in Umbrales0.Where(o=>o.Mes==mesDato))
                 {
-                    if (V0[i] <= (float)un.Valor) break;
+                    if (V0[i] == null || V0[i] <= (float)un.Valor) break;
                     aux++;
                 }
                 Estado0[i] = aux;
                 aux = 0;
                 foreach (var un in Umbrales1.Where(o => o.Mes == mesDato))
                 {
-                    if (V1[i] <= (float)un.Valor) break;
+                    if (V1[i] == null || V1[i] <= (float)un.Valor) break;
                     aux++;
                 }
                 Estado1[i] = aux;
