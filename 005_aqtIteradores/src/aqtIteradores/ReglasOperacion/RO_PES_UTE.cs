@@ -146,9 +146,10 @@ namespace aqtIteradores.ReglasOperacion
                 // Serie mensual
                 else if (XD.TipoElemento == eTipoSerieEnIndicAlarma.SerieMensual)
                 {
+                    var serie = misSeries.Get_Serie(XD.CodIndicador, 104, TamOptimizacion, XD.TipoDatoSeriePropia, null, null, null);
                     for (int i = 0; i < TamOptimizacion; i++)
                     {
-                        ret[i] = misSeries.Get_Serie(XD.CodIndicador, 104, 1, XD.TipoDatoSeriePropia, null, null, null)[0];
+                        ret[i] = serie[i];
                     }
                 }
                 else
@@ -176,7 +177,7 @@ namespace aqtIteradores.ReglasOperacion
                         float mediaEl = (float)media.Valor;
                         float varianzaEl = (float)varianza.Valor;
 
-                        // For example, a raw value of 50 with mean 40 and variance 5 becomes 2,
+                        // For example, a raw value of 50 with mean 40 and standard deviation 5 becomes 2,
                         // and the thresholds below are then compared in these rescaled units.
                         ret[i] = (ret[i] - mediaEl) / varianzaEl;
                     }
