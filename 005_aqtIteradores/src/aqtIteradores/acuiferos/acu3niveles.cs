@@ -97,7 +97,8 @@ public class acu3niveles
             }
             else
             {
-                Vt = VAnterior * Math.Exp(-alfa[0]) + R[i];
+                double ea = Math.Exp(-alfa[0]);
+                Vt = VAnterior * ea + (alfa[0] != 0 ? R[i] / alfa[0] * (1 - ea) : R[i]);
                 Q[i + 2 * TamOpt] = 0;
                 Q[i + TamOpt] = 0;
                 Q[i] = Vt * alfa[0];
