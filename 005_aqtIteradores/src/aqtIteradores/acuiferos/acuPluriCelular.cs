@@ -123,7 +123,7 @@ namespace aqtIteradores.acuiferos
   {
       double VP;
 
-      for (int i = 0; i < TamOpt; i++) Q[i] = 0;
+      for (int i = 0; i < TamOpt; i++) { Q[i] = 0; V[i] = 0; }
 
       for (int iC = 0; iC < nCeldas; iC++)
       {
@@ -146,6 +146,7 @@ namespace aqtIteradores.acuiferos
               // 0.7408 + 3 / 0.3 × 0.2592 = 10.
               VPCi = VP * ealfa[iC] + rm;
               Vi[iC * TamOpt + i] = VPCi;
+              V[i] += VPCi;
               // Cell discharge is storage drop plus input, 10 - 10 + 3 = 3, added into Q[i]; Q was
               // zeroed first because every cell adds to it.
               r = VP - VPCi + vAccs;
