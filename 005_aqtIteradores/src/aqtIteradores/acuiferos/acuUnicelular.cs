@@ -93,6 +93,8 @@ namespace aqtIteradores.acuiferos
 
           // Discharge closes the balance as storage drop plus input, here 100 - 100 + 10 = 10.
           Q[i] = VP - Vm + R[i];
+          if (tipoAcuifero == 111)
+              Q[i] += R[TamOpt + i];
       }
   }
   
