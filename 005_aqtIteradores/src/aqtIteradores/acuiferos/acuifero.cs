@@ -349,6 +349,7 @@ namespace aqtIteradores.acuiferos
                 case 111: //aqtAcuifero.eTipoElemento.AcuiferoManantial:
                     return miAcuMan.get_Q();
                 case 110: //EAD.eTipoElemento.AcueiferoCD:
+                    retVal = new Double[Math.Max(1, nPasos)];
                     for (int i = 0; i < nPasos; i++) retVal[i] = 0.0;
                     return retVal;
                 case 113: //EAD.eTipoElemento.AcuiferoMulti0:
