@@ -122,7 +122,7 @@ public class autovalores
 
             ls = xdMatrixB.FindAll(o => o.IndiceAutovalor == i + 1 && o.esAE0PC1 == CodAEoPC.PC).ToList();
             ls = ls.OrderBy(o => o.CodAEoPC).ToList();
-            if (ls.Count < numPCF)
+            if (ls.Count < numPC)
             {
                 miConsola.WriteLine(
                 $"Error en datos parámetros de control flujo de acuífero autovalores {CodElemento} celda {i + 1}");
@@ -189,8 +189,8 @@ public class autovalores
             for (int i = 0; i < nCeldas; i++)
             {
                 int indice = i * TamOpt + k;
-                int indice2 = (i - 1) * TamOpt + k;
-                if (i > 0)
+                int indice2 = i * TamOpt + k - 1;
+                if (k > 0)
                     L[indice] = L[indice2] * eAlfa[i];
                 else
                     L[indice] = L0[i] * eAlfa[i];
