@@ -83,12 +83,12 @@ namespace aqtIteradores.aqtSeguimiento
                     }
                     else af.RedFlujo.AsignaAforos(Aforos.DameSerie(codelemento, af.TipoValor, Fechas0));
                 }
-                catch (Exception ee)
+                catch (Exception)
                 {
                     // Logs the failing element code and then rethrows, so one bad record stops the
                     // whole assignment.
                     miConsola.WriteLine($"Error asignando aforo {af.RedFlujo.Elem.CodElemento}");
-                    throw ee;
+                    throw;
                 }
             }
         }
