@@ -108,6 +108,7 @@ internal class SG_ControlCambios
                 if (to == null)
                 {
                     to = new XD_DemandaToma { CodElemento = r.CodElemento };
+                    Listas.XdTomas.Add(to);
                 }
                 //Definimos los datos del caudal
                 to.LimitaAsignacion = true;
@@ -160,9 +161,6 @@ internal class SG_ControlCambios
             case eTipoElemento.eCENTRAL_HIDROELECTRICA:
                 throw new Exception("sin desarrollar cambios en seguimiento capacidad central hidroelectrica");
         }
-        XDDemanda? d = Listas.XdDemandas.FirstOrDefault(o => o.CodElemento == c.CodElemento);
-        if (d == null) return;
-        d.CoefConsumoEfAplicacion = c.NuevoValor;
     }
 
     public void RecuperaDatosoriginales()
