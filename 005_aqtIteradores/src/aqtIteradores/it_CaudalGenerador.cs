@@ -117,7 +117,7 @@ namespace aqtIteradores
                 // When the window is longer than the slide, a packet placed at a positive step
                 // that runs past the slide point is reopened, because those steps are recomputed
                 // in the new window.
-                if ((IniciadoQGen || Cumplido) && Paso1Activar > 0 && Paso1Activar + XD.Duracion > aqtOptimizador.Fechas.opt_num_pasos_salto)
+                if ((IniciadoQGen || Cumplido) && Paso1Activar > 0 && Paso1Activar + NPasosQG > aqtOptimizador.Fechas.opt_num_pasos_salto)
                 {
                     Cumplido = false;
                     CumplidoAnnio[AnnioGeneradorActivo] = false;
@@ -277,7 +277,7 @@ namespace aqtIteradores
                     ini = 0;
                     // Aviso si no quedan pasos por aplicar
                     if (tam <= 0) miConsola.WriteLine("Error calculando caudal generador en continuación de optimización anterior.");
-                    if (tam <= NPasosQG) { actCumpl = true; }
+                    if (tam >= NPasosQG - IniciadoQgenPasosTranscurridos) { actCumpl = true; }
                 }
                 // Si es la primera vez que lo optimizo o ya lo he movido al principio de la opt
                 else if (Paso1Activar >= 0)
@@ -472,7 +472,7 @@ namespace aqtIteradores
                         // year. When mf lies within Duracion days of u, UltimoPasoQG is the step
                         // count from the window start to mf minus NPasosQG, at least 0.
                         DateTime u = Fechas.fecha_i.AddDays((TamOpt * Fechas.DiasPaso) - 1);
-                        DateTime mf = new DateTime(u.Year, XD.PeriodoMesFinal, DateTime.DaysInMonth(u.Year, u.Month));
+                        DateTime mf = new DateTime(u.Year, XD.PeriodoMesFinal, DateTime.DaysInMonth(u.Year, XD.PeriodoMesFinal));
                         if (mf <= u.AddDays(XD.Duracion))
                         {
                             TengoMargen = false;
