@@ -248,7 +248,7 @@ namespace aqtIteradores
                 {
                     for (int iR = 0; iR < rfDem.nRetSub; iR++)
                     {
-                        rfDem.def_filtracion(j, aRF.OOK, filtT[nPasos * iR + j]);
+                        rfDem.def_filtracion(j, aRF.OOK, filtT[j]);
                     }
                 }
             }
