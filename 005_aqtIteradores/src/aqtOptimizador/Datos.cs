@@ -213,8 +213,8 @@ namespace aqtOptimizador
                 txtSalida.escribe(linea1, 1);
                 // One line per element kind with its count. Apart from inflows and conductions,
                 // each line is written only when its loader created the list.
-                txtSalida.escribe(aqtComunes.Comm.msg(374) + " " + misAportaciones.Count, 1);
-                txtSalida.escribe(aqtComunes.Comm.msg(373) + " " + misConducciones.Count, 1);
+                txtSalida.escribe(aqtComunes.Comm.msg(374) + " " + (misAportaciones?.Count ?? 0), 1);
+                txtSalida.escribe(aqtComunes.Comm.msg(373) + " " + (misConducciones?.Count ?? 0), 1);
                 if (misEmbalses != null)
                     txtSalida.escribe(aqtComunes.Comm.msg(375) + " " + misEmbalses.Count, 1);
                 if (misTomasEmbalse != null)
@@ -1152,6 +1152,7 @@ namespace aqtOptimizador
                         {
                             // 9223372036854775807 is long.MaxValue, stored in float as about
                             // 9.22e18, so the per-step bound never limits flow.
+                            vals = new float[nPasos];
                             for (int i = 0; i < nPasos; i++) vals[i] = 9223372036854775807;
                         }
 
@@ -1242,12 +1243,12 @@ namespace aqtOptimizador
         internal int[] get_Demandas_DemIsop(int nPrio, ref int n)
         {
             // Collects every (demand, intake) pair whose intake priority nPri equals nPrio. The
-            // working buffers hold three pairs per demand, so the total number of matches must not
-            // exceed three times the demand count.
+            // working buffers hold one entry per surface intake of all demands.
             int num = 0;
             int n0 = misDemandas.Count;
-            int[] numero = new int[n0 * 3];
-            int[] elem = new int[n0 * 3];
+            int nTot = misDemandas.Sum(o => o.nTomasSup);
+            int[] numero = new int[nTot];
+            int[] elem = new int[nTot];
 
             for (int i = 0; i < n0; i++)
             {
@@ -2012,8 +2013,8 @@ namespace aqtOptimizador
                             var restriccion = MiraRa.CSV.Listas.XDIARestricciones.FirstOrDefault(o => o.CodCorreccion == C.XD.ReglaOperacionID);
                             if (restriccion != null)
                             {
-                                var indic = misIter.misRO_Indic.Find(x => x.CodElemento == restriccion.CodIndicador);
-                                var control = indic.misRestricciones.FirstOrDefault(o => o.XD.CodCorreccion == C.XD.ReglaOperacionID);
+                                var indic = misIter.misRO_Indic?.Find(x => x.CodElemento == restriccion.CodIndicador);
+                                var control = indic?.misRestricciones.FirstOrDefault(o => o.XD.CodCorreccion == C.XD.ReglaOperacionID);
                                 if (control != null)
                                 {
                                     // The target records the conduction code, its type, the chosen
@@ -2242,7 +2243,7 @@ namespace aqtOptimizador
                             bool nueva = true;
                             for (int k = 0; k < nretorno; k++)
                             {
-                                if (D.misTomasSup[k].XD.CodElemRetorno == D.misTomasSup[j].XD.CodElemRetorno)
+                                if (vecR[k] == D.misTomasSup[j].XD.CodElemRetorno)
                                 {
                                     nueva = false;
                                     D.misTomasSup[j].codRet = k;
@@ -2289,7 +2290,7 @@ namespace aqtOptimizador
                     }
                     #endregion
                     #region Bombeos
-                    for (int i1 = 0; i1 < D.nTomasSub; i1++)
+                    for (int i1 = 0; i1 < D.nTomasSub && i1 < D.xdElemBombeosDatos.Count; i1++)
                     {
                         // Pumping control is added only for pumpings that have a control
                         // parameter. The parameter is made 0-based, a missing threshold becomes 0,
@@ -2324,7 +2325,7 @@ namespace aqtOptimizador
                         if (restriccion != null)
                         {
                             var indic = misIter.misRO_Indic.Find(x => x.CodElemento == restriccion.CodIndicador);
-                            var control = indic.misRestricciones.FirstOrDefault(o => o.XD.CodCorreccion == iAl);
+                            var control = indic?.misRestricciones.FirstOrDefault(o => o.XD.CodCorreccion == iAl);
                             if (control != null)
                             {
                                 // Type code 30 and option 0 are fixed for demand targets, which
@@ -2371,7 +2372,7 @@ namespace aqtOptimizador
                             if (restriccion != null)
                             {
                                 var indic = misIter.misRO_Indic.Find(x => x.CodElemento == restriccion.CodIndicador);
-                                var control = indic.misRestricciones.FirstOrDefault(o => o.XD.CodCorreccion == toma.XD.ReglaOperacionID);
+                                var control = indic?.misRestricciones.FirstOrDefault(o => o.XD.CodCorreccion == toma.XD.ReglaOperacionID);
                                 if (control != null)
                                 {
                                     control.aplicaA.Add(new (toma.CodElemento, (int)eTipoElemento.TomaRio, 
@@ -2484,7 +2485,7 @@ namespace aqtOptimizador
                         if (restriccion != null)
                         {
                             var indic = misIter.misRO_Indic.Find(x => x.CodElemento == restriccion.CodIndicador);
-                            var control = indic.misRestricciones.FirstOrDefault(o => o.XD.CodCorreccion == A.XD.ReglaOperacionID);
+                            var control = indic?.misRestricciones.FirstOrDefault(o => o.XD.CodCorreccion == A.XD.ReglaOperacionID);
                             if (control != null)
                             {
                                 // Since the plant is added only at the end of this iteration,
@@ -2531,10 +2532,10 @@ namespace aqtOptimizador
                     aqtBombeo Bo = new aqtBombeo(E);
                     Bo.XD = miBD.LBombeo.Find(o => o.CodElemento == E.CodElemento);
                     // The pumping is added from its source aquifer and elemental action to its
-                    // destination node with its priority; its maximum flow is set as stored.
+                    // destination node with its priority; its maximum flow is converted from m3/s to hm3.
                     int id = miRF.add_bombeo((int)E.NudoOrigen!, (int)Bo.XD.CodAccionElemental! , (int)E.NudoDestino!, Bo.XD.Prioridad, 1);
                     Bo.RF = miRF.misBombeos.Last();
-                    Bo.RF.def_QMax((float)Bo.XD.CaudalMaximo!);
+                    Bo.RF.def_QMax((float)aqtComunes.Comm.m3s_a_Hm3((float)Bo.XD.CaudalMaximo!, -1));
                     misBombeos.Add(Bo);
                 }
             }
