@@ -131,9 +131,9 @@ namespace aqtOptimizador
                     else if (this.v[t] >= vMinTurb && this.v[t - 1] >= vMinTurb)
                     {
                         // A limit left near zero by the previous iteration reopens only to half
-                        // the step's current turbined flow; otherwise the limit returns to QMax.
+                        // the maximum flow; otherwise the limit returns to QMax.
                         if (this.vQMax0[t - 1] < 0.0001f)
-                            this.vQMaxT[t - 1] = qa0 / 2;
+                            this.vQMaxT[t - 1] = this.QMax / 2;
                         else
                             this.vQMaxT[t - 1] = this.QMax;
                     }
