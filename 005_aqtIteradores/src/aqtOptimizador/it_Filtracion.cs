@@ -111,8 +111,8 @@ namespace aqtOptimizador
                 }
             }
 
-            // Marked converged when the signed sum of changes is below 0.0001.
-            if (dif < .0001f) this.cumple = true;
+            // Marked converged when the magnitude of the summed change is below 0.0001.
+            this.cumple = Math.Abs(dif) < .0001f;
 
             return dif;
         }
