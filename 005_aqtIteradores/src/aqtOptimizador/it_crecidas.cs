@@ -37,6 +37,7 @@ public class it_crecidas
     {
         var vertidosRespecto = new float[nPasos + 2];
         var fVertido = aRF.get_Conduccion(miCond).get_excesoCrecida(nPasos, vertidosRespecto, aRF.OOK);
+        cumple = false;
         if (fVertido < vertidoCERO)
         {
             cumple = true;
