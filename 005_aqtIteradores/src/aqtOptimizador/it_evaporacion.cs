@@ -114,9 +114,10 @@ public class it_evaporacion
         {
             dif[i] = evapT[i] - evap0[i];
             evapTotIter[iter] += dif[i];
+            dif[i] = Math.Abs(dif[i]);
         }
 
-        // falloRel is the summed change divided by the largest step value. For example, a peak of
+        // falloRel is the summed absolute change divided by the largest step value. For example, a peak of
         // 200 with changes summing to 0.0001 gives 5e-7, which is below the 1e-6 cumple requires.
         // A peak of at most 1e-7 is kept as is, and that also passes.
         falloRel = Comm.Max(evapT, nPasos);
