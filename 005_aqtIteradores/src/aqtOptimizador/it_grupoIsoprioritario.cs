@@ -112,9 +112,8 @@ public class it_grupoIsoprioritario
             var diff = max_AviMaximo - min_AviMaximo;
             if (diff > 0.0001f)
             {
-                // The reduction is one minus the midpoint: utilisations of 0.9 and 0.5 give 1 -
-                // 0.7 = 0.3.
-                reduccion[sub] = 1 - (max_AviMaximo + min_AviMaximo) / 2;
+                // The reduction is the midpoint: utilisations of 0.9 and 0.5 give 0.7.
+                reduccion[sub] = (max_AviMaximo + min_AviMaximo) / 2;
             }
             else
             {
