@@ -179,8 +179,8 @@ namespace aqtOptimizador
                 {
                     if (i >= Fechas.opt_num_pasos) 
                         break;
-                    // volt does not grow for a capped step, so each later step of the same year is
-                    // capped again to the remaining volume whenever it alone would exceed it.
+                    // volt grows by the capped volume for a capped step, so each later step of the
+                    // same year is capped to the remaining volume whenever it would exceed it.
                     if (volt + VolumenPasosOpt[i] > volco)
                     {
                         // el agua que entregas es la suficiente hasta el volumen máximo anual
@@ -204,6 +204,7 @@ namespace aqtOptimizador
                             aqtRedFlujo.rfDemanda d = aRF.get_Demanda(iConduccionRF);
                             d.def_DotacionToma(iToma, i, caudFinal);
                         }
+                        volt += caudFinal * aOOK.deltaT(i);
                     }
                     else volt += VolumenPasosOpt[i];
                     i++;
