@@ -358,7 +358,10 @@ public class sim1cuenca
         Fallo_total += Fallo_embalse;
         Fallo_embalse = 0;
         foreach (var qMaxAnu in misQMaxAnu)
+        {
             Fallo_embalse += qMaxAnu.calcula(miRF);
+            iRes = qMaxAnu.cumple & iRes;
+        }
 
         return iRes;
     }
@@ -521,7 +524,7 @@ public class sim1cuenca
         // code, and a negative result from its inicia aborts start-up.
         foreach (it_ConexionAcuifero oItem in misTR3Acu)
         {
-            var itacuifero = misAcuiferos.First(x => x.CodElem == oItem.CodElemAcu);
+            var itacuifero = misAcuiferos.FirstOrDefault(x => x.CodElem == oItem.CodElemAcu);
             if (itacuifero == null)
             {
                 Console.WriteLine(oItem.CodElemCond);
