@@ -153,15 +153,16 @@ namespace AqtCal.Conducciones
             int cod_acu = cdc.cod_acu;
 
             // no simula --> se toma la concentración de entrada como de salida
-            if (cdc.op_sim == 2)
+            if (cdc.op_sim == 0)
             {
-                // Outlet mass equals inlet mass for every contaminant, but execution continues
-                // into the checks below, which can overwrite Ms.
+                // Outlet mass equals inlet mass for every contaminant, and nothing else is
+                // computed.
                 for (int i = 0; i < Co.cod_cont.Count(); i++)
                 {
                     int cj1 = Co.cod_cont[i];
                     trc.Ms[cj1] = trc.Me[cj1];
                 }
+                return 0;
             }
 
             // si caudal circulante igual a cero -> las concentraciones del tramo son iguales a 0
@@ -654,7 +655,7 @@ namespace AqtCal.Conducciones
 
                 case 6: // nitratos
                     double kdesnitr = Co.k_desnitr[codelem] * Corr_k(codcont, codelem);
-                    double kdesnitr2 = Co.k_norg[codelem] * Corr_k(5, codelem);
+                    double kdesnitr2 = Co.k_nitr[codelem] * Corr_k(5, codelem);
                     for (int i = 0; i < numint; i++)
                     {
                         lk3[i] = kdesnitr;
