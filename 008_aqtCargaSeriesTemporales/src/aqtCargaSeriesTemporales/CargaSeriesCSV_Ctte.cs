@@ -54,12 +54,11 @@ namespace aqtCargaSeriesTemporales {
             // Existence is checked on TipoValor alone, plus orden2 when given, so an element that
             // has only tipo2 rows yields null rather than its tipo2 value.
             if (tengoValor(CodElemento, (MiraRa.CSV.eTipoValor)TipoValor, orden2)) {
-                // Either type may match, and FirstOrDefault takes whichever matching row comes
-                // first in list order, so a tipo2 row placed before the TipoValor row wins; with
-                // orden2 null, Cod2TipoDato is ignored.
+                // Either type may match, but a TipoValor row is preferred over a tipo2 row
+                // regardless of list order; with orden2 null, Cod2TipoDato is ignored.
                 XDSeriesCtte dato = orden2 == null ?
-                  XdSeriesCttes.Where(o => (o.CodElemento == CodElemento && o.TipoDato == (MiraRa.CSV.eTipoValor)TipoValor) || (o.CodElemento == CodElemento && o.TipoDato == (MiraRa.CSV.eTipoValor)tipo2)).FirstOrDefault()
-                  : XdSeriesCttes.Where(o => o.CodElemento == CodElemento && ((o.TipoDato == (MiraRa.CSV.eTipoValor)TipoValor && o.Cod2TipoDato == orden2) || (o.TipoDato == (MiraRa.CSV.eTipoValor)tipo2 && o.Cod2TipoDato == orden2))).FirstOrDefault();
+                  XdSeriesCttes.Where(o => (o.CodElemento == CodElemento && o.TipoDato == (MiraRa.CSV.eTipoValor)TipoValor) || (o.CodElemento == CodElemento && o.TipoDato == (MiraRa.CSV.eTipoValor)tipo2)).OrderBy(o => o.TipoDato == (MiraRa.CSV.eTipoValor)TipoValor ? 0 : 1).FirstOrDefault()
+                  : XdSeriesCttes.Where(o => o.CodElemento == CodElemento && ((o.TipoDato == (MiraRa.CSV.eTipoValor)TipoValor && o.Cod2TipoDato == orden2) || (o.TipoDato == (MiraRa.CSV.eTipoValor)tipo2 && o.Cod2TipoDato == orden2))).OrderBy(o => o.TipoDato == (MiraRa.CSV.eTipoValor)TipoValor ? 0 : 1).FirstOrDefault();
                 if (dato == null)
                     throw new Exception($"{Textos.TX.ValorNoEncontrado} {CodElemento} {Textos.TX.tipodato} {TipoValor} {Textos.TX.en} {"XDSeriesCttes.csv"}");
                 return (float)dato.Valor;
