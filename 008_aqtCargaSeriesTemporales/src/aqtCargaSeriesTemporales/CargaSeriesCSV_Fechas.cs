@@ -84,6 +84,7 @@ namespace aqtCargaSeriesTemporales {
             misPosiciones = new List<Posiciones>();
             int pos=0;
             int celdaIni = 0;
+            int iRun = -1;
             int CodElemento = 0;
             MiraRa.CSV.eTipoValor TipoDato = (MiraRa.CSV.eTipoValor)0;
             int Cod2TipoDato = -1;
@@ -117,7 +118,7 @@ namespace aqtCargaSeriesTemporales {
                         i = misPosiciones.Count;
                         // The run being left ends just before pos, so its length is pos minus its
                         // start index.
-                        if (i > 0) misPosiciones[i - 1].nDatos = pos - celdaIni;
+                        if (iRun >= 0) misPosiciones[iRun].nDatos = pos - celdaIni;
                         celdaIni = pos;
                         if (aqtOptimizador.Fechas.TipoPaso == 1 && !OpcionMensual) {
                             // In date mode, a run whose first row has no date gets no entry.
@@ -133,12 +134,13 @@ namespace aqtCargaSeriesTemporales {
                         CodElemento = d.CodElemento;
                         TipoDato = (MiraRa.CSV.eTipoValor)d.TipoDato;
                         Cod2TipoDato = d.Cod2TipoDato == null ? -1 : (int)d.Cod2TipoDato;
+                        iRun = misPosiciones.Count > i ? i : -1;
                     }
                     pos++;
                 }
                 // The last run is closed here, because no later row triggers the change test.
                 i = misPosiciones.Count;
-                if (i > 0) misPosiciones[i - 1].nDatos = pos - celdaIni;
+                if (iRun >= 0) misPosiciones[iRun].nDatos = pos - celdaIni;
             }
 
         }
