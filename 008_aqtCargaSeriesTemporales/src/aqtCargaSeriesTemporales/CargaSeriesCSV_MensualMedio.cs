@@ -72,9 +72,9 @@ namespace aqtCargaSeriesTemporales
             {
                eTipoValor tv1 = (eTipoValor)TipoValor;
                eTipoValor tv2 = (eTipoValor)tipo2;
-               // Ignores `orden2`, so with several secondary codes the first run of either type is
-               // used.
-               Posiciones? p = misPosiciones.Find(o => o.CodElemento == CodElemento && (o.TipoValor == tv1 || o.TipoValor == tv2));
+               // A non-negative `orden2` selects the run with that secondary code; otherwise the
+               // first run of either type is used.
+               Posiciones? p = misPosiciones.Find(o => o.CodElemento == CodElemento && (o.TipoValor == tv1 || o.TipoValor == tv2) && (orden2 == null || orden2 < 0 || o.TipoValor2 == orden2));
                if (p == null) throw new Exception($"Error sin datos en XDSeriesMensualMedio.csv Elemento {CodElemento} datos tipo {TipoValor}");
                // A negative year makes `PosicionDeFecha` return the run's first row.
                var posicion = p.PosicionDeFecha(-1,-1);
