@@ -250,8 +250,9 @@ namespace aqtRedFlujo
             // Each line of the file must hold at least five tab-separated numbers: tail node, head
             // node, lower bound, upper bound and cost. A shorter or non-numeric line throws.
             decimal[] dat = new decimal[5];
-            FileStream file = new FileStream(archivo, FileMode.Open, FileAccess.Read);
-            StreamReader salida = new StreamReader(file);
+            using (FileStream file = new FileStream(archivo, FileMode.Open, FileAccess.Read))
+            using (StreamReader salida = new StreamReader(file))
+            {
             while (salida.Peek() > -1)
             {
                 var linea = salida.ReadLine();
@@ -260,6 +261,7 @@ namespace aqtRedFlujo
                     dat[i] = Convert.ToDecimal(datos[i]);
                 add((int)dat[0], (int)dat[1], dat[2], dat[3], dat[4]);
                 iNodo = Math.Max(iNodo, (int)dat[1]);
+            }
             }
             int ret = inicia();
             // The result is the larger code of inicia and calcula, and the solution is written to
