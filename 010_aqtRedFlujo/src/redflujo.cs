@@ -414,10 +414,10 @@ namespace aqtRedFlujo {
       else
         i2 = misNudos[get_nudo(nS)].nudoGrafOpt1;
       for (int i3 = 0; i3 < TamOpt; i3++) {
-        j = miOOK.add(i1, true);
+        j = miOOK.add(i1 + i3, true);
         if (i3 == 0) //solo el primero, los demás son consecutivos en el orden
           em.arco1Vert = j;
-        miOOK.add(i2, false);
+        miOOK.add(i2 + i3, false);
         // The capped arc is found by arithmetic on arco1grafOpt: with 12 steps, i3 0 gives
         // arco1grafOpt + 13 and i3 1 gives arco1grafOpt + 38.
         if (aQmax != null)
@@ -625,6 +625,7 @@ namespace aqtRedFlujo {
         miOOK.add(i2 + j, false); //crea uncamino a i x retardo
       }
       misRecSub.Add(ap);
+      nRecSub++;
       return misRecSub.Last();
     }
     public int add_demanda(XDElemento xd, int CodElem) {
@@ -1346,7 +1347,7 @@ namespace aqtRedFlujo {
         int j = (int)vl[0] - 1;//embalse origen
         int codUs = (int)vl[1];//nudo destino user1
         add_embalseQmax(j, codUs);
-        float[] aV = new float[1] {vl[2]}; //un solo dato
+        float[] aV = Enumerable.Repeat(vl[2], nt).ToArray(); //un solo dato
         def_embalseQmax(j, aV);
       }
       //Aportaciones modificaciones solo respecto al gestor anterior
@@ -1388,7 +1389,7 @@ namespace aqtRedFlujo {
           vl[0]= vl[0] - 1;//lo usa como índice
           float[] constVal = new float[nt]; 
           for (int j = 0; j < nt; j++) constVal[j] = vl[j+1];
-          def_conduccion_Qmax((int)vl[0] - 1, constVal);
+          def_conduccion_Qmax((int)vl[0], constVal);
         }
       }
       //caudales mínimos (sólo teniendo en cuenta el primero e instalándolo en ids = 1)
@@ -1396,9 +1397,9 @@ namespace aqtRedFlujo {
       ier = kdat.ir_a(7);
       i = 0;
       while (ier == 0) {
-        // Minimum-flow rows start with the conduction code and nf; the minimum values are read
-        // from vl[2] onward and the nt factors from vl[nf + 2], e.g. nf 2 puts the factors at
-        // vl[4] to vl[15].
+        // Minimum-flow rows start with the conduction code and nf; the next row gives the minimum
+        // values from vl[0] onward and the nt factors from vl[nf], e.g. nf 2 puts the factors at
+        // vl[2] to vl[13].
         if((ier = kdat.leeVector(ref vl, 2)) == 0) {
           int codID = (int)vl[0] - 1;
           int nf = (int)vl[1];
@@ -1407,8 +1408,8 @@ namespace aqtRedFlujo {
           //nt o cualquier número grande porque el vector ya estaba definido con ese número de elementos
           float[] constCmin = new float[nf];
           float[] constF = new float[nt];
-          for (int j = 0; j < nf; j++) constCmin[j] = vl[j + 2];
-          for (int j = 0; j < nt; j++) constF[j] = vl[j + nf + 2];
+          for (int j = 0; j < nf; j++) constCmin[j] = vl[j];
+          for (int j = 0; j < nt; j++) constF[j] = vl[j + nf];
           misConducciones[codID].def_CaudalMinimo(constCmin, constF);
         }
       }
@@ -1449,7 +1450,7 @@ namespace aqtRedFlujo {
         float[] caps = new float[nt];
         for (int j1 = 0; j1 < nt; j1++) caps[j1] = vl[j1 + ncap];
         // vl is passed as the fraction array, so its first ncap values are the fractions.
-        def_demandaNiveles(i++, vl, caps);//es la serie para caps proporciona el caso más limitante
+        def_demandaNiveles(j, vl, caps);//es la serie para caps proporciona el caso más limitante
       }
 
       //optimizar el mapa y escribir a txt para guía del estudio de mapa
