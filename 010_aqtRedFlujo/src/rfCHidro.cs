@@ -38,7 +38,7 @@ public class rfCHidro
     }
     public decimal get_Valor(int iPaso)
     {
-        return aOOK.get_flujo(arco1grafOpt+2*iPaso);
+        return aOOK.get_flujo(arco1grafOpt+iPaso);
     }
     public rfCHidro(Ook aaOOK)
     {
