@@ -128,7 +128,7 @@ namespace aqtRedFlujo
             return f;
         }
         /// <summary>
-        /// Adds one arc per step from channel node inCondActa + i to the aquifer node (node 2 by
+        /// Adds one arc per step from channel node inCondActa + 2i to the aquifer node (node 2 by
         /// default). Each arc is fixed at zero until def_filtracion and costed at -40000, so the
         /// solver favors using it.
         /// </summary>
@@ -138,7 +138,7 @@ namespace aqtRedFlujo
             if (iNodoAE < 1) inodoAE = 2;
             for (int i=0;i<TamOpt;++i)
             {
-                int icd=aOOK.add(inCondActa + i, inodoAE + i);
+                int icd=aOOK.add(inCondActa + 2 * i, inodoAE + i);
                 if (i == 0) arco1ConAcu = icd;
                 aOOK.ed_max(icd, 0f);aOOK.ed_min(icd, 0f);
                 aOOK.ed_cost(icd, -40000);
