@@ -42,10 +42,12 @@ namespace aqtRedFlujo
 
 
         /// <summary>
-        /// def_bombeo uses this as the upper bound when it reopens any pump. Each add_bombeo call
-        /// overwrites it, so all pumps reopen at the capacity given in the last call.
+        /// Holds the capacity given in the last add_bombeo call. def_bombeo reopens each pump at
+        /// its own capacity, kept in qMaxBombeos.
         /// </summary>
         internal float qMaxBombeo;
+
+        private List<float> qMaxBombeos = new List<float>();
 
         private Ook aOOK;
         public int nTSub = 0;
@@ -202,6 +204,7 @@ namespace aqtRedFlujo
                 aOOK.ed_cost(Arco, KsRF.KDEM2T * (imxPrio + 1));
             }
             qMaxBombeo = qMax;
+            qMaxBombeos.Add(qMax);
             this.nTSub++;
         }
 
@@ -220,7 +223,7 @@ namespace aqtRedFlujo
                 if (cerrar[iPaso])
                     aOOK.ed_max(Arco + iPaso, 0m);
                 else
-                    aOOK.ed_max(Arco + iPaso, qMaxBombeo);
+                    aOOK.ed_max(Arco + iPaso, qMaxBombeos[iBombeo]);
             }
         }
 
