@@ -183,7 +183,7 @@ namespace aqtRedFlujo
                 miOOK.ed_min(iarco, opt1);          //  Menor cota aforo aforado
                 miOOK.ed_max(iarco, opt2);      //  Mayor cota menos menor cota
 
-                opt2 -= opt0;
+                opt2 += opt1 - opt0;
 
                 // The gauge arcs here step by 3 per time step, unlike the stride of 8 used in
                 // AsignaAforos.
