@@ -438,7 +438,7 @@ namespace aqtOptimizador
 				// columns.
 				foreach (SG_ControlAforos.Aforo v in aDat.misAforos.ListaAforos)
 				{
-					misDatSEG.Add(new Rs_Seguimiento(v, this, ref numCol, iAforo + 1));
+					misDatSEG.Add(new Rs_Seguimiento(v, this, ref numCol, ++iAforo));
 				}
 			}
 
@@ -1318,8 +1318,8 @@ namespace aqtOptimizador
 							{
 								if (esVolumen[i2]) // último valor
 									ResumenAnual[i2] = seriesTodas[i1 + nFilas * i2];
-								// Height columns divide the year's sum by PasosEnAnnio.
-								if (esAltura[i2]) // valor medio
+								// Height columns without the volume flag divide the year's sum by PasosEnAnnio.
+								else if (esAltura[i2]) // valor medio
 									ResumenAnual[i2] = ResumenAnual[i2] / Fechas.PasosEnAnnio;
 							}
 							// The annual file only gets rows when the run spans more than one
@@ -1443,9 +1443,9 @@ namespace aqtOptimizador
 			for (int i2 = 0; i2 < nColumnas; i2++)
 			{
 				// The "Anu" row sums the monthly means: a flow column with means 2 and 3 in two
-				// months gives 5. Volume and height columns then divide that sum by na.
+				// months gives 5. Volume and height columns then divide that sum by nm.
 				if (esVolumen[i2] || esAltura[i2])
-					BalancesSuma[i2] = BalancesSuma[i2] / na;
+					BalancesSuma[i2] = BalancesSuma[i2] / nm;
 				sb.Append(BalancesSuma[i2].ToString(
 					Comm.FmtoNumDecimalesEscritura, Cultura.culturaInfo));
 				if (i2 < nColumnas - 1)
