@@ -134,7 +134,7 @@ namespace aqtResultados
 
         /// <summary>
         /// Exploitation and final reservoir volumes get HM3, concentration gets MGL and
-        /// NUDO_VOLUMEN_HUM gets MW; all other types fall to M3S.
+        /// NUDO_VOLUMEN_HUM gets MW; all other types are converted to volume and fall to HM3.
         /// </summary>
         private eResultadosUnidades UnidadesMes(eTipoResultado t)
         {
@@ -148,7 +148,7 @@ namespace aqtResultados
                 case eTipoResultado.NUDO_VOLUMEN_HUM:
                     return eResultadosUnidades.MW;
                 default:
-                    return eResultadosUnidades.M3S;
+                    return eResultadosUnidades.HM3;
             }
         }
     }
