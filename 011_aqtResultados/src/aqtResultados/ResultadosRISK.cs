@@ -208,8 +208,8 @@ namespace aqtResultados
             if (n > serie) n = serie;
             fraccion = new decimal[n+1];
             for (i = 0; i < n; i++) fraccion[i] = (decimal)(i + 1) / ((decimal)n + 1);
-            // The extra fraction of 1 pairs with an upper bound that is added later (capacity,
-            // mean demand or 100), so interpolation has a top end.
+            // The extra fraction of 1 pairs with an upper bound that is added later (capacity or
+            // mean demand), so interpolation has a top end.
             fraccion[n] = 1;
 
             rk_tablaRes = new decimal[n * paso * rk_nElementos];
@@ -574,9 +574,9 @@ namespace aqtResultados
                                 {
                                     xx[k] = rk_tablaRes[ele.miColumna + j * rk_nElementos + k * paso * rk_nElementos];
                                 }
-                                // The upper bound that goes with fraction 1 is the fixed value
-                                // 100, not a demand.
-                                xx[n] = 100;
+                                // The deficit cannot exceed the demand, so, as in 703, the mean
+                                // demand is the upper bound that goes with fraction 1.
+                                xx[n] = ele.sumaDemanda[j] / (decimal)(rk_nSeries);
                                 uu = Comm.interpola(fraccion, xx, porcDec, n + 1);
                                 posi = conta + j * ne;
                                 v[posi] = uu;
