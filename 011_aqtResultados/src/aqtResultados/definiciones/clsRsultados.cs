@@ -134,10 +134,10 @@ namespace aqtResultados.definiciones
                         SeEscribe = RS.SeleccionResult.OpcGrafTipo.ContainsKey(e) ? RS.SeleccionResult.OpcGrafTipo[e] : true;
                         if (SeEscribe || this.SeEscribe == true)
                         {
-                            SeEscribe1[iPos] = true;
+                            SeEscribe1[iPos++] = true;
                             P = nCol++;
                             RS.misTitulosCSV += $"\"Em_Pr_{nombre}\";";
-                            RS.ts.Add(new(iOrden++, TX.Embalse, this.nombre, TitRes[iPos++], (int)eTipoElemento.Embalse, this.CodElemento, (int)e));
+                            RS.ts.Add(new(iOrden++, TX.Embalse, this.nombre, TitRes[4], (int)eTipoElemento.Embalse, this.CodElemento, (int)e));
                         }
                     }
                     else
@@ -148,10 +148,10 @@ namespace aqtResultados.definiciones
                         SeEscribe = RS.SeleccionResult.OpcGrafTipo.ContainsKey(e) ? RS.SeleccionResult.OpcGrafTipo[e] : true;
                         if (SeEscribe || this.SeEscribe == true)
                         {
-                            SeEscribe1[iPos] = true;
+                            SeEscribe1[iPos++] = true;
                             filt = nCol++;
                             RS.misTitulosCSV += $"\"Em_Fl_{nombre}\";";
-                            RS.ts.Add(new(iOrden++, TX.Embalse, this.nombre, TitRes[iPos++], (int)eTipoElemento.Embalse, this.CodElemento, (int)e));
+                            RS.ts.Add(new(iOrden++, TX.Embalse, this.nombre, TitRes[5], (int)eTipoElemento.Embalse, this.CodElemento, (int)e));
                         }
                     }
                     else
@@ -162,10 +162,10 @@ namespace aqtResultados.definiciones
                         SeEscribe = RS.SeleccionResult.OpcGrafTipo.ContainsKey(e) ? RS.SeleccionResult.OpcGrafTipo[e] : true;
                         if (SeEscribe || this.SeEscribe == true)
                         {
-                            SeEscribe1[iPos] = true;
+                            SeEscribe1[iPos++] = true;
                             outVertidos = nCol++;
                             RS.misTitulosCSV += $"\"Em_Vr_{nombre}\";";
-                            RS.ts.Add(new(iOrden++, TX.Embalse, this.nombre, TitRes[iPos++], (int)eTipoElemento.Embalse, this.CodElemento, (int)e));
+                            RS.ts.Add(new(iOrden++, TX.Embalse, this.nombre, TitRes[6], (int)eTipoElemento.Embalse, this.CodElemento, (int)e));
                         }
                     }
                     else
