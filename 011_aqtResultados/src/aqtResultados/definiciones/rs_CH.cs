@@ -43,6 +43,9 @@ namespace aqtResultados.definiciones
                 aqtAprHidro MisCH = arf.misCH.FirstOrDefault(o => o.CodElemento == codElem);
                 if (MisCH != null)
                 {
+                    // An element ticked in the selection writes all its series; otherwise each
+                    // follows its type option.
+                    bool elegido = SeEscribe is true;
                     SeEscribe = true;
                     string[] a = new string[] { Textos.TX.Caudalturbinado, Textos.TX.Alturasalto, Textos.TX.Produccion };
                     MisDatosRF = MisCH.RF;
@@ -52,7 +55,7 @@ namespace aqtResultados.definiciones
                     eTipoResultado T = eTipoResultado.Conducciones;
                     if (RS.SeleccionResult.OpcGrafTipo.ContainsKey(T))
                         EscCond = RS.SeleccionResult.OpcGrafTipo[T];
-                    if (EscCond is true || SeEscribe is true)
+                    if (EscCond is true || elegido)
                     {
                         SeEscribe1[0] = true;
                         sum = nCol++;
@@ -69,7 +72,7 @@ namespace aqtResultados.definiciones
                         {
                             T = eTipoResultado.AltSalto;
                             EscCond = RS.SeleccionResult.OpcGrafTipo.ContainsKey(T) ? RS.SeleccionResult.OpcGrafTipo[T] : true;
-                            if (EscCond is true || SeEscribe is true)
+                            if (EscCond is true || elegido)
                             {
                                 SeEscribe1[1] = true;
                                 alt = nCol++;
@@ -81,7 +84,7 @@ namespace aqtResultados.definiciones
                     T = eTipoResultado.Hidroelectricidad;
                     // A missing option key means the series is shown.
                     EscCond = RS.SeleccionResult.OpcGrafTipo.ContainsKey(T) ? RS.SeleccionResult.OpcGrafTipo[T] : true;
-                    if (EscCond is true || SeEscribe is true)
+                    if (EscCond is true || elegido)
                     {
                         SeEscribe1[2] = true;
                         prod = nCol++;
