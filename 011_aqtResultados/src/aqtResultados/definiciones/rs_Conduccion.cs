@@ -349,8 +349,8 @@ namespace aqtResultados.definiciones
                         }
                         else
                         {
-                            // A run ends at the first step without a failure; only then is its
-                            // length and summed deficit compared with the largest run so far.
+                            // A run ends at the first step without a failure or at the last step;
+                            // its length and summed deficit are then compared with the largest run so far.
                             if (hayFallo)
                             {
                                 if (fallosConsecutivos > fallosConsecutivosTodos) fallosConsecutivosTodos = fallosConsecutivos;
@@ -395,8 +395,28 @@ namespace aqtResultados.definiciones
                                 }
                             }
                             mAnt = nm_act;
-                            differm = 0;
-                            qMesActual = 0;
+                            differm = differ;
+                            qMesActual = qminimo;
+                        }
+                    }
+                    if (hayFallo)
+                    {
+                        if (fallosConsecutivos > fallosConsecutivosTodos) fallosConsecutivosTodos = fallosConsecutivos;
+                        if (nFallosConsecutivos > nFallosConsecutivosTodos) nFallosConsecutivosTodos = nFallosConsecutivos;
+                    }
+                    if (nP > 0)
+                    {
+                        NMesesTotal++;
+                        if (Math.Max(0, differm) > qMesActual * MaxDef1)
+                        {
+                            nf_mes++; nFmesN_seguidos++;
+                            falloConsMesNf += differm;
+                            hayFalloMes = true;
+                        }
+                        if (hayFalloMes)
+                        {
+                            if (nFmesN_seguidos > nfCoMMx_nE) nfCoMMx_nE = nFmesN_seguidos;
+                            if (falloConsMesNf > falloConsMesMax) falloConsMesMax = falloConsMesNf;
                         }
                     }
                     nFallosConsecutivosPaso = nFallosConsecutivosTodos;
@@ -448,7 +468,7 @@ namespace aqtResultados.definiciones
             string tab = "    ";
             System.Text.StringBuilder SalidaTexto = new();
             SalidaTexto.Append($"{this.XD.NomElem}\n");
-            SalidaTexto.Append($"{tab}{TX.GarantiaVolumetrica}: {this.GarantiaVolumen.ToString("0.0%")}\n");
+            SalidaTexto.Append($"{tab}{TX.GarantiaVolumetrica}: {this.GarantiaVolumen.ToString("0.0%", Cultura.culturaInfo)}\n");
             // The step-scale block is written only when a step lasts 15 days or less.
             if (Fechas.DiasPaso <= 15f)
             {
