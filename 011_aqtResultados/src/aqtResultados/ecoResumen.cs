@@ -124,6 +124,7 @@ namespace aqtResultados
                         if (lstConducciones.Any())
                         {
                             ficheroSalida.WriteLine($"\n   {TX.DeficitCaudalMinimo} [{TX.hm3}]\n");
+                            k = 0;
                             // After the annual column the header adds the TX.Fallos and
                             // TX.Garantia headings, which the o.ValoresGarantia() text at the end
                             // of each row fills.
@@ -226,6 +227,7 @@ namespace aqtResultados
             }
             catch (Exception)
             {
+                throw;
             }
         }//fin
 
@@ -236,6 +238,8 @@ namespace aqtResultados
         /// </summary>
         private string ValoresMensuales(int col)
         {
+            // An element left out of the written results has no column (-1), so its row gets no figures.
+            if (col < 0) return "";
             StringBuilder sb = new StringBuilder();
             for (int i = 0; i < 12; i++)
             {
