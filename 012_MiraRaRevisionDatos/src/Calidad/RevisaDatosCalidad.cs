@@ -68,6 +68,7 @@ namespace MiraRa.RevisionDatos.Calidad
             if (Fuente == null || (int)Fuente.Fuente <= 0)
             {
                 mensajes.Add(TX.CalidadAportacionSinDefinir);
+                IncidenciaFatalEncontrada = true;
             }
             else
             {
@@ -444,6 +445,7 @@ namespace MiraRa.RevisionDatos.Calidad
             if (embalse==null)
             {
                 mensajes.Add(TX.DatosCalidadEmbalseSinDefinir);
+                IncidenciaFatalEncontrada = true;
             }
             else
             {
