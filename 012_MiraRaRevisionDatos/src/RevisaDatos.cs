@@ -1109,13 +1109,13 @@ public class RevisaDatos
                                     mensaje.Add(TX.Seleccioneembalseasociado);
                                 else
                                 {
-                                    var embGeom = RD.proyecto.Escenario.XD_EmbGeometrias.Where(o => o.CodElemento == cent.CodEmbalsePie).ToList();
+                                    var embGeom = RD.proyecto.Escenario.XD_EmbGeometrias.Where(o => o.CodElemento == cent.CodEmbalsePie).OrderBy(o => o.Cota).ToList();
                                     if (!(embGeom.Count > 0))
                                         mensaje.Add(TX.Definacurvacotavolumenenembalse);
                                     else
                                     {
-                                        // Uses the cota of the last geometry row in stored order
-                                        // as the reservoir's top. The minimum turbining cota and
+                                        // Uses the highest cota among the geometry rows as the
+                                        // reservoir's top. The minimum turbining cota and
                                         // the head base cota must not exceed it.
                                         decimal cota = (decimal)embGeom.Last().Cota;
                                         if (cota < cent.CotaMinimaTurbinado)
