@@ -1367,8 +1367,8 @@ namespace MiraRa.CSV
         }
 
         /// <summary>
-        /// Reads RK_Estadisticas.csv with the fixed Cultura.culturaInfo rather than the
-        /// version-based culture. A missing entry or any failure gives an empty list and raises
+        /// Reads RK_Estadisticas.csv with the version-based culture, as it is
+        /// written. A missing entry or any failure gives an empty list and raises
         /// nothing.
         /// </summary>
         public List<RK_Estadisticas> DameRKEstadisticas()
@@ -1383,7 +1383,7 @@ namespace MiraRa.CSV
                     {
 
                         using (StreamReader reader = new StreamReader(entry.Open()))
-                        using (CsvReader csv = new CsvReader(reader, Cultura.culturaInfo, false))
+                        using (CsvReader csv = new CsvReader(reader, Cultura.CulturaInfo(XdVersion), false))
                             return csv.GetRecords<RK_Estadisticas>().ToList();
                     }
                 }
@@ -1394,7 +1394,7 @@ namespace MiraRa.CSV
             return new List<RK_Estadisticas>();
         }
         /// <summary>
-        /// Same handling as DameRKEstadisticas, applied to RK_Elementos.csv: fixed culture, an
+        /// Same handling as DameRKEstadisticas, applied to RK_Elementos.csv: version-based culture, an
         /// empty list on absence or error, and no ErrorCarga.
         /// </summary>
         public List<RK_Elementos> DameRKElementos()
@@ -1409,7 +1409,7 @@ namespace MiraRa.CSV
                     {
 
                         using (StreamReader reader = new StreamReader(entry.Open()))
-                        using (CsvReader csv = new CsvReader(reader, Cultura.culturaInfo, false))
+                        using (CsvReader csv = new CsvReader(reader, Cultura.CulturaInfo(XdVersion), false))
                             return csv.GetRecords<RK_Elementos>().ToList();
                     }
                 }
@@ -1436,7 +1436,7 @@ namespace MiraRa.CSV
                     {
 
                         using (StreamReader reader = new StreamReader(entry.Open()))
-                        using (CsvReader csv = new CsvReader(reader, Cultura.culturaInfo, false))
+                        using (CsvReader csv = new CsvReader(reader, Cultura.CulturaInfo(XdVersion), false))
                             return csv.GetRecords<MiraRa.CSV.resultados.RS_SeleccionGraficosElemento>().ToList();
                     }
                 }
@@ -1463,7 +1463,7 @@ namespace MiraRa.CSV
                     {
 
                         using (StreamReader reader = new StreamReader(entry.Open()))
-                        using (CsvReader csv = new CsvReader(reader, Cultura.culturaInfo, false))
+                        using (CsvReader csv = new CsvReader(reader, Cultura.CulturaInfo(XdVersion), false))
                             return csv.GetRecords<MiraRa.CSV.resultados.RS_SeleccionGraficosTipo>().ToList();
                     }
                 }
@@ -1561,7 +1561,7 @@ namespace MiraRa.CSV
             }
         }
         /// <summary>
-        /// Reads Q_Apo.csv with the fixed Cultura.culturaInfo; absent and unreadable entries both
+        /// Reads Q_Apo.csv with the version-based culture; absent and unreadable entries both
         /// give an empty list without ErrorCarga.
         /// </summary>
         public List<MiraRa.CSV.aqtcal.Q_Apo> DameQFuenteApoCal()
@@ -1575,7 +1575,7 @@ namespace MiraRa.CSV
                     if (entry != null)
                     {
                         using (StreamReader reader = new StreamReader(entry.Open()))
-                        using (CsvReader csv = new CsvReader(reader, Cultura.culturaInfo, false))
+                        using (CsvReader csv = new CsvReader(reader, Cultura.CulturaInfo(XdVersion), false))
                             return csv.GetRecords<MiraRa.CSV.aqtcal.Q_Apo>().ToList();
                     }
                 }
@@ -1867,7 +1867,7 @@ namespace MiraRa.CSV
             }
         }
         /// <summary>
-        /// Reads Q_Depu.csv with the fixed culture; absence and failure both give an empty list
+        /// Reads Q_Depu.csv with the version-based culture; absence and failure both give an empty list
         /// with no ErrorCarga.
         /// </summary>
         public List<MiraRa.CSV.aqtcal.Q_Depu> DameQDepuracion()
@@ -1882,7 +1882,7 @@ namespace MiraRa.CSV
                     {
 
                         using (StreamReader reader = new StreamReader(entry.Open()))
-                        using (CsvReader csv = new CsvReader(reader, Cultura.culturaInfo, false))
+                        using (CsvReader csv = new CsvReader(reader, Cultura.CulturaInfo(XdVersion), false))
                             return csv.GetRecords<MiraRa.CSV.aqtcal.Q_Depu>().ToList();
                     }
                 }
@@ -2013,7 +2013,7 @@ namespace MiraRa.CSV
             }
             catch (Exception ex)
             {
-                ErrorCarga?.Invoke(csvSDatosHistoricos, ex.Message);
+                ErrorCarga?.Invoke(csvSDatosHistoricosId, ex.Message);
                 return new List<MiraRa.CSV.GenerarSeries.S_DatosHistoricosId>();
             }
         }
@@ -2041,7 +2041,7 @@ namespace MiraRa.CSV
             }
             catch (Exception ex)
             {
-                ErrorCarga?.Invoke(csvSDatosHistoricos, ex.Message);
+                ErrorCarga?.Invoke(csvSDatosHistoricosElems, ex.Message);
                 return new List<MiraRa.CSV.GenerarSeries.S_DatosHistoricosElementos>();
             }
         }
@@ -2193,7 +2193,7 @@ namespace MiraRa.CSV
                     // checks let it read this layout back even when XDEscenario has properties the
                     // Dto lacks.
                     using (StreamWriter writer0 = new StreamWriter(entry.Open()))
-                    using (CsvWriter csv0 = new CsvWriter(writer0, Cultura.culturaInfo, false))
+                    using (CsvWriter csv0 = new CsvWriter(writer0, Cultura.CulturaInfo(XdVersion), false))
                         csv0.WriteRecords(new List<XDEscenarioDto>() { (XDEscenarioDto)mapper.Map(xDEscenario, typeof(XDEscenario), typeof(XDEscenarioDto)) });
 
                 }
