@@ -51,8 +51,13 @@ namespace MiraRa.CSV.resultados
         {
             DateTime ahora = DateTime.Now;
             // Relative path, so the folder is created under the current working directory. Date
-            // and time parts are concatenated without zero padding.
+            // and time parts are concatenated without zero padding, and a numeric suffix is added
+            // if the folder already exists.
             string dir = $"RS_{ahora.Year}{ahora.Month}{ahora.Day}_{ahora.Hour}{ahora.Minute}";
+            string dirBase = dir;
+            int sufijo = 1;
+            while (Directory.Exists(dir))
+                dir = $"{dirBase}_{sufijo++}";
             Directory.CreateDirectory(dir);
             foreach(var o in ArchivosCSVExtenos.ArchivosResultados)
             {
