@@ -141,13 +141,14 @@ namespace MiraRa.Webview.Pages.Calidad
             {
                 if (dbo != null) Listas.QContaminantes.Remove(dbo);
                 if (ox != null) Listas.QContaminantes.Remove(ox);
+                NitrogenoChange(false);
             }
 
         }
 
         /// <summary>
-        /// Same pattern as OxigenoDisueltoChange for codes 4, 5 and 6. It is reachable only while
-        /// oxygen is simulated, because the switch is disabled otherwise.
+        /// Same pattern as OxigenoDisueltoChange for codes 4, 5 and 6. Its switch is usable only while
+        /// oxygen is simulated, and switching oxygen off also switches it off.
         /// </summary>
         private void NitrogenoChange(bool valor)
         {
