@@ -295,8 +295,8 @@ namespace MiraRa.Webview.Pages.Componentes
    
         /// <summary>
         /// Gives the top-level and action buttons their outline style and clears the conduction and
-        /// aquifer markers. The nudo, demanda and aportación markers are left unset here; a null
-        /// marker still concatenates to dropdown-item followed by a space.
+        /// aquifer markers. It then runs both setters again, so values already passed by the parent
+        /// keep their highlight.
         /// </summary>
         protected override void OnInitialized()
         {
@@ -316,6 +316,8 @@ namespace MiraRa.Webview.Pages.Componentes
             // and Ajustar buttons never appear filled.
             seleccClass = editarClass = eliminarClass = ajustarClass = "btn btn-outline-primary";
 
+            this.CodTipoElemento = _CodTipoElemento;
+            this.CodAccion = _CodAccion;
 
             base.OnInitialized();
         }
