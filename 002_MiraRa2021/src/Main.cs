@@ -604,7 +604,7 @@ namespace MiraRa._2021
             {
                 // Example: with Idioma "en", the argument string is "<Language>en</Language>".
                 // Process.Start returns without waiting for the process to exit.
-                Process.Start(global::MiraRa._2021.My.MyProject.Application.Info.DirectoryPath + "\\eGraf.exe", "<Language>" + global::MiraRa._2021.My.MySettingsProperty.Settings.Idioma + "</Language>");
+                Process.Start(global::MiraRa._2021.My.MyProject.Application.Info.DirectoryPath + "\\eGraf.exe", "<Language>" + global::MiraRa._2021.My.MySettingsProperty.Settings.Idioma + "</Language>")?.Dispose();
             }
             catch (Exception exc)
             {

@@ -1515,7 +1515,7 @@ namespace MiraRa.Webview.Pages
                 {
                     // The file path is handed to explorer.exe, which opens the file with the
                     // program that Windows associates with its extension.
-                    Process.Start("explorer.exe", this.Archivos[archivo]);
+                    Process.Start("explorer.exe", this.Archivos[archivo])?.Dispose();
                 }
                 else
                 {                

@@ -59,6 +59,11 @@ namespace MiraRa.Webview.Pages.Componentes.DatosExternos
             if (!Listas.ArchivosExternos.Any(o => o.Archivo == ArchivoSeries.Archivo))
             {
                 Listas.ArchivosExternos.Add(ArchivoSeries);
+                ArchivoSeries = new ArchivoSeriesExternas()
+                {
+                    Archivo = "Archivo.csv",
+                    TipoDatos = eTipoDatoSerie.CSV_unidad_tiempo_unidad_hagua
+                };
             }
 
             Actualizar.InvokeAsync();
@@ -66,7 +71,7 @@ namespace MiraRa.Webview.Pages.Componentes.DatosExternos
         private void btnEditar()
         {
             // Explorer opens the file with whatever program Windows associates with it.
-            System.Diagnostics.Process.Start("explorer.exe", ArchivoSeries.Archivo);
+            System.Diagnostics.Process.Start("explorer.exe", ArchivoSeries.Archivo)?.Dispose();
         }
     }
 }
