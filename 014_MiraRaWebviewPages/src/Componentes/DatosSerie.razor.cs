@@ -347,7 +347,11 @@ public partial class DatosSerie {
 	}
 
 	private void btnRemoveSeriesTiempo(XDSeriesTiempo item) {
-		proyecto.Escenario.XdSeriesTiempos.Remove(item);
+		if (TipoDatoSerie == eTipoDatoSerie.TiempoMensual) {
+			MiraRa.CSV.Listas.XdSeriesTiempoMensual.Remove(item);
+		} else {
+			proyecto.Escenario.XdSeriesTiempos.Remove(item);
+		}
 		StateHasChanged();
 	}
 
@@ -500,7 +504,7 @@ public partial class DatosSerie {
 
 	/// <summary>
 	/// Replaces the series with clipboard text split into lines. For time series, existing rows for
-	/// element and value type are removed first, whatever their Cod2TipoDato, then each
+	/// element, value type and, when positive, TipoValor2 are removed first, then each
 	/// tab-separated line is parsed. Only out-of-range steps are reported in btnPasteError; any
 	/// other line that fails to parse is dropped silently.
 	/// </summary>
@@ -513,7 +517,7 @@ public partial class DatosSerie {
 				if (TipoDatoSerie == eTipoDatoSerie.TiempoFecha || TipoDatoSerie == eTipoDatoSerie.TiempoMensual) {
 					List<XDSeriesTiempo> ListaIn = (TipoDatoSerie == eTipoDatoSerie.TiempoMensual) ? MiraRa.CSV.Listas.XdSeriesTiempoMensual : proyecto.Escenario.XdSeriesTiempos;
 					ListaIn.RemoveAll(o => {
-						if (o.CodElemento == XdElemento.CodElemento && o.TipoDato == TipoValor) {
+						if (o.CodElemento == XdElemento.CodElemento && o.TipoDato == TipoValor && (!(TipoValor2 > 0) || o.Cod2TipoDato == TipoValor2)) {
 							return true;
 						}
 						return false;
@@ -521,8 +525,8 @@ public partial class DatosSerie {
 					foreach (var line in lines) {
 						var words = line.Split(new[] { "\t" }, StringSplitOptions.RemoveEmptyEntries).ToList();
 						if (words.Any()) {
-							// Because && binds before ||, this is the same year/step test as
-							// IsComplete.
+							// Because && binds before ||, this is the same year/step test as the
+							// table's columns in DatosSerie.razor.
 							if (proyecto.Escenario.XdEscenario.CodTiempo == 0 && !FechaValor || TipoDatoSerie == eTipoDatoSerie.TiempoMensual) {
 								// Steps run 1 to 12 for TiempoMensual and 1 to Escala otherwise.
 								int rangoMaximo = (TipoDatoSerie == eTipoDatoSerie.TiempoMensual) ? 12 : MiraRa.CSV.Listas.XdEscenario.Escala.Value;
@@ -535,7 +539,7 @@ public partial class DatosSerie {
 										continue;
 									}
 									decimal sup = (decimal)SuperVal(words[2]);
-									ListaIn.Add(new XDSeriesTiempo() { CodElemento = XdElemento.CodElemento, TipoDato = TipoValor, Annio = annio, Paso = paso, Valor = sup });
+									ListaIn.Add(new XDSeriesTiempo() { CodElemento = XdElemento.CodElemento, TipoDato = TipoValor, Cod2TipoDato = TipoValor2 > 0 ? TipoValor2 : null, Annio = annio, Paso = paso, Valor = sup });
 								} catch (Exception ex) {
 								}
 							} else {
@@ -544,7 +548,7 @@ public partial class DatosSerie {
 									decimal sup = (decimal)SuperVal(words[1]);
 									// This branch is reached only when the kind is not
 									// TiempoMensual, so the scenario list is the right target.
-									proyecto.Escenario.XdSeriesTiempos.Add(new XDSeriesTiempo() { CodElemento = XdElemento.CodElemento, TipoDato = TipoValor, Fecha = fecha, Valor = sup });
+									proyecto.Escenario.XdSeriesTiempos.Add(new XDSeriesTiempo() { CodElemento = XdElemento.CodElemento, TipoDato = TipoValor, Cod2TipoDato = TipoValor2 > 0 ? TipoValor2 : null, Fecha = fecha, Valor = sup });
 								} catch (Exception ex) {
 								}
 							}
@@ -604,13 +608,13 @@ public partial class DatosSerie {
 	/// <summary>
 	/// Writes the active rows as CSV using current-culture formatting. The flush is needed before
 	/// rewinding the stream, otherwise buffered text would be missing. Kinds without their own
-	/// branch, TiempoMensual among them, copy ValoresAforos.
+	/// branch copy ValoresAforos.
 	/// </summary>
 	private async void btnCopiar() {
 		try {
 			MemoryStream resultado = new MemoryStream();
 			var csv = new CsvWriter(new StreamWriter(resultado), System.Globalization.CultureInfo.CurrentCulture, false);
-			if (TipoDatoSerie == eTipoDatoSerie.TiempoFecha) {
+			if (TipoDatoSerie == eTipoDatoSerie.TiempoFecha || TipoDatoSerie == eTipoDatoSerie.TiempoMensual) {
 				csv.WriteRecords(ValoresSerie.ToList());
 			} else if (TipoDatoSerie == eTipoDatoSerie.MensualMedio) {
 				csv.WriteRecords(ValoresMensuales.ToList());
@@ -629,8 +633,8 @@ public partial class DatosSerie {
 	}
 
 	/// <summary>
-	/// Removes every row for element and value type from the list of the active kind. The sweep
-	/// after the switch runs for every kind, and it copies the matches to a list first because a
+	/// Removes every row for element, value type and, when positive, TipoValor2 from the list of the active kind. The sweep
+	/// after the switch acts only for dated series, and it copies the matches to a list first because a
 	/// list cannot be changed while it is being enumerated.
 	/// </summary>
 	private void btnBorrar() {
@@ -643,7 +647,7 @@ public partial class DatosSerie {
 				case eTipoDatoSerie.TiempoMensual:
 					List<XDSeriesTiempo> ListaIn = (TipoDatoSerie == eTipoDatoSerie.TiempoMensual) ? MiraRa.CSV.Listas.XdSeriesTiempoMensual : proyecto.Escenario.XdSeriesTiempos;
 					ListaIn.RemoveAll(o => {
-						if (o.CodElemento == XdElemento.CodElemento && o.TipoDato == TipoValor) {
+						if (o.CodElemento == XdElemento.CodElemento && o.TipoDato == TipoValor && (!(TipoValor2 > 0) || o.Cod2TipoDato == TipoValor2)) {
 							return true;
 						}
 						return false;
@@ -657,7 +661,7 @@ public partial class DatosSerie {
 			}
 		}
 		foreach (var item in proyecto.Escenario.XdSeriesTiempos.Where(o => {
-			if (o.CodElemento == XdElemento.CodElemento && o.TipoDato == TipoValor) {
+			if (TipoDatoSerie == eTipoDatoSerie.TiempoFecha && o.CodElemento == XdElemento.CodElemento && o.TipoDato == TipoValor && (!(TipoValor2 > 0) || o.Cod2TipoDato == TipoValor2)) {
 				return true;
 			}
 			return false;
