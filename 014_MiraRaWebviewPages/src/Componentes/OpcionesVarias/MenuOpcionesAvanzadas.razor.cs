@@ -293,7 +293,7 @@ public class MenuOpcionesAvanzadas : ComponentBase
         builder.AddAttribute(9, "MaxLength", (long?)1);
         builder.AddAttribute(10, "class", "w-100");
         builder.AddAttribute(11, "Value", Opciones[opcion]);
-        builder.AddAttribute(12, "ValueChanged", EventCallback.Factory.Create<string>(this, v => Opciones[opcion] = v));
+        builder.AddAttribute(12, "ValueChanged", EventCallback.Factory.Create<string>(this, v => OnChange(v, opcion)));
         builder.AddAttribute(13, "ValueExpression", (Expression<Func<string>>)(() => Opciones[opcion]));
         builder.CloseComponent();
         builder.CloseElement();
