@@ -188,6 +188,7 @@ namespace MiraRa.Webview.Pages.Componentes.SeriesTiempo
             // shows the button as busy; the render after the handler completes shows it idle
             // again.
             busy = true;
+            List<S_ModeloGeneracionSeries> modelosNuevos = new List<S_ModeloGeneracionSeries>();
             await Task.Run(() =>
             {
                 // When models already exist, the four shared lists are replaced by empty ones, so
@@ -226,7 +227,7 @@ namespace MiraRa.Webview.Pages.Componentes.SeriesTiempo
                         }
                         // Every new model is tagged with the method selected at the moment of the
                         // click, so NumeroSeries and OnInitialized later see a single type.
-                        Listas.SMOdelosGeneracion.Add(new S_ModeloGeneracionSeries()
+                        modelosNuevos.Add(new S_ModeloGeneracionSeries()
                         {
                             CodElemento = elemento,
                             TipoValor = it,
@@ -289,6 +290,7 @@ namespace MiraRa.Webview.Pages.Componentes.SeriesTiempo
                     }
                 };
             });
+            Listas.SMOdelosGeneracion.AddRange(modelosNuevos);
             // Cleared after the background work ends; the re-render that follows the completed
             // handler shows the new model count.
             busy = false;
@@ -448,13 +450,12 @@ namespace MiraRa.Webview.Pages.Componentes.SeriesTiempo
             // Sinconfigurarseries shows neither, and Personalizado only shows its notice.
             if (OpcionGenerarSeries == eModeloGenerarSeries.Punteo || OpcionGenerarSeries == eModeloGenerarSeries.PunteoEvolutivo)
             {
-                if (Listas.SMOdelosGeneracion.Count(o => o.OpcionTipoModelo == eModeloGenerarSeries.Punteo ||
-                                                          o.OpcionTipoModelo == eModeloGenerarSeries.PunteoEvolutivo) > 0)
+                if (NumeroSeries(OpcionGenerarSeries) > 0)
                 {
                     builder.OpenElement(63, "p");
                     builder.AddMarkupContent(64, "Configurada generación de  ");
-                    // The shown figure counts only models of the selected method, while the
-                    // condition above counts models of either sampling method.
+                    // The shown figure counts only models of the selected method, as does the
+                    // condition above.
                     builder.AddContent(65, NumeroSeries(OpcionGenerarSeries));
                     builder.AddContent(66, " series ");
                     builder.CloseElement();
