@@ -59,13 +59,27 @@ namespace MiraRa.Webview.Pages.Componentes
                     {
                         Calc cal = new Calc();
                         Calc.CalculandoPasoTiempo += Pp_CalculandoPasoTiempo;
-                        cal.ProcesoCompleto(proyecto.ArchivoZip);
+                        try
+                        {
+                            cal.ProcesoCompleto(proyecto.ArchivoZip);
+                        }
+                        finally
+                        {
+                            Calc.CalculandoPasoTiempo -= Pp_CalculandoPasoTiempo;
+                        }
                     }
                     else if (Modelo == ECodModelo.GENERA_SERIES)
                     {
                         GestorSeries gs = new GestorSeries(proyecto.ArchivoZip, "esquema.mirara");
                         GestorSeries.CalculandoPasoTiempo += Pp_CalculandoPasoTiempo;
-                        gs.ProcesoCompleto();
+                        try
+                        {
+                            gs.ProcesoCompleto();
+                        }
+                        finally
+                        {
+                            GestorSeries.CalculandoPasoTiempo -= Pp_CalculandoPasoTiempo;
+                        }
                     }
                     else
                     {
