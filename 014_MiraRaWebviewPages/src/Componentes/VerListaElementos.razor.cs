@@ -16,7 +16,7 @@ using Radzen.Blazor;
 
 namespace MiraRa.Webview.Pages.Componentes
 {
-    public class VerListaElementos : ComponentBase
+    public class VerListaElementos : ComponentBase, IDisposable
     {
         [Inject]
         private Proyecto proyecto { get; set; }
@@ -54,6 +54,12 @@ namespace MiraRa.Webview.Pages.Componentes
             // ListaElementos or values is reflected at once.
             DameDatos();
             base.OnParametersSet();
+        }
+
+        public void Dispose()
+        {
+            proyecto.ElementoSeleccionado -= Proyecto_ElementoSeleccionado;
+            proyecto.GuardarElemento -= Proyecto_GuardarElemento;
         }
 
         /// <summary>
