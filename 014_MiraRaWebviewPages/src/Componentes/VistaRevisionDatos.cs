@@ -328,22 +328,43 @@ namespace MiraRa.Webview.Pages.Componentes
         private async Task RevisarElemento()
         {
             busy = true;
-            IncidenciasElemento = await RevisaDatos();
-            await IncidenciasElementoChanged.InvokeAsync(IncidenciasElemento);
-            await InvokeAsync(() => { StateHasChanged(); });
-            busy = false;
+            try
+            {
+                IncidenciasElemento = await RevisaDatos();
+                await IncidenciasElementoChanged.InvokeAsync(IncidenciasElemento);
+                await InvokeAsync(() => { StateHasChanged(); });
+            }
+            catch (Exception ex)
+            {
+                await dialogo.Alert(ex.ToString());
+            }
+            finally
+            {
+                busy = false;
+            }
         }
 
         /// <summary>
-        /// Same busy handling as RevisarElemento; here the only notification reaching the parent is
-        /// HayIncidenciasFatales, raised inside RevisaModelo.
+        /// Same busy handling as RevisarElemento; the parent receives HayIncidenciasFatales, raised
+        /// inside RevisaModelo, and then the result through IncidenciasModeloChanged.
         /// </summary>
         private async Task RevisarEsquema()
         {
             busy = true;
-            IncidenciasModelo = await RevisaModelo();
-            await InvokeAsync(() => { StateHasChanged(); });
-            busy = false;
+            try
+            {
+                IncidenciasModelo = await RevisaModelo();
+                await IncidenciasModeloChanged.InvokeAsync(IncidenciasModelo);
+                await InvokeAsync(() => { StateHasChanged(); });
+            }
+            catch (Exception ex)
+            {
+                await dialogo.Alert(ex.ToString());
+            }
+            finally
+            {
+                busy = false;
+            }
         }
     }
 }
