@@ -44,8 +44,8 @@ namespace MiraRa.Webview.Pages
 		/// </summary>
 		XDEscenario xDEscenarioOriginal { get; set; }
 		/// <summary>
-		/// Same object as proyecto.Escenario.XdEscenario until a run gives the project a new one,
-		/// so bound edits apply to the project immediately.
+		/// Same object as proyecto.Escenario.XdEscenario, also after a run gives the project a new
+		/// one, so bound edits apply to the project immediately.
 		/// </summary>
 		XDEscenario xDEscenario { get; set; }
 
@@ -151,17 +151,27 @@ namespace MiraRa.Webview.Pages
                         OpcionTiempoElegida = eOpcionesTiempo.Fecha;
                         break;
                     // Other models, and a cleared selection, go back to the scale taken from the
-                    // snapshot's Escala.
+                    // snapshot's Escala; a scale that no option offers takes "otra" when it is listed and
+                    // otherwise keeps the current one.
                     default:
-                        OpcionTiempoElegida = (eOpcionesTiempo)xDEscenarioOriginal.Escala;
+                        ElegirOpcionOriginal();
 						break;
 				}
 			}
             else
-                OpcionTiempoElegida = (eOpcionesTiempo)xDEscenarioOriginal.Escala;
+                ElegirOpcionOriginal();
 
 			StateHasChanged();
 
+		}
+
+		private void ElegirOpcionOriginal()
+		{
+			var original = (eOpcionesTiempo?)xDEscenarioOriginal.Escala;
+			if (misOpcionesTiempo.Any(o => o.Valor == original))
+				OpcionTiempoElegida = original.Value;
+			else if (misOpcionesTiempo.Any(o => o.Valor == eOpcionesTiempo.otra))
+				OpcionTiempoElegida = eOpcionesTiempo.otra;
 		}
 
 		/// <summary>
@@ -175,6 +185,7 @@ namespace MiraRa.Webview.Pages
 			// monitoring, the CSV data is saved first and reloaded once the execution window
 			// closes.
 			proyecto.Escenario.XdEscenario = new(xDEscenario);
+			xDEscenario = proyecto.Escenario.XdEscenario;
 			if (xDEscenario.CodModelo == ECodModelo.seguimiento)
             {
                 proyecto.CSVGuardar();
