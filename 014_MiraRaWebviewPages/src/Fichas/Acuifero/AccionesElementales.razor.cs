@@ -195,7 +195,7 @@ namespace MiraRa.Webview.Pages.Fichas.Acuifero
             builder.OpenElement(19, "tr");
             builder.AddMarkupContent(20, "<th rowspan=\"2\">Nombre</th>");
             builder.OpenElement(21, "th");
-            builder.AddAttribute(22, "colspan", NumCeldas + 1);
+            builder.AddAttribute(22, "colspan", NumCeldas);
             builder.AddContent(23, TX.Coeficientesrepartoentreceldas);
             builder.CloseElement();
             builder.CloseElement();
