@@ -62,8 +62,8 @@ namespace MiraRa.Webview.Pages.Fichas.Acuifero
 			}
 			try
 			{
-				var _AQIVAL = new System.Diagnostics.Process();
-				_AQIVAL.StartInfo.FileName = @$"{Elemento.CodElemento}.aqv";
+				using var _AQIVAL = new System.Diagnostics.Process();
+				_AQIVAL.StartInfo.FileName = System.IO.Path.Combine(proyecto.ArchivoZip.RutaBD, $"{Elemento.CodElemento}.aqv");
 				// Shell execution opens the file in the program associated with .aqv, and any
 				// failure to start it surfaces as the alert below.
 				_AQIVAL.StartInfo.UseShellExecute = true;
