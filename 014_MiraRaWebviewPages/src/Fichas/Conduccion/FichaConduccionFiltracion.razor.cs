@@ -148,7 +148,7 @@ namespace MiraRa.Webview.Pages.Fichas.Conduccion
                 builder.OpenElement(32, "div");
                 builder.OpenElement(33, "label");
                 builder.AddContent(34, Textos.TX.Accionelemental);
-                builder.AddContent(35, "\"]");
+                builder.AddContent(35, "");
                 builder.CloseElement();
                 builder.CloseElement();
                 builder.OpenComponent<RadzenDropDown<int?>>(36);
