@@ -57,16 +57,16 @@ public class FichaEmbalse : ComponentBase
 	public bool tab3 { get => Embalse.DefVolumenMaximo.GetValueOrDefault(); set { Embalse.DefVolumenMaximo = value; SeleccionaTab(); } }
 	public bool tab4 { get => Embalse.DefVolumenMinimo.GetValueOrDefault(); set { Embalse.DefVolumenMinimo = value; SeleccionaTab(); } }
 	/// <summary>
-	/// Takes the first flag set in a fixed priority: seepage 0, evaporation 1, maximum 2, minimum
-	/// 3. With all four off, selectedIndex keeps its previous value. Example: turning on only
-	/// maximum volume gives 2; turning on seepage as well gives 0.
+	/// Takes the first flag set in a fixed priority: seepage 5, evaporation 4, maximum 1, minimum
+	/// 2. With all four off, selectedIndex keeps its previous value. Example: turning on only
+	/// maximum volume gives 1; turning on seepage as well gives 5.
 	/// </summary>
 	private void SeleccionaTab()
 	{
-		if (Embalse.DefFiltracion.GetValueOrDefault()) selectedIndex = 0;
-		else if (Embalse.DefEvaporacion.GetValueOrDefault()) selectedIndex = 1;
-		else if (Embalse.DefVolumenMaximo.GetValueOrDefault()) selectedIndex = 2;
-		else if (Embalse.DefVolumenMinimo.GetValueOrDefault()) selectedIndex = 3;
+		if (Embalse.DefFiltracion.GetValueOrDefault()) selectedIndex = 5;
+		else if (Embalse.DefEvaporacion.GetValueOrDefault()) selectedIndex = 4;
+		else if (Embalse.DefVolumenMaximo.GetValueOrDefault()) selectedIndex = 1;
+		else if (Embalse.DefVolumenMinimo.GetValueOrDefault()) selectedIndex = 2;
 
 		// Requests a rerender so RadzenTabs receives the new SelectedIndex and the tab items their
 		// new Visible values.
