@@ -57,7 +57,7 @@ namespace MiraRa.Webview.Pages.Fichas.IndicadorAlarma
 
             // The code is one more than the highest CodElemento across every element type, e.g.
             // existing codes 3, 7 and 12 give 13.
-            XDElemento Nuevo = new() { CodElemento = (proyecto.Escenario.ListaElementos?.Max(o => o.CodElemento) ?? 0) + 1, CodTipoElem = eTipoElemento.IndicadorRestricción };
+            XDElemento Nuevo = new() { CodElemento = (proyecto.Escenario.ListaElementos?.Select(o => o.CodElemento).DefaultIfEmpty().Max() ?? 0) + 1, CodTipoElem = eTipoElemento.IndicadorRestricción };
             // NumUser is numbered only among restriction indicators, e.g. existing values 1 and 2
             // give 3 and the name "Indicador restricción nº 3".
             Nuevo.NumUser = (proyecto.Escenario.ListaElementos?.Where(o => o.CodTipoElem == eTipoElemento.IndicadorRestricción).Max(o => o.NumUser) ?? 0) + 1;
