@@ -129,7 +129,7 @@ namespace MiraRa.Webview.Pages.Fichas.IndicadorAlarma
                         builder.OpenElement(38, "div");
                         builder.AddAttribute(39, "class", "col");
                         builder.OpenComponent<RadzenDropDown<int?>>(40);
-                        builder.AddAttribute(41, "Data", (IEnumerable)proyecto.Escenario.AcuifParCont);
+                        builder.AddAttribute(41, "Data", (IEnumerable)proyecto.Escenario.AcuifParCont.Where(o => o.CodElemento == Item.CodElementoSuma).ToList());
                         builder.AddAttribute(42, "AllowClear", true);
                         builder.AddAttribute(43, "Placeholder", "Seleccione parámetro");
                         builder.AddAttribute(44, "TextProperty", "Nombre");
