@@ -299,7 +299,7 @@ namespace MiraRa.Webview.Pages.Fichas.IndicadorAlarma
                 {
                     builder.OpenElement(82, "td");
                     builder.AddMarkupContent(83, "B-");
-                    builder.AddContent(84, d);
+                    builder.AddContent(84, d + 1);
                     builder.CloseElement();
                 }
                 builder.CloseElement();
