@@ -55,11 +55,11 @@ namespace MiraRa.Tests
         }
 
         static void Abre(IRenderedComponent<IComponent> cut, string apartado) =>
-            cut.FindAll(".rz-accordion-header a").First(a => a.TextContent.Trim() == apartado).Click();
+            cut.InvokeAsync(() => cut.FindAll(".rz-accordion-header a").First(a => a.TextContent.Trim() == apartado).Click()).Wait();
 
         /// <summary>
-        /// Pinta ComparaGraficos y espera a que acabe su OnInitialized (async void, que no vuelve a
-        /// pintar): entonces la configuración tiene sus listas. Deja abierto el apartado dado.
+        /// Pinta ComparaGraficos y espera a que acabe su OnInitializedAsync: entonces la
+        /// configuración tiene sus listas. Deja abierto el apartado dado.
         /// </summary>
         static IRenderedComponent<ComparaGraficos> Graficos(BunitContext ctx, string apartado = "Visor de gráficos")
         {

@@ -59,7 +59,7 @@ public partial class ComparaGraficos
     /// exists it is loaded directly; otherwise btnCargaResultados loads whichever entry is
     /// selected.
     /// </summary>
-    protected override async void OnInitialized()
+    protected override async Task OnInitializedAsync()
     {
         CargaListaSimulacionesPrevias();
 
@@ -75,7 +75,7 @@ public partial class ComparaGraficos
 
         VerificaSeleccionResultados();
 
-        base.OnInitialized();
+        await base.OnInitializedAsync();
     }
 
     #region Visualizacion
@@ -141,12 +141,17 @@ public partial class ComparaGraficos
         }
         SeriesVer = TodosResultados.Serie(MiTipo, MiNombre, MiResultado);
         
-        // An empty or null series leaves TengoGraficos and the refresh flag untouched.
+        // An empty or null series clears TengoGraficos and disables adding; the refresh flag is left untouched.
         if (SeriesVer != null && SeriesVer.Any())
         {
             TengoGraficos = true;
             _RefrescarGrafico = true;
             StateHasChanged();
+        }
+        else
+        {
+            TengoGraficos = false;
+            AddGraf = false;
         }
         busyNew = false;
     }
@@ -212,7 +217,7 @@ public partial class ComparaGraficos
     {
         get
         {
-            return ResultadosPrevios.SimulacionesPreviasTitulo;
+            return ResultadosPrevios?.SimulacionesPreviasTitulo ?? new List<string>();
         }
     }
 
@@ -235,7 +240,10 @@ public partial class ComparaGraficos
         }
         catch (Exception ex)
         {
+            MsgError = "Error cargando simulaciones previas";
         }
+        if (SimulacionesPrevias == null)
+            SimulacionesPrevias = new List<Rs_SimulacionesPreviasGuardadas2>();
 
         // An entry for the current run, titled after the scenario, with its results in the working
         // folder and its list position as Id, is appended and selected. The save section edits
@@ -263,7 +271,7 @@ public partial class ComparaGraficos
             }
             catch (Exception ex)
             {
-
+                MsgError = "Error guardando simulación";
             }
         }
     }
@@ -409,8 +417,8 @@ public partial class ComparaGraficos
                     GraficosTipoDisp.Add(newItem);
             }
         }
-        // First throws if every labelled type is already selected.
-        NewItemTipo = new GraficosTipo(GraficosTipoDisp.First().CodTipoResultado);
+        // Left null when every labelled type is already selected.
+        NewItemTipo = GraficosTipoDisp.Any() ? new GraficosTipo(GraficosTipoDisp.First().CodTipoResultado) : null;
 
 
         // Offers elements not yet selected, excluding those of type nUDH.
@@ -421,8 +429,8 @@ public partial class ComparaGraficos
                  && item.CodTipoElem != eTipoElemento.nUDH)
                 ElementosDisp.Add(item);
         }
-        // First throws if no element remains.
-        newItemElemento = ElementosDisp.First();
+        // Left null when no element remains.
+        newItemElemento = ElementosDisp.FirstOrDefault();
 
 
     }
@@ -436,18 +444,22 @@ public partial class ComparaGraficos
     /// </summary>
     private void OnChangeSeleccionTipoResultado()
     {
+        if (NewItemTipo == null)
+            return;
         Listas.Rs_SeleccionGraficosTipo.Add(NewItemTipo);
         var b  =GraficosTipoDisp.FirstOrDefault(o=>o.CodTipoResultado == NewItemTipo.CodTipoResultado);
         GraficosTipoDisp.Remove(b);
 
-        // Throws once the last available type has been moved.
-        NewItemTipo = new GraficosTipo( GraficosTipoDisp.First().CodTipoResultado);
+        // Left null once the last available type has been moved.
+        NewItemTipo = GraficosTipoDisp.Any() ? new GraficosTipo( GraficosTipoDisp.First().CodTipoResultado) : null;
 
         StateHasChanged();
     }
 
     private void btAddElem()
     {
+        if (newItemElemento == null)
+            return;
         // New elements start unticked. The user enables them with the checkbox bound to Ver.
         var a = new RS_SeleccionGraficosElemento() { CodElemento = newItemElemento.CodElemento, Ver=false };
         Listas.Rs_SeleccionGraficosElementos.Add(a);
