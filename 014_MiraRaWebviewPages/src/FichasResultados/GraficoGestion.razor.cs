@@ -91,7 +91,7 @@ namespace MiraRa.Webview.Pages.FichasResultados
             // first appearance.
             if (Modelo == ECodModelo.Optimizacion)
             {
-                if (proyecto.Escenario.XdEscenario.CodTiempo == 1)
+                if (proyecto.Escenario.XdEscenario.CodTiempo == 1 || valueEscalaGrafico == eTipoEscalaGrafico.hm3mes)
                 {
                     if (SeriesFecha != null && SeriesFecha.Count > 0)
                     {
@@ -135,7 +135,7 @@ namespace MiraRa.Webview.Pages.FichasResultados
                 {
                     if (Modelo == ECodModelo.Optimizacion)
                     {
-                        if (proyecto.Escenario.XdEscenario.CodTiempo == 1)
+                        if (proyecto.Escenario.XdEscenario.CodTiempo == 1 || valueEscalaGrafico == eTipoEscalaGrafico.hm3mes)
                         {
                             // Only rows of the chosen type reach the chart series; caudalNatural
                             // is the type passed along with them.
