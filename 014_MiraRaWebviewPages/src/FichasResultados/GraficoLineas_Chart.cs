@@ -58,9 +58,13 @@ public class GraficoLineas_Chart : ComponentBase
 
     if (Series is not null && Series.Count != 0)
     {
-      // Leaves 2% headroom above the highest Y, e.g. a maximum of 50 gives 51, and takes 0 as the
-      // minimum unless some Y is negative, so zero stays on the axis.
-      ValMax = (decimal)1.02f * Series.MaxBy(o => o.Y)!.Y;
+      // Leaves 2% headroom above the highest Y (for stacked columns, the highest stacked sum per
+      // category), e.g. a maximum of 50 gives 51, and takes 0 as the maximum unless some Y is
+      // positive and as the minimum unless some Y is negative, so zero stays on the axis.
+      decimal maxY = TipoGrafico == eTipoGrafico.AreasApiladas
+          ? Series.GroupBy(o => o.Xs).Max(g => g.Where(o => o.Y > 0).Sum(o => o.Y))
+          : Series.MaxBy(o => o.Y)!.Y;
+      ValMax = (decimal)1.02f * Math.Max(0, maxY);
       ValMin = Math.Min(0, Series.MinBy(o => o.Y)!.Y);
     }
 
