@@ -17,6 +17,7 @@ using Microsoft.AspNetCore.Components.Web;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 
 namespace MiraRa.Webview.Pages.FichasResultados
 {
@@ -52,7 +53,8 @@ namespace MiraRa.Webview.Pages.FichasResultados
         private bool Iniciando { get; set; } = true;
         /// <summary>
         /// chart1 receives the component reference for every result type except Resultado_Horario,
-        /// whose chart is captured in chart2; only chart1 is asked to update when data reloads.
+        /// whose chart is captured in chart2; the chart matching TipoResultado is asked to update
+        /// after a reload has rendered.
         /// </summary>
         private ApexChart<RsGraficoLineas> chart1 = new();
         private ApexChart<RsGraficoLineas> chart2 = new();
@@ -84,12 +86,25 @@ namespace MiraRa.Webview.Pages.FichasResultados
         {
             if (RecargarDatos)
             {
-                chart1.UpdateOptionsAsync(true);
                 DisenioGrafico();
                 RecargandoDatos();
                 DefineColores();
-                chart1.UpdateSeriesAsync(true);
+                ActualizarGrafico = true;
                 RecargarDatos = false;
+            }
+        }
+
+        private bool ActualizarGrafico { get; set; }
+
+        protected override async Task OnAfterRenderAsync(bool firstRender)
+        {
+            await base.OnAfterRenderAsync(firstRender);
+            if (ActualizarGrafico)
+            {
+                ActualizarGrafico = false;
+                var grafico = TipoResultado == eTipoResultado.Resultado_Horario ? chart2 : chart1;
+                await grafico.UpdateOptionsAsync(true);
+                await grafico.UpdateSeriesAsync(true);
             }
         }
 
@@ -101,12 +116,12 @@ namespace MiraRa.Webview.Pages.FichasResultados
         {
             if (RecargarDatos)
             {
-                chart1.UpdateOptionsAsync(true);
                 DisenioGrafico();
                 RecargandoDatos();
                 DefineColores();
-                chart1.UpdateSeriesAsync(true);
+                ActualizarGrafico = true;
                 RecargarDatos = false;
+                _ = InvokeAsync(StateHasChanged);
             }
         }
 
@@ -294,13 +309,13 @@ namespace MiraRa.Webview.Pages.FichasResultados
             else if (NumeroColores < Colores.Length)
             {
                 // Fewer series than colours: spreads the first NumeroColores entries across the
-                // whole palette by copying from evenly spaced indexes. With three series fInc = 10
-                // / 2 = 5, so Colores[1] takes Colores[round(4)] = Colores[4] and Colores[2] takes
-                // Colores[9]; Colores[0] keeps its own value.
-                decimal fInc = (decimal)Colores.Length / (NumeroColores - 1);
+                // whole palette by copying from evenly spaced indexes. With three series fInc = 9
+                // / 2 = 4.5, so Colores[1] takes Colores[round(4.5)] = Colores[4] and Colores[2]
+                // takes Colores[9]; Colores[0] keeps its own value.
+                decimal fInc = (decimal)(Colores.Length - 1) / (NumeroColores - 1);
                 for (int ix = 1; ix < NumeroColores; ++ix)
                 {
-                    int ix1 = (int)Math.Round((decimal)ix * fInc - 1, 0, MidpointRounding.ToEven);
+                    int ix1 = (int)Math.Round((decimal)ix * fInc, 0, MidpointRounding.ToEven);
                     Colores[ix] = Colores[ix1];
                 }
             }
@@ -361,8 +376,9 @@ namespace MiraRa.Webview.Pages.FichasResultados
                     contenido.AddAttribute(7, "XAxisType", (XAxisType?)XAxisType.Datetime);
                     contenido.AddAttribute(8, "ChildContent", (RenderFragment)(series =>
                     {
-                        // FormatoLinea is called once per line during rendering, so each render
-                        // advances the colour cursor by the number of lines.
+                        // Restarts the colour cursor, so every render gives the lines the same
+                        // colours; FormatoLinea advances it once per line.
+                        MiColor = 0;
                         foreach (string nombre in SeriesNames)
                         {
                             series.OpenComponent<ApexPointSeries<RsGraficoLineas>>(9);
@@ -402,6 +418,7 @@ namespace MiraRa.Webview.Pages.FichasResultados
                     contenido.AddAttribute(27, "XAxisType", (XAxisType?)TipoEjeX);
                     contenido.AddAttribute(28, "ChildContent", (RenderFragment)(series =>
                     {
+                        MiColor = 0;
                         foreach (string nombre in SeriesNames)
                         {
                             series.OpenComponent<ApexPointSeries<RsGraficoLineas>>(29);
