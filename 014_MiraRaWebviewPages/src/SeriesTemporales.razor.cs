@@ -132,12 +132,14 @@ public class SeriesTemporales : ComponentBase
   }
 
   /// <summary>
-  /// The change handlers store the raw selected value; changing Tipo does not reset CodElemento or
+  /// The change handlers store the raw selected value; changing Tipo also clears CodElemento and
   /// TipoDato.
   /// </summary>
   private void OnChangeTipo(object item)
   {
     Tipo = (eTipoElemento)item;
+    CodElemento = null;
+    TipoDato = null;
   }
 
   private void OnChangeElemento(object item)
@@ -448,8 +450,8 @@ public class SeriesTemporales : ComponentBase
     builder.AddAttribute(15, "AllowClear", true);
     builder.AddAttribute(16, "AllowFiltering", true);
     builder.AddAttribute(17, "Placeholder", "Seleccione Elemento");
-    // The element and data-type lists come from the first catalogue entry whose Tipo matches; with
-    // no match, Data is null.
+    // The element list comes from the first catalogue entry whose Tipo matches; with no match, Data
+    // is null. The data-type list joins every entry whose Tipo matches.
     builder.AddAttribute(18, "Data", ListaArbol?.Where(o => o.Tipo == Tipo).FirstOrDefault()?.Elementos);
     builder.AddAttribute(19, "Change", EventCallback.Factory.Create<object>(this, OnChangeElemento));
     builder.AddAttribute(20, "TextProperty", "NomElem");
@@ -463,7 +465,7 @@ public class SeriesTemporales : ComponentBase
     builder.AddAttribute(25, "AllowClear", true);
     builder.AddAttribute(26, "AllowFiltering", true);
     builder.AddAttribute(27, "Placeholder", "Seleccione Tipo dato");
-    builder.AddAttribute(28, "Data", ListaArbol?.Where(o => o.Tipo == Tipo).FirstOrDefault()?.TiposDatos);
+    builder.AddAttribute(28, "Data", ListaArbol?.Where(o => o.Tipo == Tipo).SelectMany(o => o.TiposDatos).ToList());
     builder.AddAttribute(29, "Change", EventCallback.Factory.Create<object>(this, OnChangeTipoDato));
     builder.AddAttribute(30, "TextProperty", "Nombre");
     builder.AddAttribute(31, "ValueProperty", "Tipo");
