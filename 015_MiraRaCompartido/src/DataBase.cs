@@ -1,7 +1,7 @@
 /*
  * Builds Access SQL text from an entity object by reflection and runs it through Dapper. The table
- * name comes from TableAttribute, the columns come from all public properties, and ValorConTipo
- * turns each value into a literal. Insert drops the Identity properties. Update sets every
+ * name comes from TableAttribute, the columns come from all public properties except byte arrays,
+ * and ValorConTipo turns each value into a literal. Insert drops the Identity properties. Update sets every
  * property that is neither Key nor Identity and filters on the Key properties. Values are embedded
  * in the statement text as literals, and every helper reflects over the entity again on each call.
  */
@@ -129,8 +129,8 @@ namespace MiraRa.Compartido
         private static List<PropertyInfo> AllFields(object valor)
         {
             Type t = valor.GetType();
-            // Every public property becomes a field, not only the mapped columns.
-            return t.GetProperties().ToList();
+            // Every public property except byte arrays becomes a field, not only the mapped columns.
+            return t.GetProperties().Where(p => p.PropertyType != typeof(byte[])).ToList();
         }
 
         /// <summary>
@@ -231,13 +231,14 @@ namespace MiraRa.Compartido
                     try
                     {
                         // Numbers are parsed with the current culture and rewritten with a dot, so
-                        // 2.5 shown as 2,5 in a comma culture still becomes 2.5. Values that do
-                        // not parse, such as enums, give an empty string.
+                        // 2.5 shown as 2,5 in a comma culture still becomes 2.5. Enums give their
+                        // numeric value; other values that do not parse give an empty string.
                         rValor = decimal.Parse(valor.ToString()).ToString(CultureInfo.InvariantCulture);
                     }
                     catch (Exception)
                     {
-
+                        if (valor is Enum)
+                            rValor = Convert.ToDecimal(valor).ToString(CultureInfo.InvariantCulture);
                     }
                     return rValor;
             }
