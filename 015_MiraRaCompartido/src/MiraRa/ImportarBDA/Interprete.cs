@@ -44,8 +44,9 @@ namespace MiraRa.ImportarBDA
 
         /// <summary>
         /// Matters only when the database holds no XDEscenario row. In that case, true makes the
-        /// new header take CodModelo, Escala and NumPOpt from these properties. False derives the
-        /// model code from the scenario flags and writes 12 and 1 for the other two.
+        /// new header take CodTiempo, CodModelo, Escala and NumPOpt from these properties. False
+        /// writes CodTiempo 0, derives the model code from the scenario flags and writes 12 and 1
+        /// for Escala and NumPOpt.
         /// </summary>
         public bool datosEscenario { get; set; } = false;
         //si no datosEscenario
@@ -89,15 +90,16 @@ namespace MiraRa.ImportarBDA
             // run.
             System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
             //
+            EditorBDA eBDA = null;
             try
             {
                 //Carpeta para el procesamiento
-                EditorBDA eBDA = new EditorBDA(archivoBDA);
+                eBDA = new EditorBDA(archivoBDA);
                 // The scenario code must be set before AbrirBDA. The same number is also used in
                 // every WHERE clause built below.
                 eBDA.CodEscenario=iEscenario;
                 eBDA.AbrirBDA();
-                if (!eBDA.Abierto) return;
+                if (!eBDA.Abierto) { System.Threading.Thread.CurrentThread.CurrentCulture = oldCI; return; }
                 //archivoBDA
                 string carpeta = Path.GetDirectoryName(archivoBDA);
                 //
@@ -161,7 +163,7 @@ namespace MiraRa.ImportarBDA
                 }
                 catch (Exception)
                 {//puede ser que falte en versiones antiguas, pues no da error
-                    optimizacion = false;
+                    simulacion = false;
                 }
 
                 // Steps run from a start step of 10 to an end step of 9. A header with Agnio1 =
@@ -174,7 +176,7 @@ namespace MiraRa.ImportarBDA
                     //completa XdEscenario
                     if (datosEscenario)
                     {
-                        rowXDE["CodTiempo"] = codtiempo;
+                        rowXDE["CodTiempo"] = CodTiempo;
                         rowXDE["CodModelo"] = CodModelo;
                         rowXDE["Escala"] = Escala;//12
                         rowXDE["NumPOpt"] = NumPOpt;//1;
@@ -227,9 +229,9 @@ namespace MiraRa.ImportarBDA
                 if (simulacion)
                 {
                     // The simulation window is read from the first ArchivosSimulacion row and
-                    // overrides the start. The end adds RKMesesSimulacion to the start month. For
-                    // start 2000, month 10 and 24 months: 2000 + (10+24)/12 = 2002 and (10+24)%12
-                    // = 10, so the end is 2002, step 10. A remainder of 0 becomes step 12. Any
+                    // overrides the start. The end is the last of RKMesesSimulacion months counted
+                    // from the start month, so start 2000, month 10 and 24 months end in 2002, step
+                    // 9, and start month 2 with 11 months ends in step 12 of the start year. Any
                     // failure, such as an empty table, is swallowed and leaves the earlier values.
                     try
                     {
@@ -244,9 +246,9 @@ namespace MiraRa.ImportarBDA
                         int tPaso = paso=Val_int(row["RKMesInicioSimulacion"]);
                         rowXDE["PasoIni"] = tPaso;
                         int duracion = Val_int(row["RKMesesSimulacion"]);
-                        tAnyo += (tPaso + duracion) / 12;
+                        tAnyo += (tPaso + duracion - 2) / 12;
                         rowXDE["AnyoFin"] = tAnyo;
-                        tPaso = (tPaso + duracion) % 12;
+                        tPaso = (tPaso + duracion - 2) % 12 + 1;
                         if (tPaso == 0) tPaso = 12;
                         rowXDE["PasoFin"] = tPaso;
                     }
@@ -358,7 +360,7 @@ namespace MiraRa.ImportarBDA
                     rowNueva["CodElemento"] = n;
                     rowNueva["CodTipoElem"] = 101;
                     rowNueva["NomElem"] = (string)row["NomElem"]+"_Restricciones";
-                    rowNueva["NumUser"] = iiaNum + 1;
+                    rowNueva["NumUser"] = ++iiaNum;
                     dtElementos.Rows.Add(rowNueva);
 
                     hashIENueva.Add(antiguo[iia++], n);
@@ -891,7 +893,7 @@ namespace MiraRa.ImportarBDA
                         DataRow row5 = dtST.NewRow();
                         // The initial volume is written twice, with type 201 and rounded to four
                         // decimals. It goes to dtST as a dated row, with year and step for a
-                        // monthly run or a dd/MM/yyyy text date otherwise, and to dtSC as a
+                        // monthly run or the start date otherwise, and to dtSC as a
                         // constant.
                         row5["CodElemento"] = cod;
                         row5["TipoDato"] = 201;
@@ -903,7 +905,7 @@ namespace MiraRa.ImportarBDA
                             row5["Annio"] = anyo;
                             row5["Paso"] = paso;
                         }
-                        else row5["Fecha"] = fechaini.ToString("dd/MM/yyyy");
+                        else row5["Fecha"] = fechaini;
                         dtST.Rows.Add(row5);
                         DataRow row6 =dtSC.NewRow();
                         row6["CodElemento"] = cod;
@@ -1657,7 +1659,7 @@ namespace MiraRa.ImportarBDA
                     // Quality tables are produced only when the quality flag is set. Several of
                     // them also add rows to dtSC (types 502, 503 and 504) or to dtSerie (505), so
                     // this block must run before the series files are written.
-                    EscribeArchivoCoeficientesCalidad(fechaini.Year,carpeta);//pto 1
+                    EscribeArchivoCoeficientesCalidad(anyo,carpeta);//pto 1
                     //copia estado ini
                     DataTable dt2 = eBDA.dtConsultaBD($"SELECT * FROM MC_DatosGenerales WHERE (CodEscenario={iEscenario});", true);
                     //copia parámetros contaminantes
@@ -2067,7 +2069,7 @@ namespace MiraRa.ImportarBDA
 
                 }
 
-                // The database is closed only on the success path.
+                // The database is closed here on success and in the catch on failure.
                 eBDA.cerrarBDA();
             }
             catch (Exception ex)
@@ -2075,6 +2077,7 @@ namespace MiraRa.ImportarBDA
                 // The culture is restored before rethrowing. The new message embeds ex.ToString(),
                 // so inner messages and stack traces are carried along.
                 System.Threading.Thread.CurrentThread.CurrentCulture = oldCI;
+                if (eBDA != null && eBDA.Abierto) eBDA.cerrarBDA();
                 throw new Exception("Error en el proceso de importar datos Aquatool+ \n " + ex.ToString());
             }
             //vuelve a la cultura anterior
