@@ -21,7 +21,7 @@ namespace aqtOptimizador
       DataTable dt = new DataTable();
       string primeraLinea = File.ReadLines(path).FirstOrDefault();
       string[] columnas = primeraLinea.Split(delimiter);
-      int saltar = 1;
+      int saltar = heading == 0 ? 0 : 1;
       int nCampo = 1;
       int nDatos = 0;
       int cuenta;

@@ -24,7 +24,7 @@ namespace MiraRa.ImportarBDA
                 {
                     var headers = firstLine.Split(delimiter);
 
-                    var index0 = 1;
+                    var index0 = heading == 0 ? 0 : 1;
                     var index1 = 1;
                     var nInstr = 0;
 
