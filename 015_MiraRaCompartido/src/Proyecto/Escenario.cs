@@ -387,9 +387,8 @@ namespace MiraRa.Compartido.Proyecto
                                 geometry = DameLineString(elem);
                                 break;
                             case eTipoElemento.Recarga:
-                                // Here Recarga gets a point from the element's own GIS record,
-                                // whereas GetGeoFeatures2 draws it as a line.
-                                geometry = DamePoint(elem);
+                                // Here Recarga is drawn as a line, as in GetGeoFeatures2.
+                                geometry = DameLineString(elem);
                                 break;
                             case eTipoElemento.Retardo:
                                 // Here Retardo is drawn as its line only, without the extra point.
@@ -829,6 +828,7 @@ namespace MiraRa.Compartido.Proyecto
                 }
                 else if (feature.Geometry.GetType().Equals(typeof(GeometryCollection)))
                 {
+                    GisElementos.Add(gis);
                     GeometryCollection geometries = (GeometryCollection)feature.Geometry;
                     foreach (var geometria in geometries.Geometries)
                     {
@@ -836,8 +836,9 @@ namespace MiraRa.Compartido.Proyecto
                         // read.
                         GuardaGeometry(elemento, new Feature(geometria));
                     }
+                    return;
                 }
-                // The new record is added only after the geometry has been processed.
+                // For other geometries the new record is added after the geometry has been processed.
                 GisElementos.Add(gis);
             }
             else
