@@ -89,8 +89,8 @@ namespace MiraRa.Compartido
             // With the default settings (offsets 0, scales 500), drawing point (1, 0) becomes 500
             // m east and 0 m north before the inverse projection.
             double[] r = GoogleBingtoWGS84Mercator(x * _infoGis.porX + _infoGis.despX, y * _infoGis.porY + _infoGis.despY);
-            lng = (decimal)r[1];
-            lat = (decimal)r[0];
+            lng = (decimal)r[0];
+            lat = (decimal)r[1];
         }
 
         public decimal lat { get; set; }
