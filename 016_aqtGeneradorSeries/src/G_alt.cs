@@ -93,9 +93,8 @@ namespace aqt.GeneradorSeries
 
             n = Math.Exp(m + s * norm);
 
-            // The value returned is exp of a draw from normal(m, s), which only accepts
-            // non-negative draws.
-            s = Math.Exp(normal(m, s)); //lognormal
+            // The value returned is exp of an untruncated draw from normal(m, s).
+            s = n; //lognormal
 
             return s;
         }
