@@ -39,6 +39,7 @@ namespace aqt.GeneradorSeries
         /// any code missing here.
         /// </summary>
         private Dictionary<int, DetalleDatos> Info { get; set; }
+        private static readonly Random Aleatorio = new Random();
         internal DateTime FechaMin { get; set; }
 
         internal DateTime FechaMax { get; set; }
@@ -208,7 +209,7 @@ namespace aqt.GeneradorSeries
             else
             {
                 //Fecha fuera
-                var rnd = new Random(DateTime.Now.Millisecond);
+                var rnd = Aleatorio;
 
                 // Otherwise a year is drawn from FechaInicio.Year up to FechaFin.Year − 1, because
                 // Random.Next excludes its upper bound. Month and day are kept, with the day
@@ -221,7 +222,7 @@ namespace aqt.GeneradorSeries
 
                 //si fuera del rango de datos.
                 if (fecha < di.FechaInicio)
-                    fecha = new DateTime(annio + 1, fecha.Month, fecha.Day);
+                    fecha = new DateTime(annio + 1, fecha.Month, Math.Min(fecha.Day, DateTime.DaysInMonth(annio + 1, fecha.Month)));
             }
 
             //busca fecha exacta en la lista.
