@@ -23,12 +23,18 @@ namespace aqt.GeneradorSeries
 
         internal int IdSerieLectura { get; set; } = 0;
 
-        internal bool RepiteFechas { get; set; } = false;
+        private bool repiteFechas = false;
+
+        internal bool RepiteFechas { get { return repiteFechas; } set { repiteFechas = value; Sortea(); } }
 
         internal Punteo(GestorDatosHistoricos dh)
         {
             DatosH = dh;
+            Sortea();
+        }
 
+        private void Sortea()
+        {
             miConsola.WriteLine("Sorteo de periodos a extraer:");
             Secuencia = new int[SFechas.NSeries];
             var r = new Random(DateTime.Now.Second);
