@@ -157,6 +157,60 @@ namespace MiraRa.Tests
             Calcula(proyecto);
 
             Assert.Equal(sinFicha, File.ReadAllText("QS_Calidad.csv"));
+
+            // Un tramo que no se simula tampoco degrada, aunque su ficha dé una constante
+            Listas.QArb.First(o => o.CodElemento == 5 && o.CodContaminante == 10).CteDegr = KTramo;
+            Calcula(proyecto);
+
+            Assert.Equal(sinFicha, File.ReadAllText("QS_Calidad.csv"));
+        }
+
+        /// <summary>
+        /// Con oxígeno y nitrógeno, el nitrato del tramo gana lo que el amonio pierde al
+        /// nitrificarse: amonio más nitrato se conserva en cada paso.
+        /// </summary>
+        [Fact]
+        public void NitratoGanaLoQueNitrificaElAmonio()
+        {
+            string bd = Modelo();
+            var zip = new ArchivoZip(bd);
+            var conc = new (int cod, double c)[] { (2, 0), (3, 9), (4, 0), (5, 4), (6, 1) };
+            zip.SaveXDSeriesCttes(new List<XDSeriesCtte> { new() { CodElemento = 2, TipoDato = eTipoValor.EmbalseVolumenInicial, Valor = 100 } }
+                .Concat(conc.Select(c => new XDSeriesCtte { CodElemento = 1, TipoDato = eTipoValor.CalidadAportacion, Valor = c.c, Cod2TipoDato = c.cod }))
+                .Concat(conc.Select(c => new XDSeriesCtte { CodElemento = 2, TipoDato = eTipoValor.ConcContaminanteEmbalse, Valor = c.c, Cod2TipoDato = c.cod })).ToList());
+            zip.SaveXd(conc.Select(c => new Q_Contaminantes { CodContaminante = c.cod, NombreContaminante = "C" + c.cod, Tecta = 1 }).ToList(), ArchivoZip.csvQContaminantes);
+            zip.SaveXd(new List<Q_OD>
+            {
+                new() { CodElemento = 2, Ka = 0, Kd = 0, Vsd = 0, Knorg = 0, VsNorg = 0, Knh4 = 0, Kno3 = 0 },
+                new() { CodElemento = 3, Ka = 0, Kd = 0, Vsd = 0, Knorg = 0, VsNorg = 0, Knh4 = KTramo, Kno3 = 0 },
+            }, ArchivoZip.csvQOD);
+            var proyecto = ModeloPrueba.Abrir(bd);
+            Simula(proyecto);
+            Calcula(proyecto);
+
+            var tramo = Calidad().Where(f => f.elem == 3).ToList();
+            Assert.Equal(12 * 5, tramo.Count);
+            Assert.All(tramo.Where(f => f.cont == 5), f => Assert.True(f.valor < 4));
+            foreach (var paso in tramo.GroupBy(f => f.fecha))
+                Assert.Equal(5, paso.Where(f => f.cont is 5 or 6).Sum(f => f.valor), 6);
+        }
+
+        /// <summary>
+        /// Una aportación con calidad mensual media: cada contaminante lee su propia serie.
+        /// </summary>
+        [Fact]
+        public void CalidadMensualMedioPorContaminante()
+        {
+            string bd = Modelo();
+            var zip = new ArchivoZip(bd);
+            zip.SaveXDSeriesMensualMedio(new[] { (10, 8), (11, 5) }.SelectMany(c => Enumerable.Range(1, 12).Select(m =>
+                new XDSeriesMensualMedio { CodElemento = 1, TipoDato = eTipoValor.CalidadAportacion, Mes = m, Valor = c.Item2, Cod2TipoDato = c.Item1 })).ToList());
+            zip.SaveXd(new List<Q_Apo> { new() { CodElemento = 1, Fuente = eTipoDatoSerie.MensualMedio } }, ArchivoZip.csvQFuenteApoCal);
+            var proyecto = ModeloPrueba.Abrir(bd);
+            Simula(proyecto);
+            Calcula(proyecto);
+
+            Assert.All(Calidad().Where(f => f.elem == 2), f => Assert.Equal(f.cont == 10 ? 8 : 5, f.valor, 6));
         }
 
         /// <summary>
