@@ -171,6 +171,25 @@ namespace MiraRa.Tests
         }
 
         /// <summary>
+        /// Fuera de la simulación, elegir otro modelo vuelve a la escala del escenario abierto
+        /// aunque ninguna opción la ofrezca (seguimiento: pasos de 30 días).
+        /// </summary>
+        [Fact]
+        public void OtroModeloVuelveALaEscalaDelEscenario()
+        {
+            var proyecto = ModeloPrueba.Abrir(ModeloRevisado(ECodModelo.seguimiento));
+            var (ctx, _) = Contexto(proyecto);
+            using var __ = ctx;
+            var pagina = ctx.Render<DatosGeneralesSimulacion>(p => p.Add(x => x.simulacion, false));
+
+            pagina.FindAll("li.rz-dropdown-item").First(li => li.TextContent.Contains("AQT-SIM")).Click();
+
+            Assert.Equal(ECodModelo.simulacion, proyecto.Escenario.XdEscenario.CodModelo);
+            Assert.Equal(30, proyecto.Escenario.XdEscenario.Escala);
+            Assert.Equal(1, proyecto.Escenario.XdEscenario.CodTiempo);
+        }
+
+        /// <summary>
         /// Un modelo que falla en la red de flujo (conducción hacia un nudo inexistente): la ventana
         /// avisa del problema y deja cerrar.
         /// </summary>

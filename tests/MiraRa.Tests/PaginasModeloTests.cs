@@ -255,13 +255,14 @@ namespace MiraRa.Tests
         };
 
         /// <summary>La serie (volumen máximo) del embalse 3 con lo pegado desde el portapapeles.</summary>
-        static IRenderedComponent<DatosSerie> Pega(BunitContext ctx, Proyecto proyecto, eTipoDatoSerie tipo, string pegado)
+        static IRenderedComponent<DatosSerie> Pega(BunitContext ctx, Proyecto proyecto, eTipoDatoSerie tipo, string pegado, int? tipoValor2 = null)
         {
             ctx.JSInterop.Setup<string>("navigator.clipboard.readText").SetResult(pegado);
             var serie = ctx.Render<DatosSerie>(p => p
                 .Add(x => x.XdElemento, proyecto.Escenario.ListaElementos.Single(e => e.CodElemento == 3))
                 .Add(x => x.TipoDatoSerie, tipo)
-                .Add(x => x.TipoValor, eTipoValor.VolMaximo));
+                .Add(x => x.TipoValor, eTipoValor.VolMaximo)
+                .Add(x => x.TipoValor2, tipoValor2));
             serie.FindAll("button").First(b => b.TextContent.Contains(TX.Pegar)).Click();
             return serie;
         }
@@ -278,6 +279,19 @@ namespace MiraRa.Tests
             serie.WaitForAssertion(() => Assert.Equal(esperado, valores(proyecto.Escenario)));
 
             Assert.Equal(esperado, valores(GuardarYAbrir(proyecto, bd).Escenario));
+        }
+
+        /// <summary>Lo pegado en una subserie (TipoValor2) queda en ella y deja las demás subseries.</summary>
+        [Fact]
+        public void LoPegadoEnUnaSubserieDejaLasDemas()
+        {
+            var proyecto = Abrir(Modelo());
+            proyecto.Escenario.XdSeriesTiempos.Add(new() { CodElemento = 3, TipoDato = eTipoValor.VolMaximo, Cod2TipoDato = 1, Annio = 2000, Paso = 1, Valor = 9 });
+            using var ctx = PaginasTests.Contexto(proyecto);
+            var serie = Pega(ctx, proyecto, eTipoDatoSerie.TiempoFecha, "2000\t1\t4", 2);
+
+            serie.WaitForAssertion(() => Assert.Equal(new int?[] { 1, 2 },
+                proyecto.Escenario.XdSeriesTiempos.Where(o => o.CodElemento == 3).Select(o => o.Cod2TipoDato).OrderBy(c => c)));
         }
 
         /// <summary>Un renglón con un paso fuera de la escala no se pega y se avisa; los demás se pegan.</summary>
