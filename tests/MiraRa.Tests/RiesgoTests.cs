@@ -264,5 +264,19 @@ namespace MiraRa.Tests
             var dir = Genera(bd);
             CadaSerieEsUnAnnioHistorico(LeeSeriesGeneradas(dir, fechas), modelo == eModeloGenerarSeries.Punteo ? 0 : 1.2m);
         }
+
+        /// <summary>
+        /// Calidad por modelo estadístico lognormal: sin desviación, el valor aleatorio es la media,
+        /// también por debajo de 1.
+        /// </summary>
+        [Fact]
+        public void LognormalSinDesviacionDaLaMedia()
+        {
+            Listas.QSeriesDistribucion = new() { new() { CodElemento = 1, CodigoContaminante = 10, Distrib = eFuncionDistribucion.Lognormal, Med = 0.5, Desv = 0 } };
+            var valor = Task.Run(() => new GestorSeries().DameAleatorioCalidad(1, 10));
+
+            Assert.True(valor.Wait(5000));
+            Assert.Equal(0.5, valor.Result, 4);
+        }
     }
 }

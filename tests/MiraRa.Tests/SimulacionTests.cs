@@ -97,6 +97,11 @@ namespace MiraRa.Tests
             var garantias = File.ReadAllLines(Path.Combine(dir, "GarantiaDemandas.csv"));
             Assert.Contains(garantias, l => l.StartsWith("D1;"));
             Assert.Contains(garantias, l => l.StartsWith("D2;"));
+            // En la tabla de balances, el año da para un volumen la media de sus meses
+            var balances = File.ReadAllLines(Path.Combine(dir, "aqtTablaBalan.csv")).Select(l => l.Split(';')).ToList();
+            int col = Array.IndexOf(balances[0], "\"Em_Vl_E1\"");
+            Assert.Equal(balances.Skip(1).Take(12).Average(c => double.Parse(c[col], Cultura.culturaInfo)),
+                double.Parse(balances.Single(c => c[0] == "Anu")[col], Cultura.culturaInfo), 3);
         }
 
         [Fact]
