@@ -58,7 +58,7 @@ namespace MiraRa._2021
         private System.Windows.Forms.ToolStripMenuItem _mnuGesCalCrearArchivosDeDatos;
         private System.Windows.Forms.ToolStripMenuItem _mnuSimGesCrearArchivosDeDatos;
 
-        // Main.3.Designer.cs
+        // Main.Controles.Designer.cs
         private System.Windows.Forms.ToolStripMenuItem _HerramientasExternasToolStripMenuItem;
         private System.Windows.Forms.ToolStripSeparator _HerramientasSeparator;
         private global::MiraRa._2021.HerramientasDataSet _HerramientasDataSet1;
@@ -115,7 +115,7 @@ namespace MiraRa._2021
         private System.Windows.Forms.ToolStripMenuItem _ExportarGeoJSonToolStripMenuItem;
         private System.Windows.Forms.ToolStripSeparator _ToolStripSeparator17;
 
-        // Main.4.Designer.cs
+        // Main.Proyecto.cs
         private System.Windows.Forms.Panel _PanelFondo;
         private global::MiraRa.Compartido.Proyecto.Proyecto _proyecto;
         private global::MiraRa.Compartido.Database.XdDataBase _GeoDb;
