@@ -1532,7 +1532,7 @@ namespace MiraRa.Webview.Pages
         /// <summary>
         /// Copiar el esquema a memoria
         /// </summary>
-        private async void Menu_GeoJSon()
+        private async void Menu_GeoJSON()
         {
             try
             {
@@ -1806,7 +1806,7 @@ namespace MiraRa.Webview.Pages
             AgregarSubMenu(builder, 2, TX.MnHerramientas, "build", menu =>
             {
                 AgregarMenuItem(menu, 0, TX.DatosExternos, "launch", true, EventCallback.Factory.Create<MenuItemEventArgs>(this, () => Menu_DatosExternos()));
-                AgregarMenuItem(menu, 1, TX.ExportarMapa, "camera_enhance", true, EventCallback.Factory.Create<MenuItemEventArgs>(this, () => Menu_GeoJSon()));
+                AgregarMenuItem(menu, 1, TX.ExportarMapa, "camera_enhance", true, EventCallback.Factory.Create<MenuItemEventArgs>(this, () => Menu_GeoJSON()));
                 AgregarMenuItem(menu, 2, TX.OpcionesAvanzadas, "assignment_ind", true, EventCallback.Factory.Create<MenuItemEventArgs>(this, () => Menu_OpcionesAvanzadas()));
                 // The table view submenu and the publish item are added only when debug is true.
                 if (debug)

@@ -72,15 +72,15 @@ namespace MiraRa.Compartido
         {
             try
             {
-                string lonf = $"insert into {TableName(entity)} ({string.Join(",", FieldsSinIdentity(entity).ToArray())}) ";
+                string sqlInsert = $"insert into {TableName(entity)} ({string.Join(",", FieldsSinIdentity(entity).ToArray())}) ";
                 // The join keeps the order of the column list, so each value lines up with its
                 // column name.
                 var values = from o in FieldsSinIdentity(entity)
                              join e in FieldsValue(entity) on o equals e.Name
                              select e.Valor;
-                lonf += " values (" + string.Join(",", values.ToArray()) + ")";
+                sqlInsert += " values (" + string.Join(",", values.ToArray()) + ")";
 
-                return SqlMapper.Execute(cnn, lonf);
+                return SqlMapper.Execute(cnn, sqlInsert);
             }
             catch (Exception)
             {

@@ -180,9 +180,9 @@ namespace aqtOptimizador
       string[] sp = new string[dim];
       if (s.IndexOf('"') >= 0)
       {
-        char[] cmoph = new char[] { '"' };
-        string[] spmoph = s.Split(cmoph);
-        for (int ip=0; ip<dim; ip++) sp[ip] = spmoph[2*ip+1];
+        char[] comillas = new char[] { '"' };
+        string[] partes = s.Split(comillas);
+        for (int ip=0; ip<dim; ip++) sp[ip] = partes[2*ip+1];
       }
       else
       {

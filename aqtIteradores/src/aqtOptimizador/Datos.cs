@@ -1359,7 +1359,7 @@ namespace aqtOptimizador
         }
 
         /// <summary>
-        /// Lee los datos en la base de datos SQlite Elementos y crea un elemento Datos
+        /// Lee los datos en la base de datos SQLite Elementos y crea un elemento Datos
         /// </summary>
         public void CargaElementos()
         {

@@ -74,13 +74,13 @@ namespace aqtIteradores.Datos
                 V_demanda = d.get_serie(this.CodElemento, n, 216, XD.TipoDemandaBruta);
             }
             V_DemandaBruta = new float[n];
-            bool tututu2 = false;
+            bool hayDemandaBruta = false;
             if (V_demanda != null)
             {
                 for (int i = 0; i< n; i++) V_DemandaBruta[i]=V_demanda[i];
                 // When a gross series is given, it is the result as it stands, and the net series
                 // only fills V_DemandaNeta and V_DemandaParcela.
-                tututu2 = true;
+                hayDemandaBruta = true;
             }
             if(XD.TipoDatoConsumoNeto > 0) {
                 V_DemandaNeta=d.get_serie(this.CodElemento, n, 221,XD.TipoDatoConsumoNeto);
@@ -93,7 +93,7 @@ namespace aqtIteradores.Datos
                     // efficiency below 0.0001 stops the calculation with an exception.
                     if (efAplica < 0.0001f) throw new Exception("Dato eficiencia no válido");
                     for (int i = 0; i < n; i++) V_DemandaParcela[i] = V_DemandaNeta[i] / efAplica;
-                    if (!tututu2) {
+                    if (!hayDemandaBruta) {
                         // The gross series is the plot demand divided by the mean distribution
                         // coefficient of the intakes, where a null coefficient counts as 1 and a
                         // mean outside (0.0001, 1] becomes 1. For example, a net of 8 with an
@@ -105,7 +105,7 @@ namespace aqtIteradores.Datos
                 }
             }
 			// Copies the gross series built from the net series into V_DemandaBruta.
-			if (V_demanda != null && !tututu2) { for (int i = 0; i < n; i++) V_DemandaBruta[i]=V_demanda[i];}
+			if (V_demanda != null && !hayDemandaBruta) { for (int i = 0; i < n; i++) V_DemandaBruta[i]=V_demanda[i];}
 
             // With neither series present, the result is an all-zero array of opt_num_pasos steps.
             return V_DemandaBruta;
