@@ -614,8 +614,7 @@ namespace AqtCal.Calculo
         /// </summary>
         string ll(int codelem, int codres)
         {
-            string key = codelem.ToString() + "_" + codres.ToString();
-            return key;
+            return codelem.ToString() + "_" + codres.ToString();
         }
         /// <summary>
         /// Converts a module return code into success; a nonzero code is written to the incident

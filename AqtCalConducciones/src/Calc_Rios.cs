@@ -475,8 +475,7 @@ namespace AqtCal.Conducciones
             double temp = series.DameDatoCalidadTemperatura(code, 50);
             // Theta-type correction tecta^(T−20) divided by und_k: at 20 degrees the factor is
             // just 1/und_k.
-            double valor = (1 / Control.und_k) * Math.Pow(Co.ctmt[codc].tecta, temp - 20);
-            return valor;
+            return (1 / Control.und_k) * Math.Pow(Co.ctmt[codc].tecta, temp - 20);
         }
 
         /// <summary>
@@ -486,8 +485,7 @@ namespace AqtCal.Conducciones
         {
             // Composite key "first_second": llav(12, 3) returns "12_3". Callers pass a contaminant
             // code first.
-            string key = codelem.ToString() + "_" + codres.ToString();
-            return key;
+            return codelem.ToString() + "_" + codres.ToString();
         }
 
         /// <summary>

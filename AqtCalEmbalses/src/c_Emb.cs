@@ -580,9 +580,7 @@ namespace AqtCal.Embalses
         /// </summary>
         private static string ll(int codelem, int codres)
         {
-            string clave = codelem.ToString() + "_" + codres.ToString();
-
-            return clave;
+            return codelem.ToString() + "_" + codres.ToString();
 
         }
 

@@ -100,9 +100,7 @@ namespace MiraRa.Compartido
 
             // Pairs are separated by a spaced comma. An entity whose only properties are Key or
             // Identity leaves the set list empty.
-            var longi = " set " + string.Join(" , ", usados.Select(o => o.Name + "= " + o.Valor).ToArray());            
-            
-            return longi;            
+            return " set " + string.Join(" , ", usados.Select(o => o.Name + "= " + o.Valor).ToArray());
         }
 
         /// <summary>
@@ -178,8 +176,7 @@ namespace MiraRa.Compartido
             // nothing after it, the statement fails, and Update returns -1.
             IEnumerable<Campos> usados = from k in KeyFields(value) join v in FieldsValue(value) on k equals v.Name select v ;
 
-            var longi = " where " + string.Join(" and ", usados.Select(o => o.Name + " = " + o.Valor).ToArray());
-            return longi;
+            return " where " + string.Join(" and ", usados.Select(o => o.Name + " = " + o.Valor).ToArray());
         }
 
         /// <summary>

@@ -279,7 +279,7 @@ namespace MiraRa.RevisionDatos {
                         if (s != null) dato = (decimal)s.Valor.Value;
                         else throw new Exception($"{Textos.TX.Errorlecturadatounicoelemento} {aCodElemento} tipo {aCodTipoDato}");
                         // One distinct value, so at most one mismatch is worth listing.
-                        this.nMaxDatosRevisar = Math.Max((int)nMaxDatosRevisar, 1);
+                        this.nMaxDatosRevisar = Math.Max(nMaxDatosRevisar, 1);
                         break;
                     case eTipoDatoSerie.ValorPorMeses:
                         IEnumerable<XDSeriesMensualMedio> sma;
@@ -293,7 +293,7 @@ namespace MiraRa.RevisionDatos {
                         foreach (XDSeriesMensualMedio sm in sma) {
                             DatosMensual.Add((decimal)(sm.Valor ?? 0));
                         }
-                        this.nMaxDatosRevisar = Math.Max((int)nMaxDatosRevisar,12);
+                        this.nMaxDatosRevisar = Math.Max(nMaxDatosRevisar,12);
                         break;
                     case eTipoDatoSerie.ValorPorPasos:
                         IEnumerable<XDSeriesMedio> sp;
@@ -307,7 +307,7 @@ namespace MiraRa.RevisionDatos {
                         foreach (XDSeriesMedio sm in sp) {
                             DatosMensual.Add((decimal)(sm.Valor??0));
                         }
-                        this.nMaxDatosRevisar = Math.Max((int)nMaxDatosRevisar, Escala);
+                        this.nMaxDatosRevisar = Math.Max(nMaxDatosRevisar, Escala);
                         break;
                     case eTipoDatoSerie.SerieTiempos:
                         if (CodTiempo == 0) { //escala año y paso
@@ -364,10 +364,10 @@ namespace MiraRa.RevisionDatos {
                     case eTipoDatoSerie.ValorPorMeses:
                         int primerasPh = 0;int mes = 0;DateTime fecha_paso_dia = FechaIni ?? default(DateTime);
                         if (CodTiempo == 0) {
-                            primerasPh = (int)PasoIni;
+                            primerasPh = PasoIni;
                             // With Escala/12 steps per month, a step maps to the month
                             // (step-1)/(Escala/12)+1, e.g. Escala 36 and PasoIni 5 give month 2.
-                            mes = (primerasPh - 1) / ((int)Escala / 12) + 1;
+                            mes = (primerasPh - 1) / (Escala / 12) + 1;
                         }
                         for (int i = 0; i < NumPasosTotal; i++) {
                             if (CodTiempo == 0) {
@@ -375,7 +375,7 @@ namespace MiraRa.RevisionDatos {
                                 // The step wraps from Escala back to 1 at each new year, so the
                                 // months cycle from December to January.
                                 primerasPh++;if (primerasPh > Escala) primerasPh = 1;//matarratas;
-                                mes = (primerasPh - 1) / ((int)Escala / 12) + 1;
+                                mes = (primerasPh - 1) / (Escala / 12) + 1;
                             }
                             else {
                                 // In date mode the month of each step is taken from a date that
@@ -390,7 +390,7 @@ namespace MiraRa.RevisionDatos {
                     case eTipoDatoSerie.ValorPorPasos:
                         // Starts at PasoIni and wraps after Escala, e.g. with Escala 52 and
                         // PasoIni 51 the values come from steps 51, 52, 1, 2 and so on.
-                        int pasoh = (int)PasoIni;
+                        int pasoh = PasoIni;
                         for (int i = 0; i < NumPasosTotal; i++) {
                             DatosRetorno.Add(DatosMensual[pasoh - 1]);
                             pasoh += 1;
@@ -569,11 +569,11 @@ namespace MiraRa.RevisionDatos {
 
                     // There is no increment here; annio is moved on inside the inner loop when the
                     // step walk wraps into the next year.
-                    for (int annio = (int)AnyoIni; annio <= AnyoFin;) {
+                    for (int annio = AnyoIni; annio <= AnyoFin;) {
                         // Middle years are checked from step 1 to Escala, and the first and last
                         // years are cut to PasoIni and PasoFin.
                         int? pasoini = 1, pasofin = Escala;
-                        if (annio == AnyoIni) pasoini = (int)PasoIni;
+                        if (annio == AnyoIni) pasoini = PasoIni;
                         if (annio == AnyoFin) pasofin = (int)PasoFin;
                         for (int paso = (int)pasoini; paso <= pasofin;) {
                             int AnnioPaso1 = (int)(annio * 1000 + paso);
@@ -586,7 +586,7 @@ namespace MiraRa.RevisionDatos {
                             // up to 2001001.
                             if (pasoh > pasofin) {
                                 annioh += 1;
-                                pasoh -= (int)Escala;
+                                pasoh -= Escala;
                             }
                             int AnnioPaso2 = (int)(annioh * 1000 + pasoh); //Ojo que la escala es 365, comprobar cuando sea 366 que la base de datos responde igual
                             XDSeriesTiempo item = s.Where(o => o.AnnioPaso >= AnnioPaso1 && o.AnnioPaso < AnnioPaso2).FirstOrDefault();

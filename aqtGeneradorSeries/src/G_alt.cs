@@ -41,8 +41,7 @@ namespace aqt.GeneradorSeries
         public static Random rnd = new Random();
         static double uniforme(double low, double upp)
         {
-            var n = low + rnd.NextDouble() * (upp - low);
-            return n;
+            return low + rnd.NextDouble() * (upp - low);
         }
         internal static double normal(double media, double desv)
         {

@@ -33,7 +33,7 @@ namespace aqt.GeneradorSeries
             var cv = sh.CoeficienteVariacion;
 
             // obtiene un valor aleatario normal y lo suma al punteo  
-            var n = G_alt.normal((double)val, (double)cv * val) - val; // valor aleatorio
+            var n = G_alt.normal(val, (double)cv * val) - val; // valor aleatorio
 
             val += n;
 

@@ -80,8 +80,7 @@ namespace aqtRedFlujo
             vArco[0] = this.arco1grafOpt + iPaso * 3;
             for (int i = 0; i < nNiveles; i++)
                 vArco[i + 1] = arco1Niv + iPaso * nNiveles * 2 + 2 * i;
-            decimal flujo = this.aOOK.get_flujoSuma(vArco, NN);
-            return flujo;
+            return this.aOOK.get_flujoSuma(vArco, NN);
         }
 
         /// <summary>
@@ -110,14 +109,12 @@ namespace aqtRedFlujo
         /// </summary>
         public decimal get_sumToma(int iPaso, int iToma, int TamOpt)  //  Devuelve suministro para cada olla y cada paso
         {
-            decimal flujo = aOOK.get_flujo(this.arco2TSup + iToma * TamOpt + iPaso);
-            return flujo;
+            return aOOK.get_flujo(this.arco2TSup + iToma * TamOpt + iPaso);
 
         }
         public decimal get_DotacionToma(int iPaso, int iToma)  //  Devuelve suministro para cada olla y cada paso
         {
-            decimal dot = aOOK.get_max(this.arco2TSup + iToma * TamOpt + iPaso);
-            return dot;
+            return aOOK.get_max(this.arco2TSup + iToma * TamOpt + iPaso);
         }
 
 

@@ -57,13 +57,13 @@ namespace aqtRedFlujo
             int[] afVol = new int[tam];
             afVol[0] = arco1grafOpt + iPaso + 1;
             for (int i = 0; i < nTramosGestion; ++i)
-                afVol[i + 1] = arco1Vges + (int)iPaso * 2 * nTramosGestion + i * 2;
+                afVol[i + 1] = arco1Vges + iPaso * 2 * nTramosGestion + i * 2;
             if (arco1Vmin > 0)
-                afVol[nTramosGestion + 1] = arco1Vmin + (int)iPaso * 2;
+                afVol[nTramosGestion + 1] = arco1Vmin + iPaso * 2;
             else
                 tam--;
             if (arco1VMuerto > 0)
-                afVol[tam - 1] = arco1VMuerto + (int)iPaso * 2;
+                afVol[tam - 1] = arco1VMuerto + iPaso * 2;
             else
                 tam--;
             decimal v = miOOK.get_flujoSuma(afVol, tam);

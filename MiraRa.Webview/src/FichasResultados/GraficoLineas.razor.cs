@@ -222,9 +222,7 @@ public partial class GraficoLineas : ComponentBase
         // Flushing pushes the buffered text into the stream before it is rewound and read.
         writer.Flush();
         ms.Position = 0;
-        var ttt = new StreamReader(ms).ReadToEnd();
-
-        await clipboard.WriteTextAsync(ttt);
+        await clipboard.WriteTextAsync(new StreamReader(ms).ReadToEnd());
     }
 
     private void btnSeparar()

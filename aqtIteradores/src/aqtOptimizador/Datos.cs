@@ -1984,8 +1984,7 @@ namespace aqtOptimizador
                                 f.iAcu = miRF.get_iAcu(C.XD.CodAcuifero!.Value);
                                 try {
                                     f.iAE = miRF.get_acuifero(f.iAcu).get_nudoAE(f.CodAE - 1);
-                                    int iasd = (int)f.iAE;
-                                    C.miRF.add_filtracion(iasd);
+                                    C.miRF.add_filtracion(f.iAE);
                                 }
                                 catch (Exception e1)
                                 {

@@ -74,7 +74,7 @@ namespace MiraRa.Webview.Pages.Fichas.Acuifero
                         {
                             CodElemento = Elemento.CodElemento,
                             CodAcElem = i,
-                            Nombre = (string)$"Acción nº {i}"
+                            Nombre = $"Acción nº {i}"
                         };
                         proyecto.Escenario.AcuifAccElem.Add(val);
                     }

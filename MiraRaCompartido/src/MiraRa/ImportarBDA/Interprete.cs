@@ -1861,7 +1861,6 @@ namespace MiraRa.ImportarBDA
                     var dt11 = eBDA.dtConsultaBD($"{sqlBase} MC_Depuracion {requisito} {orden} codOrigen", true);
                     string[] cd = new string[] { "CodElemento", "CodContaminante", "DefDepuracion", "TipoDatoDepuracion"};
                     string[] td = new string[] { "System.Int32", "System.Int32", "System.Boolean", "System.Int32"};
-                    string[] camni = new string[] {"CodOrigen", "TipoContam", "concSalida"};
                     var dt12 = nuevaDT(cd, td);
                     // Only a non-negative outlet concentration defines treatment. Each such row
                     // adds a treatment flag row with data type 1 and a type-503 constant; negative
@@ -2323,7 +2322,7 @@ namespace MiraRa.ImportarBDA
                     int cod = System.Convert.ToInt32(rowts[i]["IdCont"]);
                     string nome = System.Convert.ToString(rowts[i]["NombreContaminante"]);
                     contaminantes.Add(cod, new Cont());
-                    contaminantes[cod].nomcont = (string)nome;
+                    contaminantes[cod].nomcont = nome;
                     contaminantes[cod].nomarch = "Q_Apo_" + nome.Replace(" ", null) + "_" + System.Convert.ToString(rowts[i]["IdCont"]) + ".csv";
                     contaminantes[cod].tecta = System.Convert.ToDouble(rowts[i]["ValorTectaContaminante"]);
                 }

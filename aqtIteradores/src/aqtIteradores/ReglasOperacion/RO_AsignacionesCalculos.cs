@@ -211,8 +211,8 @@ namespace aqtIteradores.ReglasOperacion
                     // Cambio de mes. No calcula el primer mes de la simulación porque entra cuando se calculan los índices.
                     if (ValoresAsignar[i] != null)
                     {
-                        VolumenAsignado[i] = (float)(float)ValoresAsignar[i];
-                        volumenAsignar[nAsignaciones] = (float)(float)ValoresAsignar[i];
+                        VolumenAsignado[i] = (float)ValoresAsignar[i];
+                        volumenAsignar[nAsignaciones] = (float)ValoresAsignar[i];
                         mesesAsignacion[nAsignaciones] = mesAnt;
                         if (volumenAsignar[nAsignaciones] > VolumenEntregado[nAsignaciones])
                         {

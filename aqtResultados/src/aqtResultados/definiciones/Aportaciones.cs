@@ -62,7 +62,7 @@ namespace aqtResultados.definiciones
                 RS.miBD.tipoResultado(cTipoDat[0]);
                 RS.miBD.CodElemento = CodElemento;
                 RS.miBD.NomElem = nombre;
-                for (int i = 0; i < (int)nDat; i++)
+                for (int i = 0; i < nDat; i++)
                 {
                     RS.seriesTodas[iPos0 + i] = (decimal)(MisDatosRF.get_valor(i));
                     // seriesTodas keeps the value as returned, while miBD receives it converted by
@@ -119,7 +119,7 @@ namespace aqtResultados.definiciones
                 RS.miBD.tipoResultado(cTipoDat[0]);
                 RS.miBD.CodElemento = CodElemento;
                 RS.miBD.NomElem = nombre;
-                for (int i = 0; i < (int)nDat; i++)
+                for (int i = 0; i < nDat; i++)
                 {
                     RS.seriesTodas[iPos0 + i] = (decimal)(MisDatosRF.get_valor(i));
                     RS.miBD.Add(Comm.Hm3_a_m3s(RS.seriesTodas[iPos0 + i]), i);

@@ -130,7 +130,7 @@ namespace aqtResultados.definiciones
                 // Control parameter values come from the iterator model and are stored without
                 // unit conversion.
                 var MyD = MisDat.IT.miModelo.get_PC(j);
-                for (i = 0; i < (int)nDat; i++)
+                for (i = 0; i < nDat; i++)
                 {
                     RS.seriesTodas[iPos0 + i] = (decimal)MyD[i];
                     RS.miBD.Add(RS.seriesTodas[iPos0 + i],i);

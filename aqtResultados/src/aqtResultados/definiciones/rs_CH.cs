@@ -115,7 +115,7 @@ namespace aqtResultados.definiciones
                 RS.miBD.NomElem = nombre;
                 // q is filled for every step even when flow has no column, because production
                 // needs it below.
-                for (int i = 0; i < (int)nDat; i++)
+                for (int i = 0; i < nDat; i++)
                 {
                     q[i] = (decimal)(MisDatosRF.get_Valor(i));
                     if (sum > 0)
@@ -131,7 +131,7 @@ namespace aqtResultados.definiciones
                 // iPos0 only moves past a block that was actually written, so the next series
                 // takes the next column's block.
                 if (sum > 0) iPos0 += nFilas;
-                for (int i = 0; i < (int)nDat; i++)
+                for (int i = 0; i < nDat; i++)
                 {
                     // Head is read from the iterator for every step, whether or not its own column
                     // exists.
@@ -152,7 +152,7 @@ namespace aqtResultados.definiciones
                     // × 0.0024498 = 1.2249.
                     decimal fact = 0.002722M * It.XD.Rendimiento;
                     RS.miBD.tipoResultado(cTipoDat[2]);
-                    for (int i = 0; i < (int)nDat; i++)
+                    for (int i = 0; i < nDat; i++)
                     {
                         pr = q[i] * h[i] * fact;
                         RS.seriesTodas[iPos0 + i] = pr;

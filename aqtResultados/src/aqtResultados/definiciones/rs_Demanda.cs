@@ -709,7 +709,7 @@ namespace aqtResultados.definiciones
             // failure (> 0.1), but does not set fallaM (not > 0.15).
             if (demM > (decimal)0.0001)
             {
-                decimal defRel = (decimal)defM / (decimal)demM;
+                decimal defRel = defM / demM;
                 if (defRel > g_umb_mensual)    // 2%
                     g_nFallM++;
                 if (defRel > g_umb_anualM)    // en un mes mas del 15% es falla

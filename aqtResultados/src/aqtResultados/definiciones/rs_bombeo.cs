@@ -56,7 +56,7 @@ namespace aqtResultados.definiciones
             RS.miBD.NomElem = nombre;
             RS.miBD.CodElemento = CodElemento;
             RS.miBD.tipoResultado(((int)eTipoResultado.Extraido).ToString());
-            for (int i = 0; i < (int)nDat; i++)
+            for (int i = 0; i < nDat; i++)
             {
                 RS.seriesTodas[iPos0 + i] = (decimal)(MisDatosRF.get_Valor(i));
                 RS.miBD.Add(Comm.Hm3_a_m3s(RS.seriesTodas[iPos0 + i]), i);

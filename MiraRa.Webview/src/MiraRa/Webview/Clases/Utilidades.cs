@@ -161,8 +161,7 @@ namespace MiraRa.Webview.Clases
         /// </summary>
         public static string ReplaceEspecial(this string valor)
         {
-            var vv = Regex.Replace(valor, @"[^0-9a-zA-Z]+", "");
-            return vv;
+            return Regex.Replace(valor, @"[^0-9a-zA-Z]+", "");
         }
 
     }
