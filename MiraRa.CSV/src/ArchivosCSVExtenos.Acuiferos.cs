@@ -131,33 +131,37 @@ namespace MiraRa.CSV
                         var borrarLista = Listas.AcuifAlfas.Where(o => o.CodElemento == CodElemento).ToList();
                         foreach (var delete in borrarLista)
                             Listas.AcuifAlfas.Remove(delete);
-                        // A null list from a missing file makes this loop throw. The method then
-                        // returns "" with XdAcuiferos already replaced; the same applies to the
-                        // later groups.
-                        foreach (var add in listaAlfas)
-                            Listas.AcuifAlfas.Add(add);
+                        // A null list from a missing file adds nothing, so that group is left
+                        // empty; the same applies to the later groups.
+                        if (listaAlfas != null)
+                            foreach (var add in listaAlfas)
+                                Listas.AcuifAlfas.Add(add);
                         var borrarLista2 = Listas.AcuifAccElem.Where(o => o.CodElemento == CodElemento).ToList();
                         foreach (var delete in borrarLista2)
                             Listas.AcuifAccElem.Remove(delete);
-                        foreach (var add in listaAccElem)
-                            Listas.AcuifAccElem.Add(add);
+                        if (listaAccElem != null)
+                            foreach (var add in listaAccElem)
+                                Listas.AcuifAccElem.Add(add);
                         var borrarLista3 = Listas.AcuifParCont.Where(o => o.CodElemento == CodElemento).ToList();
                         foreach (var delete in borrarLista3)
                             Listas.AcuifParCont.Remove(delete);
-                        foreach (var add in listaParCont)
-                            Listas.AcuifParCont.Add(add);
+                        if (listaParCont != null)
+                            foreach (var add in listaParCont)
+                                Listas.AcuifParCont.Add(add);
                         var borrarLista4 = Listas.AcuifMatrizCoef.Where(o => o.CodElemento == CodElemento).ToList();
                         foreach (var delete in borrarLista4)
                             Listas.AcuifMatrizCoef.Remove(delete);
-                        foreach (var add in listaMatrizCoef)
-                            Listas.AcuifMatrizCoef.Add(add);
+                        if (listaMatrizCoef != null)
+                            foreach (var add in listaMatrizCoef)
+                                Listas.AcuifMatrizCoef.Add(add);
                         // Constant series replaced here come from the model's XDSeriesCttes.csv,
                         // which is read through ArchivosCSVExtenos.DameXdSeriesCttes_Externo.
                         var borrarLista7 = Listas.XdSeriesCttes.Where(o => o.CodElemento == CodElemento).ToList();
                         foreach (var delete in borrarLista7)
                             Listas.XdSeriesCttes.Remove(delete);
-                        foreach (var add in datosXDSeriesCttes)
-                            Listas.XdSeriesCttes.Add(add);
+                        if (datosXDSeriesCttes != null)
+                            foreach (var add in datosXDSeriesCttes)
+                                Listas.XdSeriesCttes.Add(add);
                     }
                     return ArchivoAquival;
                 }
@@ -196,7 +200,7 @@ namespace MiraRa.CSV
 
             /// <summary>
             /// Returns null rather than an empty list when the file is missing or unreadable.
-            /// cargaAquival checks for null before stamping codes but not before adding rows.
+            /// cargaAquival checks for null before stamping codes and before adding rows.
             /// </summary>
             public static List<XD_AcuifAlfas> DameXdAcuifAlfas()
             {

@@ -567,16 +567,13 @@ namespace MiraRa.CSV
         }
 
         /// <summary>
-        /// Only the file name of FileNameDB is kept, so the archive is looked for in the working
-        /// directory. For example, "data/model.zip" opens "model.zip" there. The save methods use
-        /// FileNameDB as given, so the two agree only when the working directory is that file's
-        /// folder.
+        /// FileNameDB is opened as given, the same archive that the save methods write.
         /// </summary>
         public static List<Rs_SimulacionesPreviasGuardadas> DameListaSimulacionesPreviasGuardadasZip(string FileNameDB)
         {
             try
             {
-                var nombreArchivoDB = Path.GetFileName(FileNameDB);
+                var nombreArchivoDB = FileNameDB;
 
                 using (ZipArchive archive = ZipFile.OpenRead(nombreArchivoDB))
                 {
@@ -612,7 +609,7 @@ namespace MiraRa.CSV
         {
             try
             {
-                var nombreArchivoDB = Path.GetFileName(FileNameDB);
+                var nombreArchivoDB = FileNameDB;
                 using (ZipArchive archive = ZipFile.OpenRead(nombreArchivoDB))
                 {
                     var entry = archive.GetEntry(archivo);
@@ -643,7 +640,7 @@ namespace MiraRa.CSV
         {
             try
             {
-                var nombreArchivoDB = Path.GetFileName(FileNameDB);
+                var nombreArchivoDB = FileNameDB;
                 using (ZipArchive archive = ZipFile.OpenRead(nombreArchivoDB))
                 {
                     var entry = archive.GetEntry(archivo);

@@ -333,10 +333,10 @@ namespace MiraRa.Webview.Pages
                             Nombre = TX.Semanal2;
                             break;
                         // Takes Escala from the scenario's current value, so an Escala of 52 gives
-                        // a label built from TX.OtraEscala, 52 and TX.pasosaño.
+                        // a label built from TX.OtraEscala, 52 and TX.pasosaño; none gives 0.
                         case eOpcionesTiempo.otra:
                             CodTiempo = 0;
-                            Escala = XdEscenario.Escala.Value;
+                            Escala = XdEscenario.Escala.GetValueOrDefault();
                             Nombre = $"{TX.OtraEscala}: {Escala} {TX.pasosaño}";
                             break;
                     }

@@ -1166,6 +1166,10 @@ namespace MiraRa.Webview.Pages
                             proyecto.Escenario.XdTomasDeEmbalse.RemoveAll(o => o.CodElemento == codElemento);
                             break;
                         case eTipoElemento.Conduccion:
+                        case eTipoElemento.ConduccionBuffer:
+                        case eTipoElemento.ConduccionFija:
+                        case eTipoElemento.ConduccionMixta:
+                        case eTipoElemento.ConduccionBufferMixta:
                             EliminarDeLasSeries(codElemento);
                             proyecto.Escenario.XdConducciones.RemoveAll(o => o.CodElemento == codElemento);
                             break;
@@ -1398,6 +1402,8 @@ namespace MiraRa.Webview.Pages
                 case eTipoElemento.Confluencia:
                 case eTipoElemento.Embalse:
                 case eTipoElemento.Demanda:
+                case eTipoElemento.DemandaFija:
+                case eTipoElemento.DemUrbConsol:
                 case eTipoElemento.Acuifero110:
                 case eTipoElemento.Acuifero111:
                 case eTipoElemento.Acuifero112:

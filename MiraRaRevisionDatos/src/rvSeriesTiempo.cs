@@ -206,13 +206,14 @@ namespace MiraRa.RevisionDatos {
                     }
                     else {
                         var temp= get1Serie(ST.TipoDato, ST.CodElemento, ST.CodTipoValor, ST.Cod2TipoDato);
+                        if (temp.Count() < NumPasosTotal) return Textos.TX.Datosinsuficientes;
                         for (int i = 0; i < NumPasosTotal; i++) {
                             DatosMayor[i] += temp[i];
                         }
                     }
 
-                    // Checked after each series is added; a total shorter than the period returns
-                    // Datosinsuficientes at once.
+                    // Checked after each series is added, and each later series before it is
+                    // added; one shorter than the period returns Datosinsuficientes at once.
                     if (DatosMayor.Count() < NumPasosTotal) return Textos.TX.Datosinsuficientes;
                 }
             }
@@ -230,6 +231,7 @@ namespace MiraRa.RevisionDatos {
                     }
                     else {
                         var temp = get1Serie(ST.TipoDato, ST.CodElemento, ST.CodTipoValor, ST.Cod2TipoDato);
+                        if (temp.Count() < NumPasosTotal) return Textos.TX.Datosinsuficientes;
                         for (int i = 0; i < NumPasosTotal; i++) {
                             DatosMenor[i] += temp[i];
                         }
@@ -529,11 +531,11 @@ namespace MiraRa.RevisionDatos {
                         PasoFin = FechaFin.Value.Month;
                     }
                     else {
-                        // Converts scenario steps to months, e.g. with Escala 36, step 6 becomes
-                        // 6/3 = 2.
+                        // Converts 1-based scenario steps to months, e.g. with Escala 36, step 6
+                        // becomes 5/3 + 1 = 2 and step 1 becomes month 1.
                         int aux = (MiraRa.CSV.Listas.XdEscenario.Escala ?? 12) / 12; //No puede ser menor de 12
-                        PasoIni /= aux;
-                        PasoFin /= aux;
+                        PasoIni = (PasoIni - 1) / aux + 1;
+                        PasoFin = (PasoFin - 1) / aux + 1;
                     }
                 }
                 else if (MiraRa.CSV.Listas.XdEscenario.Escala == 12) {

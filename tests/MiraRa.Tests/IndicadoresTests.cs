@@ -315,6 +315,15 @@ namespace MiraRa.Tests
             Elige(ficha, eTipoSerieEnIndicAlarma.SerieXD_IA);
             var propias = (IEnumerable<XDElemento>)ficha.FindComponent<RadzenDropDown<int>>().Instance.Data;
             Assert.Equal(new[] { 30, nueva.CodElemento }, propias.Select(o => o.CodElemento));
+
+            // Cerrada su ficha, la siguiente serie lleva el número que sigue
+            var dialogo = ctx.Services.GetRequiredService<Radzen.DialogService>();
+            dialogos.InvokeAsync(() => dialogo.Close());
+            series.FindAll("button").Single(b => b.TextContent.Contains("add_circle_outline")).Click();
+            Assert.Equal(new int?[] { 1, 1, 2 }, proyecto.Escenario.ListaElementos.Where(o => o.CodTipoElem == eTipoElemento.SerieXD_IA).Select(o => o.NumUser));
+            // En un modelo sin elementos la lista se abre vacía
+            proyecto.Escenario.ListaElementos.Clear();
+            Assert.Empty(ctx.Render<EdicionSerieDatosIndicadorAlarma>().FindAll("td[align=center]"));
         }
 
         /// <summary>

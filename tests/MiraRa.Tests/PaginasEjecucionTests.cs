@@ -187,6 +187,11 @@ namespace MiraRa.Tests
             Assert.Equal(ECodModelo.simulacion, proyecto.Escenario.XdEscenario.CodModelo);
             Assert.Equal(30, proyecto.Escenario.XdEscenario.Escala);
             Assert.Equal(1, proyecto.Escenario.XdEscenario.CodTiempo);
+
+            // Un escenario por pasos sin escala se abre con la opción «otra»
+            proyecto.Escenario.XdEscenario.CodTiempo = 0;
+            proyecto.Escenario.XdEscenario.Escala = null;
+            Assert.Contains(TX.OtraEscala, ctx.Render<DatosGeneralesSimulacion>(p => p.Add(x => x.simulacion, false)).Markup);
         }
 
         /// <summary>

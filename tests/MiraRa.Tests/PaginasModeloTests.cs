@@ -138,12 +138,19 @@ namespace MiraRa.Tests
         {
             string bd = Modelo();
             var proyecto = Abrir(bd);
+            // C1 como conducción con buffer, con su registro
+            proyecto.Escenario.ListaElementos.Single(e => e.CodElemento == 8).CodTipoElem = eTipoElemento.ConduccionBuffer;
+            proyecto.Escenario.XdConducciones.Add(new() { CodElemento = 8 });
             using var ctx = PaginasTests.Contexto(proyecto);
             var (mapa, map) = RenderMapa(ctx);
 
             Opcion(mapa, "Eliminar");
             mapa.InvokeAsync(() => map.NotifyLayerClick(mapa.Instance.geoJson.Id, Pulsa(11, 70)));
             mapa.WaitForAssertion(() => mapa.FindAll(".rz-dialog-confirm-buttons button").First().Click());
+            mapa.WaitForAssertion(() => Assert.DoesNotContain(mapa.FindAll(".rz-data-row"), f => f.TextContent.Trim() == "R1"));
+            mapa.InvokeAsync(() => map.NotifyLayerClick(mapa.Instance.geoJson.Id, Pulsa(8, 51)));
+            mapa.WaitForAssertion(() => mapa.FindAll(".rz-dialog-confirm-buttons button").First().Click());
+            mapa.WaitForAssertion(() => Assert.DoesNotContain(proyecto.Escenario.XdConducciones, c => c.CodElemento == 8));
 
             mapa.WaitForAssertion(() => Assert.DoesNotContain(mapa.FindAll(".rz-data-row"), f => f.TextContent.Trim() == "R1"));
             Assert.Empty(mapa.FindAll(".propiedades_elemento"));
@@ -158,6 +165,7 @@ namespace MiraRa.Tests
         public void ElMapaMuestraSusAvisos()
         {
             var proyecto = Abrir(Modelo());
+            proyecto.Escenario.ListaElementos.Single(e => e.CodElemento == 5).CodTipoElem = eTipoElemento.DemandaFija;
             using var ctx = PaginasTests.Contexto(proyecto);
             var (mapa, map) = RenderMapa(ctx);
 
@@ -169,6 +177,11 @@ namespace MiraRa.Tests
             mapa.WaitForAssertion(() => mapa.FindAll(".rz-dialog-confirm-buttons button").First().Click());
             mapa.WaitForAssertion(() => Assert.Contains("Debe eliminar primero las conexiones", mapa.Markup));
             Assert.Contains(proyecto.Escenario.ListaElementos, e => e.CodElemento == 1);
+            // Tampoco una demanda fija a la que llega su toma
+            mapa.InvokeAsync(() => map.NotifyLayerClick(mapa.Instance.geoJson.Id, Pulsa(5, 32)));
+            mapa.WaitForAssertion(() => mapa.FindAll(".rz-dialog-confirm-buttons button").First().Click());
+            mapa.WaitForAssertion(() => Assert.Empty(mapa.FindAll(".rz-dialog-confirm-buttons")));
+            Assert.Contains(proyecto.Escenario.ListaElementos, e => e.CodElemento == 5);
         }
 
         [Fact]

@@ -102,6 +102,16 @@ namespace MiraRa.Tests
             int col = Array.IndexOf(balances[0], "\"Em_Vl_E1\"");
             Assert.Equal(balances.Skip(1).Take(12).Average(c => double.Parse(c[col], Cultura.culturaInfo)),
                 double.Parse(balances.Single(c => c[0] == "Anu")[col], Cultura.culturaInfo), 3);
+
+            // Un embalse con filtración (y sin evaporación) sale en la tabla de filtraciones del resumen
+            string conFiltracion = Ejecuta(Modelo(mas: zip => zip.SaveXdEmbalses(new List<XDEmbalses> { new() { CodElemento = 5, Capacidad = 100, Prioridad = 1,
+                TipoVolumenInicial = eTipoDatoSerie.V, DefFiltracion = true, FiltracionCoeficienteA = 0, FiltracionCoeficienteB = 0, FiltracionCoeficienteC = 0 } })));
+            Assert.Contains($"{Textos.TX.filtracion} [", File.ReadAllText(Path.Combine(conFiltracion, "ResumenMensual.txt")));
+
+            // Un escenario que acaba antes de empezar no se simula con el calendario de la simulación anterior
+            string mal = Modelo(mas: zip => zip.SaveXdEscenario(new XDEscenario { Escala = 12, CodTiempo = 0, PasoIni = 6, AnyoIni = 2000, PasoFin = 3, AnyoFin = 2000,
+                CodModelo = ECodModelo.AQT_SIM, Titulo = "Embalse" }));
+            Assert.ThrowsAny<Exception>(() => ModeloPrueba.Ejecuta(ModeloPrueba.Abrir(mal)));
         }
 
         [Fact]
@@ -136,6 +146,38 @@ namespace MiraRa.Tests
         {
             var t = ModeloPrueba.TablaCaudal(Ejecuta(Modelo(tipoVolIni: tipo)));
             Assert.Equal(v0, t["Em_Vl_E1"][0] - (t["Em_En_E1"][0] - t["Em_Sl_E1"][0]) * Hm3Mes, 2);
+        }
+
+        /// <summary>
+        /// Optimización en ventanas de tres pasos más cortos que el mes: la demanda mensual de D2 (el
+        /// número del mes, en m3/s) da a cada paso la de su mes, con pasos de diez días del año (36) y
+        /// con pasos de diez días de calendario que pasan de diciembre a enero.
+        /// </summary>
+        [Theory]
+        [InlineData(false, new[] { 1, 1, 1, 2, 2, 2 })]
+        [InlineData(true, new[] { 11, 11, 11, 12, 12, 12, 12, 1, 1 })]
+        public void DemandaMensualEnPasosMasCortosQueElMes(bool calendario, int[] meses)
+        {
+            var t = ModeloPrueba.TablaCaudal(Ejecuta(Modelo(ECodModelo.AQT_OPT, 3, mas: zip =>
+            {
+                zip.SaveXdEscenario(calendario
+                    ? new XDEscenario { Escala = 10, CodTiempo = 1, FechaIni = new DateTime(2000, 11, 1), FechaFin = new DateTime(2001, 1, 29), CodModelo = ECodModelo.AQT_OPT, NumPOpt = 3, NumPSalto = 3, Titulo = "Embalse" }
+                    : new XDEscenario { Escala = 36, CodTiempo = 0, PasoIni = 1, AnyoIni = 2000, PasoFin = 36, AnyoFin = 2000, CodModelo = ECodModelo.AQT_OPT, NumPOpt = 3, NumPSalto = 3, Titulo = "Embalse" });
+                zip.SaveXdAportaciones(new List<XDAportacion> { new() { CodElemento = 3, TipoDatoAportacion = eTipoDatoSerie.Ctte } });
+                zip.SaveXdDemandas(new List<XDDemanda>
+                {
+                    new() { CodElemento = 8, TipoDemandaBruta = eTipoDatoSerie.Ctte, CoefConsumoEfAplicacion = 1 },
+                    new() { CodElemento = 11, TipoDemandaBruta = eTipoDatoSerie.MensualMedio, CoefConsumoEfAplicacion = 1 },
+                });
+                zip.SaveXDSeriesCttes(new List<XDSeriesCtte>
+                {
+                    new() { CodElemento = 3, TipoDato = eTipoValor.Aportacion, Valor = 0.5 },
+                    new() { CodElemento = 8, TipoDato = eTipoValor.Demanda, Valor = 0 },
+                    new() { CodElemento = 5, TipoDato = eTipoValor.EmbalseVolumenInicial, Valor = 10 },
+                });
+                zip.SaveXDSeriesMensualMedio(Enumerable.Range(1, 12).Select(m => new XDSeriesMensualMedio { CodElemento = 11, TipoDato = eTipoValor.Demanda, Mes = m, Valor = m }).ToList());
+            })));
+            Assert.Equal(meses.Select(m => (double)m), t["Dc_Dt_D2"].Take(meses.Length));
         }
 
         [Fact]

@@ -303,10 +303,11 @@ namespace aqtDatos
 
                             if (CodTiempo == 0)
                             {
-                                // The offset inside the current month shifts the index. For
-                                // example, with pasosMes 3, paso1 5 gives offset 2: i = 0 reads
-                                // d[0], and i = 1 gives (1 + 2) / 3 = 1, which reads d[1].
-                                int diferenciaMesActual = paso1.Value % pasosMes;
+                                // The offset inside the current month shifts the index; paso1 is
+                                // 1-based. For example, with pasosMes 3, paso1 6 (the last step of
+                                // February) gives offset 2: i = 0 reads d[0], and i = 1 gives
+                                // (1 + 2) / 3 = 1, which reads d[1].
+                                int diferenciaMesActual = (paso1.Value - 1) % pasosMes;
                                 for (int i = 0; i < nDatos; i++)
                                 {
                                     int j1 = i + diferenciaMesActual;
@@ -318,7 +319,7 @@ namespace aqtDatos
                             {
                                 // With daily steps, the monthly index starts at the month of
                                 // fecha1 and advances by one each time adding diasPaso days moves
-                                // the date into a later month number.
+                                // the date into another month, December to January included.
                                 DateTime feT = fecha1.Value;
                                 int monthDif = 0;
 
@@ -327,7 +328,7 @@ namespace aqtDatos
                                     valores[i] = d[monthDif];
 
                                     DateTime feT1 = feT.AddDays(diasPaso);
-                                    if (feT1.Month > feT.Month) monthDif++;
+                                    if (feT1.Month != feT.Month) monthDif++;
                                     feT = feT1;
                                 }
                             }
@@ -409,21 +410,22 @@ namespace aqtDatos
             // that entry null instead of aborting the whole array.
             float?[] valores = new float?[nDatos];
 
-            // annio1, paso1 and fecha1 are filled only while still null, so the first pass sets
-            // them and later passes reuse them.
+            // Without a date from the caller, each pass takes the year and step (or date) of its
+            // own position.
+            bool sinFecha = annio1 == null && fecha1 == null;
             for (int i = 0; i < nDatos; i++)
             {
                 if (Fechas.TipoPaso == (int)ETipoPaso.Anual)
                 {
-                    if (annio1 == null)
+                    if (sinFecha)
                     {
                         annio1 = Fechas.fecha_annio(i);
-                        paso1 = Fechas.paso_i_annio(0) + 1 + i;
+                        paso1 = Fechas.paso_i_annio(i) + 1;
                     }
                 }
                 else
                 {
-                    if (fecha1 == null) fecha1 = Fechas.Fecha_i(i);
+                    if (sinFecha) fecha1 = Fechas.Fecha_i(i);
                     annio1 = fecha1.Value.Year;
                     paso1 = Fechas.fecha_mes(i);
                 }

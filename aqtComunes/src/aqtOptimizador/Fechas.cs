@@ -52,9 +52,10 @@ namespace aqtOptimizador
     static int acum_mes1delPeriodo;
 
     /// <summary>
-    /// Does nothing without a scenario, and any error reading it is swallowed, leaving earlier
-    /// values in place. The step grouping is read before the range so that the trimming in
-    /// FechasInicioFin uses it. For monthly runs, Escala 12 makes DiasPaso 360/12 = 30.
+    /// Does nothing without a scenario, and any error reading it, such as a range that does not
+    /// advance (message 136), is passed on to the caller. The step grouping is read before the
+    /// range so that the trimming in FechasInicioFin uses it. For monthly runs, Escala 12 makes
+    /// DiasPaso 360/12 = 30.
     /// </summary>
     public static void Inicia()
     {
@@ -84,7 +85,7 @@ namespace aqtOptimizador
           }
           iniciado = true;
         }
-        catch (Exception ){   }
+        catch (Exception ){ throw; }
       }
     }
     public static  XDEscenario XD { get; set; }

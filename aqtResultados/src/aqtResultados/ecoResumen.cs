@@ -206,8 +206,9 @@ namespace aqtResultados
                             }
                         }
 
-                        // Each selected reservoir's row shows its filt column in place of eva.
-                        var lstEmbalsesFil = Listas.XdEmbalses.Where(o => o.DefEvaporacion == true).ToList();
+                        // The seepage table lists only reservoirs whose definition sets
+                        // DefFiltracion, each row showing its filt column.
+                        var lstEmbalsesFil = Listas.XdEmbalses.Where(o => o.DefFiltracion == true).ToList();
                         if (lstEmbalsesFil.Any())
                         {
                             ficheroSalida.WriteLine($"\n   {TX.filtracion} [{TX.hm3}]\n");

@@ -2,8 +2,8 @@
  * Shows the alarm-indicator series as a working list filtered from Listas.ListaElementos, with a
  * pending Nuevo element bound to the blank last row. Every add or remove first changes the shared
  * list and then rebuilds Elementos, because the ToList copy would otherwise go stale. Adding
- * inserts the pending element, waits for its edit dialog to close, and only then prepares a fresh
- * pending element.
+ * inserts the pending element, waits for its edit dialog to close, and only then rebuilds Elementos
+ * and prepares a fresh pending element, numbered after the series now shown.
  */
 using MiraRa.Compartido.Proyecto;
 using MiraRa.CSV;
@@ -33,9 +33,9 @@ namespace MiraRa.Webview.Pages.Fichas.IndicadorAlarma
 
         void NuevoElemento()
         {
-            // The code is one above the highest CodElemento across all types. NumUser is the
-            // number of series already shown, e.g. 2 series give 2.
-            Nuevo = new() { CodElemento = (Listas.ListaElementos?.Max(o => o.CodElemento) ?? 0) + 1, CodTipoElem = eTipoElemento.SerieXD_IA, NomElem = "Nueva serie", NumUser = Elementos.Count };
+            // The code is one above the highest CodElemento across all types, 1 in an empty model.
+            // NumUser is the number of series already shown, e.g. 2 series give 2.
+            Nuevo = new() { CodElemento = (Listas.ListaElementos?.Select(o => o.CodElemento).DefaultIfEmpty().Max() ?? 0) + 1, CodTipoElem = eTipoElemento.SerieXD_IA, NomElem = "Nueva serie", NumUser = Elementos.Count };
         }
         void btnRemoveSerie(XDElemento item)
         {
@@ -49,8 +49,8 @@ namespace MiraRa.Webview.Pages.Fichas.IndicadorAlarma
             Listas.ListaElementos.Add(Nuevo);
             await btnEditAsync(Nuevo);
 
-            NuevoElemento();
             Elementos = Listas.ListaElementos.Where(o => o.CodTipoElem == eTipoElemento.SerieXD_IA).ToList();
+            NuevoElemento();
         }
         async Task btnEditAsync(XDElemento item)
         {

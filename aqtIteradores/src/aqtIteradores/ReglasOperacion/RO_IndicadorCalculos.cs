@@ -325,12 +325,15 @@ namespace aqtIteradores.ReglasOperacion
                 EstadoFinal[i] = Estado0[i] + Estado1[i] * nEstados0 + 1;
             }
             // Adds the signed differences from the previous states over all steps on both sides,
-            // so a rise at one step can cancel a fall at another.
+            // so a rise at one step can cancel a fall at another. The states are then kept for the
+            // next call.
             int el = 0;
             for (int i = 0; i < tam; i++)
             {
                 el+= Estado0[i] - Estado0Anterior[i];
                 el+= Estado1[i] - Estado1Anterior[i];
+                Estado0Anterior[i] = Estado0[i];
+                Estado1Anterior[i] = Estado1[i];
             }
             return el;
         }
