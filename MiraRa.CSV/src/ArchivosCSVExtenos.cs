@@ -573,9 +573,7 @@ namespace MiraRa.CSV
         {
             try
             {
-                var nombreArchivoDB = FileNameDB;
-
-                using (ZipArchive archive = ZipFile.OpenRead(nombreArchivoDB))
+                using (ZipArchive archive = ZipFile.OpenRead(FileNameDB))
                 {
                     var entry = archive.GetEntry("Rs_SimulacionesPrevias.csv");
                     // An archive without the list entry falls through to an empty list, the same
@@ -609,8 +607,7 @@ namespace MiraRa.CSV
         {
             try
             {
-                var nombreArchivoDB = FileNameDB;
-                using (ZipArchive archive = ZipFile.OpenRead(nombreArchivoDB))
+                using (ZipArchive archive = ZipFile.OpenRead(FileNameDB))
                 {
                     var entry = archive.GetEntry(archivo);
                     if (entry != null)
@@ -640,8 +637,7 @@ namespace MiraRa.CSV
         {
             try
             {
-                var nombreArchivoDB = FileNameDB;
-                using (ZipArchive archive = ZipFile.OpenRead(nombreArchivoDB))
+                using (ZipArchive archive = ZipFile.OpenRead(FileNameDB))
                 {
                     var entry = archive.GetEntry(archivo);
                     if (entry != null)
