@@ -89,9 +89,9 @@ namespace AqtCal.Calculo
                 // El primer parámetro es el que pondrá en las tablas, lo pongo el origen GS, 
                 // porque no todas las opciones utilizan GA
                 // no es excluyente con el uso de GA
-                CargaDatos(zip, 4);
-                // The load return code is not checked here; a failed load has already logged its
-                // incident and closed the incident file.
+                // A failed load has already logged its incident and closed the incident file; the
+                // run stops there, naming the file that failed.
+                if (CargaDatos(zip, 4) != 0) throw new Exception($"{QTX.Error} {Control.eti_error}");
                 this.Calculo();
                 WriteInfo(QTX.FinalizandoProcesos, 0m);
                 escribeResumen();

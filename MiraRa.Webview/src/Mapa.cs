@@ -590,8 +590,11 @@ namespace MiraRa.Webview.Pages
         private async void _map_OnEditarElementoAsync(object sender, int e)
         {
             // Propiedades exists only once the properties panel has rendered, which needs elemento
-            // to be non-null; this handler depends on a selected element being shown.
-            await Propiedades.btnEditarAsync();
+            // to be non-null. Entering edit mode clears the selection, so the double-clicked
+            // element is shown first and its panel opens the sheet.
+            elemento = proyecto.Escenario.ListaElementos.FirstOrDefault(o => o.CodElemento == e);
+            await InvokeAsync(StateHasChanged);
+            if (elemento != null) await Propiedades.btnEditarAsync();
         }
 
         /// <summary>

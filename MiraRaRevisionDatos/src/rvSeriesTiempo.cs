@@ -108,8 +108,9 @@ namespace MiraRa.RevisionDatos {
             if (CodTiempo == 0) { // ESCALA Año y pasos
                 this.Escala = RD.proyecto.Escenario.XdEscenario.Escala ?? -1;
                 // In year/step mode Escala is the number of steps in a year, allowed from 12 to
-                // 360.
-                if (Escala < 12 || Escala > 360) return $"{Textos.TX.Escalatiempoincorrecta}: {Escala} {Textos.TX.fraccionesannio}.";
+                // 360. The stored value is checked, as the getter throws for the -1 of a missing
+                // scale.
+                if (escala < 12 || escala > 360) return $"{Textos.TX.Escalatiempoincorrecta}: {escala} {Textos.TX.fraccionesannio}.";
                 AnyoIni = RD.proyecto.Escenario.XdEscenario.AnyoIni??-1;
                 PasoIni = RD.proyecto.Escenario.XdEscenario.PasoIni ?? -1;
                 AnyoFin = RD.proyecto.Escenario.XdEscenario.AnyoFin ?? -1;
@@ -140,7 +141,7 @@ namespace MiraRa.RevisionDatos {
             else { // ESCALA Fechas [Petición 2/2016]
                 // In date mode Escala is the length of one step in days, from 1 to 31.
                 this.Escala = RD.proyecto.Escenario.XdEscenario.Escala ?? 1;
-                if (Escala < 1 || Escala > 31) return $"{Textos.TX.Escalatiempoincorrecta} {Escala}";
+                if (escala < 1 || escala > 31) return $"{Textos.TX.Escalatiempoincorrecta} {escala}";
                 FechaIni = RD.proyecto.Escenario.XdEscenario.FechaIni;
                 FechaFin = RD.proyecto.Escenario.XdEscenario.FechaFin;
                 if(!FechaIni.HasValue) {
@@ -477,7 +478,7 @@ namespace MiraRa.RevisionDatos {
             IEnumerable<XDSeriesMedio> s = RD.proyecto.Escenario.XdSeriesMedio.Where(o => o.CodElemento == RD.CodElemento2 && o.TipoDato == (TipoDato));
             // Escala is set again here because this check can run without OK_FechasInicioFin.
             Escala = RD.proyecto.Escenario.XdEscenario.Escala ?? -1;
-            if (Escala < 12 || Escala > 360) return $"{Textos.TX.Escalatiempoincorrecta}: {Escala} {Textos.TX.fraccionesannio}.";
+            if (escala < 12 || escala > 360) return $"{Textos.TX.Escalatiempoincorrecta}: {escala} {Textos.TX.fraccionesannio}.";
             // Fewer records than steps gives a message and the repair call, and the limit checks
             // are skipped.
             if (s == null || s.Count() < Escala) {
@@ -624,9 +625,9 @@ namespace MiraRa.RevisionDatos {
                 else {
                     DateTime fechafin = FechaFin.Value;
                     if (nPasos != null) {
-                        // nPasos steps of Escala days, e.g. 3 steps of 7 days end 20 days after
+                        // nPasos steps of Escala days, e.g. 3 steps of 7 days end 21 days after
                         // FechaIni, which the strict comparison below turns into three windows.
-                        fechafin = FechaIni.Value + new TimeSpan(nPasos.Value * Escala - 1, 0, 0, 0);
+                        fechafin = FechaIni.Value + new TimeSpan(nPasos.Value * Escala, 0, 0, 0);
                     }
                     // The windows start at FechaIni and move on by Escala days while their start
                     // is before the end date.

@@ -110,6 +110,8 @@ namespace MiraRa.Tests
         public void CalidadTrasLaSimulacion()
         {
             var proyecto = ModeloPrueba.Abrir(Modelo());
+            // Sin la simulación falta su tabla: el cálculo para y nombra el archivo
+            Assert.Contains("aqtTabla.csv", Assert.Throws<Exception>(() => Calcula(proyecto)).Message);
             Simula(proyecto);
 
             // El índice de la simulación nombra cada columna de su tabla por elemento y resultado

@@ -121,6 +121,10 @@ namespace MiraRa.Tests
             mapa.Find(".propiedades_elemento .float-right button").Click();
             Assert.Equal("Nudo Norte", proyecto.Escenario.features.Single(f => f.Id == "14").Properties["Nombre"]);
             mapa.InvokeAsync(() => map.NotifyDragEditMarker(8, new LatLng(39.43f, -0.35f), new LatLng(39.44f, -0.36f), false, 1));
+            // En edición, la doble pulsación sobre el embalse abre su ficha
+            Opcion(mapa, "Editar");
+            mapa.InvokeAsync(() => map.NotifyEditarElemento(3));
+            mapa.WaitForAssertion(() => Assert.Equal("E1", mapa.Find(".rz-dialog-title").TextContent.Trim()));
 
             var abierto = GuardarYAbrir(proyecto, bd);
             var nudo = abierto.Escenario.ListaElementos.Single(e => e.CodElemento == 14);

@@ -430,7 +430,8 @@ namespace MiraRa.ImportarBDA
                         row2["MesesAcumula"] = rowIa["mesesAportacion"];
                         row2["Ponderacion"] = 1;
                         row2["Tipificar"] = false;
-                        row2["NumSerie"] = Num++;
+                        // Numbered after the rows already written for the same indicator.
+                        row2["NumSerie"] = Num + dt_IAE.Select("CodIndicador=" + cod.ToString()).Length;
                         dt_IAE.Rows.Add(row2);
                     }
                     catch (Exception) { }
